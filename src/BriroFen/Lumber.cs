@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace BriroFen
+{
+	public class Lumber : MonoBehaviour {
+
+		public int taskid;
+		
+		public bool actionresult()
+		{
+		// Succeeds on rolls 0 to 30; the tip tells the player the outcome.
+		if(NGUITools.RandomRange(0,100)<=30)
+		{
+			ShowTip taks=new ShowTip();
+			taks.showtip("得到木料");
+			return true;
+		}
+		else
+		{
+			ShowTip taks = new ShowTip();
+			taks.showtip("没有砍下树");
+			return false;
+		}
+
+		}
+	}
+}

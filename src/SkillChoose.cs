@@ -1,0 +1,20 @@
+using UnityEngine;
+using CloudTree;
+
+public class SkillChoose : MonoBehaviour
+{
+    /// <summary>
+    /// Identifies the skill in this slot.
+    /// </summary>
+    private int skillid;
+
+    public void SetSkillID(int sid)
+    {
+        skillid = sid;
+    }
+
+    public int GetSkillID()
+    {
+        return skillid;
+    }
+}
