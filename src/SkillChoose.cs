@@ -1,5 +1,4 @@
 using UnityEngine;
-using CloudTree;
 
 public class SkillChoose : MonoBehaviour
 {

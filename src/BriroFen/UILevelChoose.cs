@@ -1,5 +1,4 @@
 using UnityEngine;
-using PureMVC.Patterns;
 using BriroFen;
 using Newtonsoft.Json;
 

@@ -36,6 +36,8 @@ namespace BriroFen
 		public override void InitWindowOnAwake()
 		{
 			this.windowID = WindowID.WindowID_LoginMenu;
+			this.targetIP = PlayerPrefs.GetString("ServerHost", this.targetIP);
+			this.targetPORT = PlayerPrefs.GetInt("ServerPort", this.targetPORT);
 			base.InitWindowOnAwake();
 			this.InitWindowData();
 			this.btnYouke = GameUtility.FindDeepChild(base.gameObject, "Center/Btn_Youke").gameObject;

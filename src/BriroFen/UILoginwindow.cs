@@ -36,6 +36,8 @@ namespace BriroFen
 		public override void InitWindowOnAwake()
 		{
 			this.windowID = WindowID.WindowID_Login;
+			this.targetIP = PlayerPrefs.GetString("ServerHost", this.targetIP);
+			this.targetPORT = PlayerPrefs.GetInt("ServerPort", this.targetPORT);
 			this.preWindowID = WindowID.WindowID_LoginMenu;
 			base.InitWindowOnAwake();
 			this.InitWindowData();

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+namespace BriroFen
+{
+	// A row of the friend list; a click opens the private chat with that friend and clears the unread count.
+	public class frienditem : MonoBehaviour
+	{
+		public int UserID;
+		private string RoleName;
+
+		public void SetFriendInfo(int userId, string roleName, string roleIcon)
+		{
+			UserID = userId;
+			RoleName = roleName;
+			GameUtility.FindDeepChild<UILabel>(gameObject, "Name").text = roleName;
+			GameUtility.FindDeepChild<UISprite>(gameObject, "Icon").spriteName = roleIcon;
+			UIEventListener.Get(gameObject).onClick = a =>
+			{
+				Role.Instance.Friends.Find(t => t.UserID == UserID).NewMessageNum = 0;
+				UIManager.GetInstance().GetGameWindowScript<UITrain>(WindowID.WindowID_Train).ShowChatPrivate(RoleName, UserID);
+			};
+		}
+	}
+}

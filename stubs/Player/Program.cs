@@ -1,0 +1,185 @@
+// Stand-in for the Unity player: loads the game, builds the first scene, runs frames and takes typed commands.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using BriroFen;
+using UnityEngine;
+
+public static class Player
+{
+	public static readonly List<string> Tips = new List<string>();
+
+	public static void Main(string[] args)
+	{
+		Console.OutputEncoding = Encoding.UTF8;
+		Start(args);
+		Console.WriteLine(Screen());
+		string line;
+		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+		{
+			if (line.Trim().Length == 0) continue;
+			Console.WriteLine("> " + line);
+			Console.WriteLine(Command(line));
+		}
+	}
+
+	// Applies --pref Key=Value settings and builds the first scene: the UI root with the game's start components.
+	public static void Start(string[] args)
+	{
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] != "--pref") continue;
+			string[] kv = args[++i].Split('=', 2);
+			int n;
+			if (int.TryParse(kv[1], out n)) PlayerPrefs.SetInt(kv[0], n); else PlayerPrefs.SetString(kv[0], kv[1]);
+		}
+		GameObject root = new GameObject("UI Root");
+		root.AddComponent<UIManager>();
+		Settle();
+	}
+
+	// Runs frames until the replies on their way have come and been handled, then lets the windows settle. Frames stop
+	// while a request is on its way, so game time does not depend on how fast the server answers.
+	public static void Settle()
+	{
+		EngineLoop.Step();
+		while (Net.Pending)
+		{
+			for (int i = 0; i < 20000 && Net.InFlight; i++) System.Threading.Thread.Sleep(1);
+			EngineLoop.Step();
+		}
+		EngineLoop.Run(1.2f);
+		if (Net.Pending) Settle();
+	}
+
+	public static string Command(string line)
+	{
+		string[] p = line.Trim().Split(' ', 3);
+		switch (p[0])
+		{
+			case "click":
+				GameObject go = Find(p.Length > 1 ? line.Trim().Substring(6) : "");
+				if (go == null) return "no object " + line.Substring(6);
+				UICamera.Click(go);
+				break;
+			case "type":
+				string[] q = line.Trim().Split(' ', 3);
+				GameObject input = Find(q[1]);
+				if (input == null) return "no object " + q[1];
+				UIInput ui = input.GetComponent<UIInput>();
+				ui.value = q.Length > 2 ? q[2] : "";
+				ui.Submit();
+				break;
+			case "send":
+				GameObject target = Find(p[1]) ?? GameObject.Find(p[1]);
+				if (target == null) return "no object " + p[1];
+				if (p.Length > 3 || p.Length == 3 && p[2].Contains(' ')) { string[] m = p[2].Split(' ', 2); target.SendMessage(m[0], m[1]); }
+				else target.SendMessage(p[2]);
+				break;
+			case "wait":
+				EngineLoop.Run(float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture));
+				break;
+			case "show":
+				break;
+			default:
+				return "commands: click PATH | type PATH TEXT | send OBJECT METHOD [ARG] | wait SECONDS | show | quit";
+		}
+		Settle();
+		return Screen();
+	}
+
+	// Finds an active object by its path from a scene root, or from a window (paths as the screen prints them).
+	public static GameObject Find(string path)
+	{
+		foreach (GameObject root in EngineLoop.Roots)
+		{
+			if (!root.activeInHierarchy) continue;
+			if (path == root.name) return root;
+			if (path.StartsWith(root.name + "/"))
+			{
+				Transform t = Walk(root.transform, path.Substring(root.name.Length + 1));
+				if (t != null) return t.gameObject;
+			}
+			foreach (UIBaseWindow w in root.GetComponentsInChildren<UIBaseWindow>(false))
+			{
+				if (path == Name(w)) return w.gameObject;
+				if (path.StartsWith(Name(w) + "/"))
+				{
+					Transform t = Walk(w.transform, path.Substring(Name(w).Length + 1));
+					if (t != null) return t.gameObject;
+				}
+			}
+		}
+		return null;
+	}
+
+	private static Transform Walk(Transform t, string path)
+	{
+		foreach (string part in path.Split('/'))
+		{
+			Transform next = null;
+			for (int i = 0; i < t.childCount && next == null; i++)
+			{
+				Transform c = t.GetChild(i);
+				if (c.name == part && c.gameObject.activeInHierarchy) next = c;
+			}
+			if (next == null) return null;
+			t = next;
+		}
+		return t;
+	}
+
+	private static string Name(UIBaseWindow w)
+	{
+		return w.GetType().Name;
+	}
+
+	// The screen as plain text: each active window with its active labels, sprites and clickable objects, then the
+	// log lines since the last screen.
+	public static string Screen()
+	{
+		StringBuilder sb = new StringBuilder();
+		AudioSource music = UIManager.GetInstance() != null ? UIManager.GetInstance().music : null;
+		sb.AppendLine("== scene: " + Application.loadedLevelName + (music != null && music.clip != null && music.isPlaying ? "  music: " + music.clip.name + (music.mute ? " (muted)" : "") : ""));
+		foreach (GameObject root in EngineLoop.Roots.ToList())
+		{
+			if (!root.activeInHierarchy) continue;
+			foreach (UIBaseWindow w in root.GetComponentsInChildren<UIBaseWindow>(false))
+			{
+				sb.AppendLine("[" + Name(w) + "]");
+				Print(sb, w.transform, Name(w), true);
+			}
+		}
+		foreach (string l in Debug.Recent) sb.AppendLine("log: " + l);
+		Debug.Recent.Clear();
+		return sb.ToString();
+	}
+
+	private static void Print(StringBuilder sb, Transform t, string path, bool top)
+	{
+		if (!top)
+		{
+			if (t.GetComponents<UIBaseWindow>().Length > 0) return;
+			foreach (UILabel l in t.GetComponents<UILabel>())
+				if (l.enabled && !string.IsNullOrEmpty(l.text)) sb.AppendLine("  " + path + ": \"" + l.text + "\"");
+			foreach (UISprite s in t.GetComponents<UISprite>())
+				if (s.enabled && !string.IsNullOrEmpty(s.spriteName)) sb.AppendLine("  " + path + ": sprite " + s.spriteName);
+			if (Clickable(t.gameObject)) sb.AppendLine("  " + path + ": click");
+		}
+		for (int i = 0; i < t.childCount; i++)
+		{
+			Transform c = t.GetChild(i);
+			if (c.gameObject.activeSelf) Print(sb, c, path + "/" + c.name, false);
+		}
+	}
+
+	private static bool Clickable(GameObject go)
+	{
+		foreach (BoxCollider b in go.GetComponents<BoxCollider>()) if (!b.enabled) return false;
+		foreach (UIEventListener l in go.GetComponents<UIEventListener>()) if (l.onClick != null) return true;
+		foreach (UIButton b in go.GetComponents<UIButton>()) if (b.onClick.Count > 0) return true;
+		foreach (UIToggle b in go.GetComponents<UIToggle>()) return true;
+		return false;
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the server stand-in once on loopback, and a fresh player (new prefs, new device) for each test.
+public static class TestGame
+{
+	public static readonly int Port = StartServer();
+
+	private static int StartServer()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		GameServer.Start(port, 1);
+		return port;
+	}
+
+	public static string Boot(int port = -1)
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.FilePath = Path.GetTempFileName();
+		Player.Start(new[] { "--pref", "ServerHost=127.0.0.1", "--pref", "ServerPort=" + (port < 0 ? Port : port) });
+		return Player.Screen();
+	}
+
+	public static string Do(string command)
+	{
+		return Player.Command(command);
+	}
+}
