@@ -34,4 +34,14 @@ public static class TestGame
 	{
 		return Player.Command(command);
 	}
+
+	// A new guest account through create role, the server window and the story, into the city's top bar and house.
+	public static string EnterCity()
+	{
+		Boot();
+		Do("click UILoginMenu/Center/Btn_Youke");
+		Do("click UICreateRole/RightAnchor/BtnLevel");
+		Do("click UIServer/Center/Sprite/Server/ServerName");
+		return Do("click UIStory/Center/Sprite/Skip");
+	}
 }
