@@ -63,6 +63,9 @@ namespace BriroFen
 		{
 			if (Sceneid == 1)
 			{
+				// Entering the city: the heroes (then their weapons) and the ability catalogue.
+				Net.Instance.Send(1016, delegate { Net.Instance.Send(1020, null, null); }, null);
+				Net.Instance.Send(1025, null, null);
 				ShowWindow(WindowID.WindowID_TopBar);
 				ShowWindow(WindowID.WindowID_Train);
 				return;
