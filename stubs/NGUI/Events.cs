@@ -133,4 +133,18 @@ public class UICamera : MonoBehaviour
 		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
+
+	// Stand-in for a touch that presses go, drags it by delta and is released over target (on its centre).
+	public static void Drag(GameObject go, Vector2 delta, GameObject target)
+	{
+		currentTouch = new MouseOrTouch { current = go, pressed = go };
+		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		hoveredObject = currentTouch.current = target;
+		if (target != null)
+		{
+			lastWorldPosition = target.transform.position;
+			lastHit = new RaycastHit { point = lastWorldPosition, normal = -target.transform.forward };
+		}
+		go.SendMessage("OnDragEnd", null, SendMessageOptions.DontRequireReceiver);
+	}
 }

@@ -119,10 +119,22 @@ namespace UnityEngine
 	public static partial class GUILayout
 	{
 		static readonly Stack<Rect> areas = new Stack<Rect>();
-		public static void BeginArea(Rect screenRect) { areas.Push(screenRect); }
+		static Vector2 cursor;
+		// A pointer press (GUI coordinates: from the top left) that the next GUI pass hands to the button under it.
+		public static Vector2? press;
+		public static void BeginArea(Rect screenRect) { areas.Push(screenRect); cursor = new Vector2(screenRect.x, screenRect.y); }
 		public static void EndArea() { areas.Pop(); }
-		// No pointer device sends IMGUI events to the console player, so a button is never clicked.
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		// Buttons are laid out down from the area's corner, sized by their Width/Height options.
+		public static bool Button(string text, params GUILayoutOption[] options)
+		{
+			float w = 100f, h = 20f;
+			foreach (GUILayoutOption o in options) if (o.kind == "Width") w = o.value; else h = o.value;
+			Vector2 at = cursor;
+			cursor.y += h;
+			if (!press.HasValue || press.Value.x < at.x || press.Value.x >= at.x + w || press.Value.y < at.y || press.Value.y >= at.y + h) return false;
+			press = null;
+			return true;
+		}
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption { kind = "Width", value = width }; }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption { kind = "Height", value = height }; }
 	}

@@ -61,6 +61,7 @@ namespace UnityEngine
 			}
 			Each("LateUpdate");
 			Each("OnGUI");
+			GUILayout.press = null;
 			Coroutines(2);
 			foreach (KeyValuePair<Object, double> d in pendingDestroys.ToArray())
 				if (d.Value <= time + 1e-6) { pendingDestroys.Remove(d); Object.DestroyImmediate(d.Key); }
