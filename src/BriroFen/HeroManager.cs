@@ -36,6 +36,7 @@ namespace BriroFen
                     if (thehero != null)
                     {
                         GameObject hero = (GameObject)GameObject.Instantiate(thehero);
+                        DontDestroyOnLoad(hero);
                         player = hero.transform;
                         hero.SetActive(true);
                         InitPlayerPosition();

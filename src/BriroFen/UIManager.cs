@@ -44,6 +44,7 @@ namespace BriroFen
 				{ WindowID.WindowID_Matching, "UIPrefab/UIMatching" },
 				{ WindowID.WindowID_MatchResult, "UIPrefab/UIMatchResult" },
 				{ WindowID.WindowID_Battle, "UIPrefab/UIBattle" },
+				{ WindowID.WindowID_LevelDetail, "UIPrefab/UILevelDetail" },
 				{ WindowID.WindowID_SettingBox, "UIPrefab/UISettingBox" },
 				{ WindowID.WindowID_GuideBox, "UIPrefab/UIGuideBox" },
 				{ WindowID.WindowID_SkillBox, "UIPrefab/UISkillBox" },
