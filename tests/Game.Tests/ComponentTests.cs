@@ -119,6 +119,32 @@ public class BattleComponentTests
 	}
 
 	[Fact]
+	public void ANewMatchRefillsHealthAndReadiesTheCooldown()
+	{
+		GameObject hero = ShowBattle();
+		TestGame.Do("click UIBattle/Bottom/Meg/Skill_frame_1/Skill_1");
+		hero.GetComponent<EnemyTest>().CurHP = 10;
+		UIManager.GetInstance().GetGameWindowScript<UIBattle>(WindowID.WindowID_Battle).SetMatchingData(WindowID.WindowID_LevelDetail);
+		Assert.Equal(120, hero.GetComponent<EnemyTest>().CurHP);
+		Assert.Null(Player.Find("UIBattle/Bottom/Meg/Skill_frame_1/Colddown"));
+		Assert.Contains("UIBattle/Bottom/Meg/Skill_frame_1/Skill_1: click", Player.Screen());
+	}
+
+	[Fact]
+	public void AMonsterAimedAtThePlayerAttacksAfterItsDelay()
+	{
+		GameObject hero = ShowHero();
+		GameObject wolf = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Monster/Wolf"));
+		wolf.transform.position = hero.transform.position;
+		wolf.AddComponent<HeroSkillEffect>().type = 1;
+		Animator anim = wolf.GetComponent<Animator>();
+		EngineLoop.Run(0.5f);
+		Assert.False(anim.GetBool("Attack1"));
+		EngineLoop.Run(0.5f);
+		Assert.True(anim.GetBool("Attack1"));
+	}
+
+	[Fact]
 	public void MonsterControlAttackButtonTriggersTheAttack()
 	{
 		TestGame.Boot();
