@@ -66,8 +66,12 @@ namespace BriroFen
 				// Entering the city: the heroes (then their weapons) and the ability catalogue.
 				Net.Instance.Send(1016, delegate { Net.Instance.Send(1020, null, null); }, null);
 				Net.Instance.Send(1025, null, null);
-				ShowWindow(WindowID.WindowID_TopBar);
-				ShowWindow(WindowID.WindowID_Train);
+				// The role (a new role has not loaded it yet) comes before the windows that show it.
+				Net.Instance.Send(1008, delegate
+				{
+					ShowWindow(WindowID.WindowID_TopBar);
+					ShowWindow(WindowID.WindowID_Train);
+				}, null);
 				return;
 			}
 			// The start window is the first in the table whose data says so; the login flow comes first.
