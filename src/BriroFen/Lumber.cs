@@ -4,7 +4,8 @@ namespace BriroFen
 {
 	public class Lumber : MonoBehaviour {
 
-		public int taskid;
+		// The wood task (type 1, id 1), as the prefab sets it.
+		public int taskid = 1;
 		
 		public bool actionresult()
 		{

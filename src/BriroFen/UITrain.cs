@@ -797,6 +797,7 @@ namespace BriroFen
 			Inn.SetActive (false);
 			Train.SetActive (false);
 			GameUtility.FindDeepChild (Train, "BG/trainchoose").gameObject.SetActive (false);
+			GameUtility.FindDeepChild (this.gameObject, "Center/House/RoomInfo/bg_forest").gameObject.SetActive (true);
 			preScene = 2;
 			// The scene value becomes 2 in both cases, and the role's scene id becomes 1.
 			if(curScene != 2){
