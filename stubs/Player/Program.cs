@@ -39,18 +39,15 @@ public static class Player
 		Settle();
 	}
 
-	// Runs frames until the replies on their way have come and been handled, then lets the windows settle. Frames stop
-	// while a request is on its way, so game time does not depend on how fast the server answers.
+	// Runs frames until the replies on their way have come and been handled, then 1.2 seconds more to let the windows
+	// settle. Each frame waits for the requests on their way, so game time does not depend on how fast the server answers.
 	public static void Settle()
 	{
-		EngineLoop.Step();
-		while (Net.Pending)
+		for (int quiet = 0; quiet < 60; quiet = Net.Pending ? 0 : quiet + 1)
 		{
 			for (int i = 0; i < 20000 && Net.InFlight; i++) System.Threading.Thread.Sleep(1);
 			EngineLoop.Step();
 		}
-		EngineLoop.Run(1.2f);
-		if (Net.Pending) Settle();
 	}
 
 	public static string Command(string line)
@@ -64,11 +61,22 @@ public static class Player
 				UICamera.Click(go);
 				break;
 			case "type":
-				string[] q = line.Trim().Split(' ', 3);
-				GameObject input = Find(q[1]);
-				if (input == null) return "no object " + q[1];
+				// The path may hold spaces ("Chat Input"): it ends at the first space after which an object is found.
+				string rest = line.Trim().Substring(4).Trim();
+				int cut = rest.IndexOf(' ');
+				while (cut >= 0 && Find(rest.Substring(0, cut)) == null) cut = rest.IndexOf(' ', cut + 1);
+				GameObject input = Find(cut < 0 ? rest : rest.Substring(0, cut));
+				// An input of the prefab that the code has not reached yet is made, as a placeholder makes its children.
+				if (input == null)
+				{
+					cut = rest.IndexOf(' ');
+					string[] w = (cut < 0 ? rest : rest.Substring(0, cut)).Split('/', 2);
+					Transform t = w.Length < 2 ? null : Find(w[0])?.transform.Find(w[1]);
+					input = t == null ? null : t.gameObject;
+				}
+				if (input == null) return "no object " + rest;
 				UIInput ui = input.GetComponent<UIInput>();
-				ui.value = q.Length > 2 ? q[2] : "";
+				ui.value = cut < 0 ? "" : rest.Substring(cut + 1);
 				ui.Submit();
 				break;
 			case "send":
