@@ -66,6 +66,8 @@ namespace BriroFen
 				// Entering the city: the heroes (then their weapons) and the ability catalogue.
 				Net.Instance.Send(1016, delegate { Net.Instance.Send(1020, null, null); }, null);
 				Net.Instance.Send(1025, null, null);
+				// The friend list and the invites waiting (1027).
+				Net.Instance.Send(1027, null, null);
 				ShowWindow(WindowID.WindowID_TopBar);
 				ShowWindow(WindowID.WindowID_Train);
 				return;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace BriroFen
 {
-	// A row of the friend list; a click opens the private chat with that friend and clears the unread count.
+	// A row of the friend list; a click opens the private chat with that friend.
 	public class frienditem : MonoBehaviour
 	{
 		public int UserID;
@@ -16,7 +16,6 @@ namespace BriroFen
 			GameUtility.FindDeepChild<UISprite>(gameObject, "Icon").spriteName = roleIcon;
 			UIEventListener.Get(gameObject).onClick = a =>
 			{
-				Role.Instance.Friends.Find(t => t.UserID == UserID).NewMessageNum = 0;
 				UIManager.GetInstance().GetGameWindowScript<UITrain>(WindowID.WindowID_Train).ShowChatPrivate(RoleName, UserID);
 			};
 		}

@@ -31,7 +31,7 @@ public class Weapon
 public class Account
 {
 	public int Id, Gold, Match1, Match2, MainTask;
-	public string Pid, Password, Code, Device, Name, Icon, Session;
+	public string Pid, Password, Code, Device, Name, Icon, Session, LastDevice;
 	public float MainProcess;
 	public int[] Skills = { -1, -1, -1, -1 };
 	public List<Hero> Heroes;
@@ -163,6 +163,9 @@ public static class GameServer
 					acc.Pid = acc.Id.ToString(CI);
 					accounts.Add(acc);
 				}
+				// A device is in one account at a time: another account last signed in from it is now offline.
+				accounts.ForEach(x => { if (x != acc && x.LastDevice == device) x.Session = null; });
+				acc.LastDevice = device;
 				o.B(true).S(acc.Pid).S(acc.Password);
 				return null;
 			}
