@@ -1204,6 +1204,8 @@ namespace BriroFen
 				GameObject itemb = GameUtility.FindDeepChild(SearchReady,"SearchItem/Item"+(i+1)).gameObject;
 				GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/cost").text = cost.ToString();
 				GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/name").text = name;
+				UILabel nameLb = GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/name"), costLb = GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/cost");
+				EventDelegate.Set(GameUtility.FindDeepChild<UIToggle>(SearchReady,"SearchItem/Item"+(i+1)).onChange, delegate { SetCurSearchItem(nameLb, costLb); });
 			}
 		}
 
