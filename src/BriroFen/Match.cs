@@ -109,6 +109,8 @@ namespace BriroFen
             signPoint2 = GameUtility.FindDeepChild(TimeBar.gameObject, "SignPoint2").gameObject;
             SkillList = GameUtility.FindDeepChild(gameObject, "Fight/Content 3/SkillChooseArea/SkillList").gameObject;
             SkillInfo = GameUtility.FindDeepChild(gameObject, "Tab/SkillInfo").gameObject;
+            // Editor wiring: the fight's opening ends once the enemies' entrance tween has played.
+            EventDelegate.Add(TwoTeam.GetComponent<TweenPosition>().onFinished, FightStart);
             //Init Param
             MatchSearch();
             time = 0;

@@ -113,6 +113,16 @@ namespace BriroFen{
 
             btnSpeedChange = GameUtility.FindDeepChild(gameObject, "Center/MatchArea/mapwindows/Tab/TimeSpeed").gameObject;
 
+            // Editor wiring: the prefab's references between the battle manager and the fighters.
+            Match match = GameUtility.FindDeepChild<Match>(gameObject, "Center/MatchArea/mapwindows");
+            Transform teams = match.transform.Find("herowindows");
+            match.uimatching = transform; match.OneTeam = teams.Find("OneTeam"); match.TwoTeam = teams.Find("TwoTeam"); match.map = match.transform.Find("BGSprite");
+            foreach (string h in new[] { "OneTeam/Hero1", "OneTeam/Hero2", "TwoTeam/Hero1", "TwoTeam/Hero2" })
+            {
+                teams.Find(h).GetComponent<MatchHeroInfo>().MA = teams.Find(h + "/HeroMo/Animation").gameObject;
+                teams.Find(h + "/Action").GetComponent<MatchAction>().Match = match.transform;
+            }
+
             UIEventListener.Get(btnGuide).onClick = a =>{
                 UIManager.GetInstance().ShowGuideBox("4");
             };
