@@ -37,6 +37,7 @@ public class Account
 	public List<Hero> Heroes;
 	public List<Weapon> Weapons;
 	public List<string[]> Search = new List<string[]>(), Enemies = new List<string[]>(), Events = new List<string[]>();
+	public string[] Boss;
 	public HashSet<string> Rewarded = new HashSet<string>();
 	public Dictionary<string, float> Tasks = new Dictionary<string, float>();
 	public Dictionary<string, int> Bag = new Dictionary<string, int>();
@@ -378,7 +379,9 @@ public static class GameServer
 			}
 			case 2002:
 			{
-				// The fight drawn by 2001 pays GoldRate times its enemies' attack, once; a won fight with a boss gives a book.
+				// The fight drawn by 2001 (else the boss that 3001 found) pays GoldRate times its enemies' attack, once; a won
+				// fight with a boss gives a book.
+				if (a.Enemies.Count == 0 && a.Boss != null) { a.Enemies.Add(a.Boss); a.Boss = null; }
 				if (a.Enemies.Count == 0) return "no fight to report";
 				int gold = N(q["GoldRate"]) * a.Enemies.Sum(s => N(s[6])), books = q["Result"] == "1" && a.Enemies.Exists(s => s[5] == "0") ? 1 : 0;
 				a.Gold += gold;
@@ -391,6 +394,7 @@ public static class GameServer
 			{
 				float la = float.Parse(q["La"], CI), lo = float.Parse(q["Lo"], CI);
 				string[] boss = Seed("boss").FirstOrDefault(s => Math.Sqrt(Math.Pow(la - float.Parse(s[2], CI), 2) + Math.Pow(lo - float.Parse(s[3], CI), 2)) <= double.Parse(s[4], CI));
+				a.Boss = boss == null ? a.Boss : Seed("enemy").First(s => s[3] == boss[1]);
 				o.B(boss != null).S(boss == null ? "" : boss[1]).F(boss == null ? 0 : float.Parse(boss[2], CI)).F(boss == null ? 0 : float.Parse(boss[3], CI));
 				return null;
 			}
@@ -428,11 +432,13 @@ public static class GameServer
 		int execute = N(q["ExecuteID"]);
 		if (execute == 0)
 		{
-			// A shuffled draw of at least half the scene's stops, then its last stops, then the plots its choices lead to.
+			// A shuffled draw of at least half the scene's stops, then its last stops, then the finds drawn (the client places
+			// them along the way), then the plots its choices lead to.
 			List<string[]> plots = Seed("plot").Where(s => s[1] == q["Scene"]).ToList();
 			List<string> led = plots.Where(s => s[3] == "1").SelectMany(s => new[] { s[9], s[10] }).ToList();
 			List<string[]> free = plots.Where(s => s[3] != "2" && !led.Contains(s[2])).OrderBy(s => rnd.Next()).ToList();
-			a.Search = free.Take(rnd.Next((free.Count + 1) / 2, free.Count + 1)).Concat(plots.Where(s => s[3] == "2")).ToList();
+			free = free.Take(rnd.Next((free.Count + 1) / 2, free.Count + 1)).ToList();
+			a.Search = free.Where(s => s[3] != "4").Concat(plots.Where(s => s[3] == "2")).Concat(free.Where(s => s[3] == "4")).ToList();
 			a.Search.AddRange(plots.Where(s => a.Search.Exists(c => c[3] == "1" && (c[9] == s[2] || c[10] == s[2]))).ToList());
 			o.I(a.Search.Count).Rec(r => a.Search.ForEach(s =>
 			{
