@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,12 @@ public static class TestGame
 	public static string Boot(int port = -1)
 	{
 		EngineLoop.Reset();
+		// A new process: the game's plain singletons (Role, TaskInfor, MatchInfo...) start over.
+		foreach (Type t in typeof(Role).Assembly.GetTypes())
+		{
+			FieldInfo f = t.ContainsGenericParameters ? null : t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
+			if (f != null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+		}
 		PlayerPrefs.FilePath = Path.GetTempFileName();
 		Player.Start(new[] { "--pref", "ServerHost=127.0.0.1", "--pref", "ServerPort=" + (port < 0 ? Port : port) });
 		return Player.Screen();
