@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,9 +27,12 @@ public static class TestGame
 	public static string Boot(int port = -1, string prefs = null)
 	{
 		EngineLoop.Reset();
-		// A new process: the game's data singletons start empty.
-		foreach (Type t in new[] { typeof(Role), typeof(TaskInfor), typeof(BriroFen.MatchInfo), typeof(BriroFen.GameSetting) })
-			t.GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		// A new process: the game's plain singletons (Role, TaskInfor, MatchInfo...) start over.
+		foreach (Type t in typeof(Role).Assembly.GetTypes())
+		{
+			FieldInfo f = t.ContainsGenericParameters ? null : t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
+			if (f != null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+		}
 		PlayerPrefs.FilePath = prefs ?? Path.GetTempFileName();
 		Player.Start(new[] { "--pref", "ServerHost=127.0.0.1", "--pref", "ServerPort=" + (port < 0 ? Port : port) });
 		return Player.Screen();
