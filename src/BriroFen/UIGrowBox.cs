@@ -61,6 +61,7 @@ namespace BriroFen
 			this.speed = GameUtility.FindDeepChild(this.gameObject,"Detail/Speed").gameObject;
 
 			this.DetailWindow = GameUtility.FindDeepChild(this.gameObject,"Center/DetailWindow").gameObject;
+			this.DetailWindow.SetActive(false); // as the prefab has it, until a slot is clicked
 
 			// When the detail panel is open, the first click only hides it. The box closes on the
 			// next click.

@@ -62,6 +62,10 @@ namespace BriroFen
             gbAnimation = GameUtility.FindDeepChild(gameObject, "Center/Sprite").gameObject;
             btnGuide = GameUtility.FindDeepChild(gameObject, "Center/Sprite/Guide").gameObject;
             twPosition = gbAnimation.GetComponent<TweenPosition>();
+            // As the prefab has them: the weapon list and details hidden, the gold bar empty.
+            GameUtility.FindDeepChild(gameObject, "Center/Sprite/HeroInfo/Weapon/wlist").gameObject.SetActive(false);
+            GameUtility.FindDeepChild(gameObject, "Center/Sprite/HeroInfo/Weapon/WeaponDetail").gameObject.SetActive(false);
+            GameUtility.FindDeepChild<UISlider>(gameObject, "Center/Sprite/HeroInfo/Weapon/WeaponDetail/Info/WeaponGold/Gold").value = 0;
             // The guide button opens the same guide box ("3") that ShowWindow shows on a first
             // start.
             UIEventListener.Get(btnGuide).onClick = (GameObject go) =>
@@ -338,6 +342,8 @@ namespace BriroFen
 
         public void UpdateHeroList()
         {
+            // The items of an earlier opening go first (Destroy takes effect at the end of the frame).
+            for (int i = 0; i < listHero.transform.childCount; i++) GameObject.Destroy(listHero.transform.GetChild(i).gameObject);
             for (int i = 0; i < Role.Instance.Heros.Length; i++)
             {
                 GameObject heroItemObj = (GameObject)GameObject.Instantiate(heroitem, this.transform.position, Quaternion.identity);
@@ -354,6 +360,7 @@ namespace BriroFen
                         Rank(speed, Role.Instance.Heros[heroItemObj.transform.GetComponent<HeroItem>().listid].Speed);
 
                         UpdateSkill(heroid);
+                        WeaponTest();
                     };
                 heroItemObj.transform.parent = listHero.transform;
                 heroItemObj.transform.localScale = new Vector3(1, 1, 1);

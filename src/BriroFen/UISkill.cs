@@ -107,6 +107,8 @@ namespace BriroFen
             {
                 btnSkill[i] = GameUtility.FindDeepChild(gameObject, "Center/Sprite/RightFrame/Skill_" + (i - 7).ToString()).gameObject;
             }
+            // Editor wiring: the prefab numbers the slots 1..12 in their UISkillInfo.
+            for (int i = 0; i < 12; i++) btnSkill[i].GetComponent<UISkillInfo>().skillframeid = i + 1;
 
             scrollView = GameUtility.FindDeepChild<UIScrollView>(gameObject, "LeftAnchor/LeftMain/Container - Left/Scroll View");
 

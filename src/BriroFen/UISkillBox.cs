@@ -90,6 +90,7 @@ namespace BriroFen
 
             // The unlock dialog starts hidden; only a lock click opens it.
             NGUITools.SetActive(UnLockSkill, false);
+            NGUITools.SetActive(ComboSkill, false); // hidden in the prefab too, until a skill is clicked
             UnLockSkillYes = FindDeepChild(UnLockSkill, "btnYes").gameObject;
             UnLockSkillNo = FindDeepChild(UnLockSkill, "btnNo").gameObject;
             UIEventListener.Get(UnLockSkillNo).onClick = delegate (GameObject obj) {

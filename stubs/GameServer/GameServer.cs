@@ -325,7 +325,9 @@ public static class GameServer
 			}
 			case 1025:
 			{
-				List<string[]> abs = Seed("ability").ToList();
+				// A common (通用) ability is listed once under each job of the role's heroes.
+				List<string[]> abs = a.Heroes.Select(h => h.Job).Distinct().SelectMany(j => Seed("ability").Where(s => s[2] == "通用" || s[2] == j)
+					.Select(s => s.Select((f, i) => i == 2 ? j : f).ToArray())).ToList();
 				o.I(abs.Count).Rec(r => abs.ForEach(s => r.I(N(s[1])).S(s[2]).S(s[3]).S(s[4]).I(N(s[5])).S(s[6]).S(s[7]).S(s[8]).S(s[9]).S(s[10])));
 				return null;
 			}
