@@ -22,10 +22,14 @@ public static class TestGame
 		return port;
 	}
 
-	public static string Boot(int port = -1)
+	// prefs: the settings file of an earlier run (the same device), else a new one.
+	public static string Boot(int port = -1, string prefs = null)
 	{
 		EngineLoop.Reset();
-		PlayerPrefs.FilePath = Path.GetTempFileName();
+		// A new process: the game's data singletons start empty.
+		foreach (Type t in new[] { typeof(Role), typeof(TaskInfor), typeof(BriroFen.MatchInfo), typeof(BriroFen.GameSetting) })
+			t.GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		PlayerPrefs.FilePath = prefs ?? Path.GetTempFileName();
 		Player.Start(new[] { "--pref", "ServerHost=127.0.0.1", "--pref", "ServerPort=" + (port < 0 ? Port : port) });
 		return Player.Screen();
 	}
