@@ -149,9 +149,10 @@ public static class GameServer
 		{
 			case 1002:
 			{
-				// A guest account belongs to its device, a chat-app one to its code; either is made on first ask.
+				// A guest account belongs to its device, a chat-app one to its code; either is made on first ask. A code
+				// that is not of the chat app's form (16 hex digits) is refused.
 				string code = q["WeixinCode"], device = q["DeviceID"];
-				if (code == "" && device == "")
+				if (code == "" ? device == "" : code.Length != 16 || !code.All(Uri.IsHexDigit))
 				{
 					o.B(false).S("").S("");
 					return null;

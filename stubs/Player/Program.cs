@@ -165,6 +165,8 @@ public static class Player
 				if (l.enabled && !string.IsNullOrEmpty(l.text)) sb.AppendLine("  " + path + ": \"" + l.text + "\"");
 			foreach (UISprite s in t.GetComponents<UISprite>())
 				if (s.enabled && !string.IsNullOrEmpty(s.spriteName)) sb.AppendLine("  " + path + ": sprite " + s.spriteName);
+			foreach (SpriteRenderer r in t.GetComponents<SpriteRenderer>())
+				if (r.sprite != null) sb.AppendLine("  " + path + ": image " + r.sprite.name);
 			if (Clickable(t.gameObject)) sb.AppendLine("  " + path + ": click");
 		}
 		for (int i = 0; i < t.childCount; i++)
