@@ -25,6 +25,9 @@ public static class TestGame
 	public static string Boot(int port = -1)
 	{
 		EngineLoop.Reset();
+		// A new start of the app: the game's data singletons begin empty again.
+		foreach (Type t in new[] { typeof(Role), typeof(TaskInfor), typeof(BriroFen.MatchInfo), typeof(BriroFen.GameSetting) })
+			t.GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		PlayerPrefs.FilePath = Path.GetTempFileName();
 		Player.Start(new[] { "--pref", "ServerHost=127.0.0.1", "--pref", "ServerPort=" + (port < 0 ? Port : port) });
 		return Player.Screen();
