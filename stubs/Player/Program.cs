@@ -165,6 +165,8 @@ public static class Player
 				if (l.enabled && !string.IsNullOrEmpty(l.text)) sb.AppendLine("  " + path + ": \"" + l.text + "\"");
 			foreach (UISprite s in t.GetComponents<UISprite>())
 				if (s.enabled && !string.IsNullOrEmpty(s.spriteName)) sb.AppendLine("  " + path + ": sprite " + s.spriteName);
+			foreach (UIProgressBar b in t.GetComponents<UIProgressBar>())
+				sb.AppendLine("  " + path + ": bar " + b.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 			if (Clickable(t.gameObject)) sb.AppendLine("  " + path + ": click");
 		}
 		for (int i = 0; i < t.childCount; i++)
