@@ -249,6 +249,20 @@ namespace BriroFen{
             {
                 ResetSkillListAction();
             };
+
+            // The references the prefab wires in the editor: the fight's window, teams and map, each fighter's
+            // action (its match, no target yet) and animation objects.
+            Match match = GameUtility.FindDeepChild<Match>(gameObject, "Center/MatchArea/mapwindows");
+            match.uimatching = transform;
+            match.OneTeam = GameUtility.FindDeepChild(match.gameObject, "herowindows/OneTeam");
+            match.TwoTeam = GameUtility.FindDeepChild(match.gameObject, "herowindows/TwoTeam");
+            match.map = GameUtility.FindDeepChild(match.gameObject, "BGSprite");
+            foreach (Transform h in new[] { match.OneTeam.Find("Hero1"), match.OneTeam.Find("Hero2"), match.TwoTeam.Find("Hero1"), match.TwoTeam.Find("Hero2") })
+            {
+                h.GetComponent<MatchHeroInfo>().MA = GameUtility.FindDeepChild(h.gameObject, "HeroMo/Animation").gameObject;
+                h.Find("Action").GetComponent<MatchAction>().Match = match.transform;
+                h.Find("Action").GetComponent<MatchAction>().Target = null;
+            }
             
         }
 

@@ -1,0 +1,147 @@
+using BriroFen;
+using UnityEngine;
+using Xunit;
+
+// Issue 5: a fight's turn (skill queue, action points, Next, reset, herb, speed, auto fight) and its hits.
+public class TurnTests
+{
+	const string W = "UIMatching/Center/MatchArea/mapwindows/", F = W + "Fight/Content 3/", A = W + "Fight/Content 2/AutoFight/";
+	const string Enemy = W + "herowindows/TwoTeam/Hero1/", Me = W + "herowindows/OneTeam/Hero1/";
+
+	// Into the city, then the house's boss challenge opens the battle window; once the enemies have come in,
+	// the opening ends in Match.FightStart (as the editor joins it).
+	static void Fight()
+	{
+		TestGame.EnterCity();
+		TestGame.Do("send UITrain Challenge 2");
+		TestGame.Do("wait 3");
+		TestGame.Do("send " + W.TrimEnd('/') + " FightStart");
+	}
+
+	static T Get<T>(string path) where T : Component { return Player.Find(path).GetComponent<T>(); }
+	static Match Match() { return Get<Match>(W.TrimEnd('/')); }
+	static MatchHeroInfo Info(string hero) { return Get<MatchHeroInfo>(hero.TrimEnd('/')); }
+	static int Queued() { return Player.Find(F + "SkillChooseArea/SkillList").transform.childCount; }
+
+	[Fact]
+	public void SkillsQueueWhileActionPointsLast()
+	{
+		Fight();
+		Assert.Contains("Content 3/Point: \"17\"", TestGame.Do("click " + F + "HeroSkill/1"));
+		string screen = TestGame.Do("click " + F + "HeroSkill/1");
+		Assert.Contains("Tip: 行动力耗尽", screen);
+		Assert.Contains("SkillList/1(Clone)/Icon: sprite Skill_ID_1", screen);
+		Assert.Contains("Content 3/Point: \"17\"", screen);
+		Assert.Equal(1, Queued());
+	}
+
+	[Fact]
+	public void NextWithAnEmptyQueueAsksForASkill()
+	{
+		Fight();
+		Assert.Contains("Tip: 请选择技能", TestGame.Do("click " + F + "btnNext"));
+		Assert.False(Match().round);
+	}
+
+	[Fact]
+	public void ResetRefundsTheQueue()
+	{
+		Fight();
+		TestGame.Do("click " + F + "HeroSkill/2");
+		Assert.Contains("Content 3/Point: \"11\"", TestGame.Do("click " + F + "HeroSkill/3"));
+		Assert.Contains("Content 3/Point: \"45\"", TestGame.Do("click " + F + "HeroSkill/ResetSkillList"));
+		Assert.Equal(0, Queued());
+	}
+
+	[Fact]
+	public void NextRunsTheRoundWithTheQueuedSkillsInOrder()
+	{
+		Fight();
+		TestGame.Do("click " + Enemy + "HeroMo/cha");
+		Assert.True(Player.Find(Enemy + "HeroMo/cha/TargetSelect") != null);
+		Assert.Equal(Player.Find(Enemy.TrimEnd('/')), Get<MatchAction>(Me + "Action").Target);
+		TestGame.Do("click " + F + "HeroSkill/3");
+		TestGame.Do("click " + F + "HeroSkill/1");
+		UICamera.Click(Player.Find(F + "btnNext"));
+		Assert.True(Match().round);
+		EngineLoop.Run(0.5f);
+		UILabel skill = Player.Find(Me + "HeroMo/Animation/SkillUsing").GetComponent<UILabel>();
+		Assert.Equal("格挡", skill.text);
+		Assert.True(Info(Me).IsReduceDamage);
+		Assert.True(Match().GetComponentInChildren<UISlider>() != null && Get<UISlider>(W + "Tab/timebar").value > 0.1f);
+		EngineLoop.Run(0.7f);
+		Assert.Equal("重击", skill.text);
+		Assert.False(Info(Me).IsReduceDamage);
+		string screen = TestGame.Do("wait 3");
+		Assert.Contains("Tab/timebar: bar 0.00", screen);
+		Assert.Contains("Content 3/Point: \"55\"", screen);
+		Assert.Equal(0, Queued());
+		Assert.False(Match().round);
+		Assert.Equal(1, Match().RoundNum);
+	}
+
+	[Fact]
+	public void HerbHealsUntilNoneLeft()
+	{
+		TestGame.EnterCity();
+		MatchInfo.Instance.RecoverLevel = 2;
+		MatchInfo.Instance.RecoverNum = 1;
+		TestGame.Do("send UITrain Challenge 2");
+		Assert.Contains("btnHeal/recovernum: \"1/3\"", TestGame.Do("wait 3"));
+		Info(Me).SetHeroHp(50);
+		string screen = TestGame.Do("click " + F + "HeroSkill/btnHeal");
+		Assert.Contains("OneTeam/Hero1/HP/Num: \"61\"", screen);
+		Assert.Contains("btnHeal/recovernum: \"0/3\"", screen);
+		Assert.Contains("Tip: 体力回复次数不足", TestGame.Do("click " + F + "HeroSkill/btnHeal"));
+		Assert.Equal(61, Info(Me).GetHeroHp());
+	}
+
+	[Fact]
+	public void SpeedButtonTogglesX1AndX2()
+	{
+		Fight();
+		Assert.Contains("TimeSpeed/speed: \"X2\"", TestGame.Do("click " + W + "Tab/TimeSpeed"));
+		Assert.Equal(2f, Info(Enemy).GetAnimationSpeed());
+		Assert.Contains("TimeSpeed/speed: \"X1\"", TestGame.Do("click " + W + "Tab/TimeSpeed"));
+	}
+
+	[Fact]
+	public void AutoFightRunsTheChosenSlots()
+	{
+		Fight();
+		Assert.Contains("Tip: 请选择技能", TestGame.Do("click " + A + "AutoSkill/setting"));
+		TestGame.Do("click " + A + "AutoSkill/1");
+		string screen = TestGame.Do("click " + A + "SkillChoose/skill2");
+		Assert.Contains("AutoSkill/1/skillicon: sprite Skill_ID_2", screen);
+		Assert.Contains("setting/lb: \"自动战斗中", TestGame.Do("click " + A + "AutoSkill/setting"));
+		Assert.True(Match().AutoFight);
+		Assert.Equal(2, Get<MatchAction>(Me + "Action").sl[0].skillid);
+		TestGame.Do("wait 3");
+		Assert.True(Match().RoundNum >= 1);
+		Assert.Contains("setting/lb: \"开始自动战斗\"", TestGame.Do("click " + A + "AutoSkill/setting"));
+		Assert.False(Match().AutoFight);
+	}
+
+	[Fact]
+	public void AHitLowersTheTargetsHpWithADamageNumberAndZeroHpDies()
+	{
+		Fight();
+		TestGame.Do("click " + Enemy + "HeroMo/cha");
+		MatchAction me = Get<MatchAction>(Me + "Action");
+		me.sl = new[] { new MatchAction.SkillList { skillid = 0, cost = 1 } };
+		me.RoundStart(1);
+		int hp = Info(Enemy).GetHeroHp();
+		Player.Find(Me + "HeroMo/cha").SendMessage("DoDamage");
+		Transform popup = Player.Find(Enemy + "HeroMo/showdamage").transform.GetChild(0);
+		int dealt = hp - Info(Enemy).GetHeroHp();
+		Assert.True(dealt >= 1);
+		Assert.Equal("-" + dealt, popup.GetChild(0).GetComponent<UILabel>().text);
+		Assert.Equal(((float)hp - dealt) / hp, Get<UISlider>(Enemy + "HP").value, 3);
+		Info(Enemy).SetHeroHp(1);
+		me.use = false;
+		me.RoundStart(1);
+		Player.Find(Me + "HeroMo/cha").SendMessage("DoDamage");
+		Assert.Equal(MatchHeroInfo.State.Death, Info(Enemy).nowState);
+		Assert.False(Get<UISprite>(Enemy + "HeroMo/cha").enabled);
+	}
+}
