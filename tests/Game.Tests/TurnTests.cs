@@ -1,3 +1,4 @@
+using System.Linq;
 using BriroFen;
 using UnityEngine;
 using Xunit;
@@ -143,5 +144,108 @@ public class TurnTests
 		Player.Find(Me + "HeroMo/cha").SendMessage("DoDamage");
 		Assert.Equal(MatchHeroInfo.State.Death, Info(Enemy).nowState);
 		Assert.False(Get<UISprite>(Enemy + "HeroMo/cha").enabled);
+	}
+
+	// One blow as a round and its clip give it: the skill fires at once, then the hit event lands; the HP lost.
+	static int Hit(string attacker, int skill, int seed)
+	{
+		MatchAction a = Get<MatchAction>(attacker + "Action");
+		Random.InitState(seed);
+		a.use = false;
+		a.sl = new[] { new MatchAction.SkillList { skillid = skill, cost = 1 } };
+		a.RoundStart(1);
+		MatchHeroInfo t = a.Target.GetComponent<MatchHeroInfo>();
+		int hp = t.GetHeroHp();
+		Player.Find(attacker + "HeroMo/cha").SendMessage("DoDamage");
+		return hp - t.GetHeroHp();
+	}
+
+	static void Sturdy(params string[] heroes)
+	{
+		foreach (string h in heroes) { Info(h).SetHeroMaxHp(10000); Info(h).SetHeroHp(10000); }
+	}
+
+	[Fact]
+	public void DamageRulesDefenceBuffsCriticalHitsAndArea()
+	{
+		Fight();
+		Sturdy(Enemy);
+		int i = Role.Instance.MatchHero1;
+		Role.Instance.Heros[i].weapon.Attack = 100;
+		Role.Instance.Heros[i].weapon.Attri1ID = 0;
+		Role.Instance.Heros[i].weapon.Attri2ValueS = -1f;
+		float up = Info(Me).GetHero().DamageUp, pierce = Info(Me).GetHero().IgnoreDefence;
+		Info(Enemy).SetDamageReduce(0f);
+		Info(Enemy).SetDamageReduceNum(0);
+		int d0 = Hit(Me, 1, 5), pre = (int)(100 * (1 + up));
+		int r = System.Linq.Enumerable.Range(90, 20).Single(x => pre * x / 100 == d0);
+		Info(Enemy).SetDamageReduce(0.5f);
+		Info(Enemy).SetDamageReduceNum(3);
+		Assert.Equal(Mathf.CeilToInt(d0 * (1 - (0.5f - pierce))) - 3, Hit(Me, 1, 5));
+		Info(Enemy).SetDamageReduce(0.99f);
+		Assert.Equal(1, Hit(Me, 1, 5));
+		Info(Enemy).SetDamageReduce(0f);
+		Info(Enemy).SetDamageReduceNum(0);
+		MatchInfo.Instance.BUFFs.Add(new MatchInfo.BUFFData { BUFFID = 1 });
+		MatchInfo.Instance.BUFFs.Add(new MatchInfo.BUFFData { BUFFID = 1 });
+		Assert.Equal((int)(106 * (1 + up)) * r / 100, Hit(Me, 1, 5));
+		MatchInfo.Instance.BUFFs.Clear();
+		Role.Instance.Heros[i].weapon.Attri2ValueS = 1f;
+		Assert.Equal((int)(pre * 1.3f) * r / 100, Hit(Me, 1, 5));
+		Assert.Equal(new Color(1f, 251f / 255f, 109f / 255f), Player.Find(Enemy + "HeroMo/showdamage").transform.GetChild(4).GetChild(0).GetComponent<UILabel>().color);
+		Role.Instance.Heros[i].weapon.Attri2ValueS = -1f;
+		Info(Me).IsAttackAllEnemy = true;
+		Assert.Equal((int)(d0 * 0.6f), Hit(Me, 1, 5));
+	}
+
+	[Fact]
+	public void EnemyHitsOnAGuardingHeroAreReduced()
+	{
+		Fight();
+		Sturdy(Me, W + "herowindows/OneTeam/Hero2/");
+		System.Func<int, int> guarded = skill =>
+		{
+			foreach (string h in new[] { Me, W + "herowindows/OneTeam/Hero2/" })
+			{
+				MatchAction a = Get<MatchAction>(h + "Action");
+				a.sl = new[] { new MatchAction.SkillList { skillid = skill, cost = 10 } };
+				a.RoundStart(5);
+			}
+			return Hit(Enemy, 0, 9);
+		};
+		int plain = guarded(2);
+		Assert.True(plain > 1);
+		Assert.Equal(GameUtility.FloatToInt(Mathf.Max(1, (int)(plain * 0.7f)) * 0.5f), guarded(3));
+	}
+
+	[Fact]
+	public void ActionPointCostsRoundPointsAndRefunds()
+	{
+		Fight();
+		Assert.Equal(new[] { 28, 19, 15 }, new[] { 1, 2, 3 }.Select(k => Get<MatchSkillInfo>(F + "HeroSkill/" + k).GetCost()));
+		UIMatching ui = Player.Find("UIMatching").GetComponent<UIMatching>();
+		UILabel point = Get<UILabel>(F + "Point");
+		Match().RoundNum = 1;
+		ui.ResetPoint();
+		Assert.Equal("55", point.text);
+		Match().RoundNum = 9;
+		ui.ResetPoint();
+		Assert.Equal("100", point.text);
+		Assert.False(ui.PointCost(101));
+		Assert.Contains("行动力耗尽", ShowTip.Recent);
+		Assert.True(ui.PointCost(-15));
+		Assert.Equal("115", point.text);
+		MatchAutoFight auto = Get<MatchAutoFight>(A.TrimEnd('/'));
+		auto.SetSkillList(1, 1);
+		auto.SetSkillList(2, 2);
+		auto.SetSkillList(3, 3);
+		Match().RoundNum = 0;
+		ui.ResetPoint();
+		MatchAction.SkillList[] plan = Get<MatchAction>(Me + "Action").sl;
+		Assert.Equal(new[] { 1, 0, 0 }, plan.Select(e => e.skillid));
+		Assert.Equal(0, plan[1].cost);
+		MatchSkillInfo block = Get<MatchSkillInfo>(F + "HeroSkill/3");
+		block.SetSkillInfo(3, 9, 0, 0, Info(Me).GetHero());
+		Assert.Equal(25, block.GetCost());
 	}
 }
