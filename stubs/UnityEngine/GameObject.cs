@@ -185,9 +185,13 @@ namespace UnityEngine
 			{
 				if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
 				MethodInfo m = EngineLoop.FindMethod(mb.GetType(), methodName, value, true);
+				object v = value;
+				// A number typed as text reaches a method taking an int (an animation event's int, sent by hand).
+				if ((m == null || m.GetParameters().Length == 0) && value is string s && int.TryParse(s, out int n)
+					&& EngineLoop.FindMethod(mb.GetType(), methodName, n, true) is MethodInfo mi && mi.GetParameters().Length == 1) { m = mi; v = n; }
 				if (m == null) continue;
 				any = true;
-				EngineLoop.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
+				EngineLoop.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { v });
 			}
 			return any;
 		}
