@@ -35,6 +35,7 @@ public static class Player
 			if (int.TryParse(kv[1], out n)) PlayerPrefs.SetInt(kv[0], n); else PlayerPrefs.SetString(kv[0], kv[1]);
 		}
 		GameObject root = new GameObject("UI Root");
+		root.transform.localScale = Vector3.one * (2f / 640f); // NGUI's UIRoot: the UI in world units, 2 / its height
 		root.AddComponent<UIManager>();
 		Settle();
 	}
