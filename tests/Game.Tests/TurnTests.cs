@@ -146,6 +146,19 @@ public class TurnTests
 		Assert.False(Get<UISprite>(Enemy + "HeroMo/cha").enabled);
 	}
 
+	[Fact]
+	public void AnAllysMissileHitsWhereItLands()
+	{
+		Fight();
+		TestGame.Do("click " + F + "HeroSkill/3");
+		TestGame.Do("click " + F + "btnNext");
+		int hp = Info(Enemy).GetHeroHp();
+		string ally = W + "herowindows/OneTeam/Hero2/HeroMo/cha";
+		TestGame.Do("send " + ally + " HeroAttack2 3");
+		Assert.True(Info(Enemy).GetHeroHp() < hp);
+		Assert.Equal(0, Player.Find(ally + "/MissilePoint").transform.childCount);
+	}
+
 	// One blow as a round and its clip give it: the skill fires at once, then the hit event lands; the HP lost.
 	static int Hit(string attacker, int skill, int seed)
 	{
