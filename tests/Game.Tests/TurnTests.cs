@@ -58,9 +58,6 @@ public class TurnTests
 	public void NextRunsTheRoundWithTheQueuedSkillsInOrder()
 	{
 		Fight();
-		TestGame.Do("click " + Enemy + "HeroMo/cha");
-		Assert.True(Player.Find(Enemy + "HeroMo/cha/TargetSelect") != null);
-		Assert.Equal(Player.Find(Enemy.TrimEnd('/')), Get<MatchAction>(Me + "Action").Target);
 		TestGame.Do("click " + F + "HeroSkill/3");
 		TestGame.Do("click " + F + "HeroSkill/1");
 		UICamera.Click(Player.Find(F + "btnNext"));
@@ -69,7 +66,7 @@ public class TurnTests
 		UILabel skill = Player.Find(Me + "HeroMo/Animation/SkillUsing").GetComponent<UILabel>();
 		Assert.Equal("格挡", skill.text);
 		Assert.True(Info(Me).IsReduceDamage);
-		Assert.True(Match().GetComponentInChildren<UISlider>() != null && Get<UISlider>(W + "Tab/timebar").value > 0.1f);
+		Assert.True(Get<UISlider>(W + "Tab/timebar").value > 0.1f);
 		EngineLoop.Run(0.7f);
 		Assert.Equal("重击", skill.text);
 		Assert.False(Info(Me).IsReduceDamage);
@@ -79,6 +76,22 @@ public class TurnTests
 		Assert.Equal(0, Queued());
 		Assert.False(Match().round);
 		Assert.Equal(1, Match().RoundNum);
+	}
+
+	[Fact]
+	public void AnEnemyCanBeChosenAsTarget()
+	{
+		TestGame.EnterCity();
+		Player.Find("UITrain").GetComponent<UITrain>().CreateEnemy(1, 1, 2);
+		TestGame.Do("wait 3");
+		TestGame.Do("send " + W.TrimEnd('/') + " FightStart");
+		string other = W + "herowindows/TwoTeam/Hero2/";
+		Assert.Equal(Player.Find(Enemy.TrimEnd('/')), Get<MatchAction>(Me + "Action").Target);
+		TestGame.Do("click " + other + "HeroMo/cha");
+		Assert.Equal(Player.Find(other.TrimEnd('/')), Get<MatchAction>(Me + "Action").Target);
+		Assert.Equal(Player.Find(other.TrimEnd('/')), Get<MatchAction>(W + "herowindows/OneTeam/Hero2/Action").Target);
+		Assert.NotNull(Player.Find(other + "HeroMo/cha/TargetSelect"));
+		Assert.Null(Player.Find(Enemy + "HeroMo/cha/TargetSelect"));
 	}
 
 	[Fact]
@@ -127,7 +140,6 @@ public class TurnTests
 	public void AHitLowersTheTargetsHpWithADamageNumberAndZeroHpDies()
 	{
 		Fight();
-		TestGame.Do("click " + Enemy + "HeroMo/cha");
 		MatchAction me = Get<MatchAction>(Me + "Action");
 		me.sl = new[] { new MatchAction.SkillList { skillid = 0, cost = 1 } };
 		me.RoundStart(1);
