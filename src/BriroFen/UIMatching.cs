@@ -121,6 +121,7 @@ namespace BriroFen{
             {
                 teams.Find(h).GetComponent<MatchHeroInfo>().MA = teams.Find(h + "/HeroMo/Animation").gameObject;
                 teams.Find(h + "/Action").GetComponent<MatchAction>().Match = match.transform;
+                teams.Find(h + "/Action").GetComponent<MatchAction>().Target = null;
             }
 
             UIEventListener.Get(btnGuide).onClick = a =>{

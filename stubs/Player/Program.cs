@@ -35,6 +35,7 @@ public static class Player
 			if (int.TryParse(kv[1], out n)) PlayerPrefs.SetInt(kv[0], n); else PlayerPrefs.SetString(kv[0], kv[1]);
 		}
 		GameObject root = new GameObject("UI Root");
+		root.transform.localScale = Vector3.one * (2f / 640f); // NGUI's UIRoot: the UI in world units, 2 / its height
 		root.AddComponent<UIManager>();
 		Settle();
 	}
@@ -175,6 +176,8 @@ public static class Player
 				if (s.enabled && !string.IsNullOrEmpty(s.spriteName)) sb.AppendLine("  " + path + ": sprite " + s.spriteName);
 			foreach (SpriteRenderer r in t.GetComponents<SpriteRenderer>())
 				if (r.sprite != null) sb.AppendLine("  " + path + ": image " + r.sprite.name);
+			foreach (UIProgressBar b in t.GetComponents<UIProgressBar>())
+				sb.AppendLine("  " + path + ": bar " + b.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 			if (Clickable(t.gameObject)) sb.AppendLine("  " + path + ": click");
 		}
 		for (int i = 0; i < t.childCount; i++)
