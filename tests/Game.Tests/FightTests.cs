@@ -241,7 +241,8 @@ public class FightTests
 		StartFight();
 		MatchInfo.Instance.MatchType = 3;
 		Assert.Contains("下一波来袭", KillAll("TwoTeam"));
-		Do("wait 2");
+		// The wave comes 1.5 s after the tip, then a new search (2 s) and the enemies' entrance (1 s) before the fight.
+		Do("wait 3");
 		Assert.Equal(2, Match.WaveNum);
 		Assert.Equal(MatchInfo.Instance.Enemy.Length == 2, Fighter("TwoTeam", 2).gameObject.activeSelf);
 		Assert.True(Match.Fight);
