@@ -68,8 +68,10 @@ public class Net
 		});
 	}
 
+	// A frame waits for the requests on their way, so each reply is handled at the next frame whatever the server's speed.
 	static void Pump()
 	{
+		for (int i = 0; i < 20000 && InFlight; i++) System.Threading.Thread.Sleep(1);
 		while (true)
 		{
 			Action reply;
