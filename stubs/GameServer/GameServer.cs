@@ -389,7 +389,7 @@ public static class GameServer
 				// fight with a boss gives a book.
 				if (a.Enemies.Count == 0 && a.Boss != null) { a.Enemies.Add(a.Boss); a.Boss = null; }
 				if (a.Enemies.Count == 0) return "no fight to report";
-				int gold = N(q["GoldRate"]) * a.Enemies.Sum(s => N(s[6])), books = q["Result"] == "1" && a.Enemies.Exists(s => s[5] == "0") ? 1 : 0;
+				int gold = N(q["GoldRate"]) * a.Enemies.Sum(s => N(s[6])), books = q["Result"] == "1" && a.Enemies.Exists(s => s[5] == "2") ? 1 : 0;
 				a.Gold += gold;
 				a.Bag["Book_D"] += books;
 				a.Enemies.Clear();
