@@ -6,8 +6,6 @@ public static class Bonjour
 {
 	static bool mapShown;
 	public static bool GuideMaskShown;
-	// The store's answer to Buy; it says unpaid unless a test sets it.
-	public static bool StorePays;
 
 	public static bool GetMapState() { return mapShown; }
 
@@ -44,7 +42,8 @@ public static class Bonjour
 		EngineLoop.BeforeFrame += answer;
 	}
 
-	public static void Buy() { Debug.Log("Bonjour: store purchase " + (StorePays ? "paid" : "not paid")); }
+	// The store answers unpaid: nothing is granted.
+	public static void Buy() { Debug.Log("Bonjour: store purchase not paid"); }
 
 	public static void ShowGuideMask() { GuideMaskShown = true; Debug.Log("Bonjour: guide mask shown"); }
 
