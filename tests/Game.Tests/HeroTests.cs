@@ -183,7 +183,7 @@ public class HeroTests
 		Assert.Contains("Combo1/Skill/choose: sprite frame_skillc_normal", screen);
 		TestGame.Do("click " + Combo + "Combo1/Skill/choose");
 		Assert.True(Player.Find(Combo + "Combo1/Skill/choose/c").activeSelf);
-		TestGame.Do("click UISkillBox/Btns/Close");
+		TestGame.Do("click UISkillBox/Center/Btns/Close");
 		Role.Instance.ComboSkill1 = 0;
 		Reload(1016);
 		Assert.Equal(4, Role.Instance.ComboSkill1);
