@@ -60,7 +60,8 @@ public class FightTests
 	[Fact]
 	public void SearchShowsEventsChainsTakesFindsAndEnds()
 	{
-		StartSearch(e => e.SearchInfoIcon == "gold" && e.Class == 4);
+		// Drawn with a find, and not a choice first (its right button opens its child in place, not the next event).
+		StartSearch(e => e.SearchInfoIcon == "gold" && e.Class == 4 && Role.Instance.SearchInfos[0].Class != 1);
 		var infos = Role.Instance.SearchInfos;
 		string s = Do("show");
 		Assert.Contains(infos[0].SearchInfoLb, s);
