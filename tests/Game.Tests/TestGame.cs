@@ -40,7 +40,9 @@ public static class TestGame
 
 	public static string Do(string command)
 	{
-		return Player.Command(command);
+		string screen = Player.Command(command);
+		Assert.False(screen.StartsWith("no object"), screen);
+		return screen;
 	}
 
 	// A new guest account through create role, the server window and the story, into the city's top bar and house.
