@@ -117,7 +117,7 @@ namespace BriroFen
 
 		public void ShowGuideBox(string msg)
 		{
-			ShowWindow(WindowID.WindowID_GuideBox, w => w.SendMessage("SetMsg", msg));
+			ShowWindow(WindowID.WindowID_GuideBox, w => ((UIGuideBox)w).SetMsg(msg));
 		}
 
 		public void CloseGuideBox(Action onComplete = null)
@@ -129,9 +129,10 @@ namespace BriroFen
 		{
 			ShowWindow(WindowID.WindowID_SkillBox, w =>
 			{
-				w.SendMessage("SetMsg", msg);
-				w.SendMessage("SetType", type);
-				w.SendMessage("SetHeroid", heroid);
+				UISkillBox box = (UISkillBox)w;
+				box.SetMsg(msg);
+				box.SetType(type);
+				box.SetHeroid(heroid);
 			});
 		}
 
@@ -142,7 +143,7 @@ namespace BriroFen
 
 		public void ShowGrowBox(int heroid)
 		{
-			ShowWindow(WindowID.WindowID_GrowBox, w => w.SendMessage("SetHero", heroid));
+			ShowWindow(WindowID.WindowID_GrowBox, w => ((UIGrowBox)w).SetHero(heroid));
 		}
 
 		public void CloseGrowBox(Action onComplete = null)
@@ -154,9 +155,10 @@ namespace BriroFen
 		{
 			ShowWindow(WindowID.WindowID_HeroBox, w =>
 			{
-				w.SendMessage("SetType", type);
-				w.SendMessage("SetOrigin", origin);
-				w.SendMessage("SetOrid", orid);
+				UIHeroBox box = (UIHeroBox)w;
+				box.SetType(type);
+				box.SetOrigin(origin);
+				box.SetOrid(orid);
 			});
 		}
 
@@ -170,8 +172,9 @@ namespace BriroFen
 		{
 			ShowWindow(WindowID.WindowID_MatchResultBox, w =>
 			{
-				w.SendMessage("SetMsg", msg);
-				w.SendMessage("SetLevel", matchID);
+				UIMatchResultBox box = (UIMatchResultBox)w;
+				box.SetMsg(msg);
+				box.SetLevel(matchID);
 			});
 		}
 
