@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace BriroFen
@@ -6,8 +5,6 @@ namespace BriroFen
 	// A short message to the player, on the UI root's "Tip" label, which fades out after a while.
 	public class ShowTip
 	{
-		public static readonly List<string> Recent = new List<string>();
-
 		private const float ShowTime = 1.5f;
 
 		public void showtip(string msg)
@@ -42,7 +39,6 @@ namespace BriroFen
 
 		private void Show(string msg, float time)
 		{
-			Recent.Add(msg);
 			Debug.Log("Tip: " + msg);
 			UIManager ui = UIManager.GetInstance();
 			if (ui == null)

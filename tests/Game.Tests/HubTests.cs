@@ -228,9 +228,9 @@ public class HubTests
 		for (int i = 0; i < 200 && !wood.TaskComplete; i++)
 		{
 			int before = wood.TaskTargets[0].CurNum;
-			ShowTip.Recent.Clear();
+			Debug.Recent.Clear();
 			UICamera.Click(lumber);
-			if (ShowTip.Recent.Contains("得到木料")) { got++; Assert.Equal(before + 1, wood.TaskTargets[0].CurNum); }
+			if (Debug.Recent.Contains("Tip: 得到木料")) { got++; Assert.Equal(before + 1, wood.TaskTargets[0].CurNum); }
 			else { missed++; Assert.Equal(before, wood.TaskTargets[0].CurNum); }
 		}
 		Assert.Equal(3, got);

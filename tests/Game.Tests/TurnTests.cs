@@ -257,7 +257,7 @@ public class TurnTests
 		ui.ResetPoint();
 		Assert.Equal("100", point.text);
 		Assert.False(ui.PointCost(101));
-		Assert.Contains("行动力耗尽", ShowTip.Recent);
+		Assert.Contains("Tip: 行动力耗尽", Debug.Recent);
 		Assert.True(ui.PointCost(-15));
 		Assert.Equal("115", point.text);
 		MatchAutoFight auto = Get<MatchAutoFight>(A.TrimEnd('/'));
