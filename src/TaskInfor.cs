@@ -99,7 +99,7 @@ public class TaskInfor
     // server the new main task step, shows the new task tip and refreshes the task list.
     public void NextTaskAccept(int type, int id, float delay)
     {
-        Runner.Get().StartCoroutine(AcceptLater(type, id, delay));
+        GameMonoHelper.GetInstance().StartCoroutine(AcceptLater(type, id, delay));
     }
 
     private IEnumerator AcceptLater(int type, int id, float delay)
@@ -138,21 +138,5 @@ public class TaskInfor
         param["ExecuteID"] = td.TaskComplete ? 1 : 0;
         param["Process"] = (need == 0 ? 1f : (float)cur / need).ToString(System.Globalization.CultureInfo.InvariantCulture);
         Net.Instance.Send(1023, null, param, false);
-    }
-
-    // Runs the delayed accepts; lives across scene loads.
-    private class Runner : MonoBehaviour
-    {
-        private static Runner runner;
-        public static Runner Get()
-        {
-            if (runner == null)
-            {
-                GameObject go = new GameObject("TaskInforRunner");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                runner = go.AddComponent<Runner>();
-            }
-            return runner;
-        }
     }
 }
