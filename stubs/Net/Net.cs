@@ -22,7 +22,7 @@ public class Net
 	public static bool Pending { get { lock (replies) return inFlight > 0 || replies.Count > 0; } }
 
 	// True while a request is on its way (its reply not yet queued).
-	public static bool InFlight { get { lock (replies) return inFlight > 0; } }
+	static bool InFlight { get { lock (replies) return inFlight > 0; } }
 
 	public static bool TestConnection(string host, int port, int ms)
 	{

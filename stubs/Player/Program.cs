@@ -41,14 +41,12 @@ public static class Player
 	}
 
 	// Runs frames until the replies on their way have come and been handled, then 1.2 seconds more to let the windows
-	// settle. Each frame waits for the requests on their way, so game time does not depend on how fast the server answers.
+	// settle. The network stand-in holds each frame for the requests on their way, so game time does not depend on how
+	// fast the server answers.
 	public static void Settle()
 	{
 		for (int quiet = 0; quiet < 60; quiet = Net.Pending ? 0 : quiet + 1)
-		{
-			for (int i = 0; i < 20000 && Net.InFlight; i++) System.Threading.Thread.Sleep(1);
 			EngineLoop.Step();
-		}
 	}
 
 	public static string Command(string line)
@@ -104,23 +102,21 @@ public static class Player
 		foreach (GameObject root in EngineLoop.Roots)
 		{
 			if (!root.activeInHierarchy) continue;
-			if (path == root.name) return root;
-			if (path.StartsWith(root.name + "/"))
-			{
-				Transform t = Walk(root.transform, path.Substring(root.name.Length + 1));
-				if (t != null) return t.gameObject;
-			}
+			GameObject hit = Below(root.transform, root.name, path);
+			if (hit != null) return hit;
 			foreach (UIBaseWindow w in root.GetComponentsInChildren<UIBaseWindow>(false))
-			{
-				if (path == Name(w)) return w.gameObject;
-				if (path.StartsWith(Name(w) + "/"))
-				{
-					Transform t = Walk(w.transform, path.Substring(Name(w).Length + 1));
-					if (t != null) return t.gameObject;
-				}
-			}
+				if ((hit = Below(w.transform, Name(w), path)) != null) return hit;
 		}
 		return null;
+	}
+
+	// The object at path when path starts with name, the name of t.
+	private static GameObject Below(Transform t, string name, string path)
+	{
+		if (path == name) return t.gameObject;
+		if (!path.StartsWith(name + "/")) return null;
+		Transform found = Walk(t, path.Substring(name.Length + 1));
+		return found == null ? null : found.gameObject;
 	}
 
 	private static Transform Walk(Transform t, string path)

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using BriroFen;
 using UnityEngine;
 using Xunit;
@@ -101,10 +100,7 @@ public class HeroTests
 		TestGame.Do("click " + W);
 		UICamera.Click(Player.Find(Up));
 		while (Net.Pending)
-		{
-			while (Net.InFlight) Thread.Sleep(1);
 			EngineLoop.Step();
-		}
 		EngineLoop.Run(0.5f);
 		UISlider bar = Player.Find(D + "WeaponGold/Gold").GetComponent<UISlider>();
 		Assert.InRange(bar.value, 0.1f, 0.9f);

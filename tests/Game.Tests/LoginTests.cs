@@ -180,10 +180,7 @@ public class LoginTests
 		Assert.False(weixin.GetComponent<BoxCollider>().enabled);
 		// Frame 1: the chat app answers and 1002 goes out; frame 2: its refusal is handled, long before the 1 s timer.
 		for (int i = 0; i < 2; i++)
-		{
-			while (Net.InFlight) System.Threading.Thread.Sleep(1);
 			EngineLoop.Step();
-		}
 		Assert.True(Time.time - clicked < 1f);
 		Assert.True(weixin.GetComponent<BoxCollider>().enabled);
 		Assert.True(youke.GetComponent<BoxCollider>().enabled);
