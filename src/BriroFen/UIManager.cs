@@ -67,8 +67,9 @@ namespace BriroFen
 				// Entering the city: the heroes (then their weapons) and the ability catalogue.
 				Net.Instance.Send(1016, delegate { Net.Instance.Send(1020, null, null); }, null);
 				Net.Instance.Send(1025, null, null);
-				// The friend list and the invites waiting (1027).
+				// The friend list and the invites waiting (1027), and the bag (1013).
 				Net.Instance.Send(1027, null, null);
+				Net.Instance.Send(1013, null, null);
 				// The role (a new role has not loaded it yet) comes before the windows that show it.
 				Net.Instance.Send(1008, delegate
 				{

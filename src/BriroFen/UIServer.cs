@@ -45,6 +45,7 @@ namespace BriroFen
 						UIManager.GetInstance().Sceneid = 1;
 						UIManager.GetInstance().InitWindowManager();
 					}
+					LocalAddHeroHealthy.Instance.IsLogin = true;
 				});
 			};
 			UIEventListener.Get(this.btnReturn).onClick = delegate(GameObject a)

@@ -175,6 +175,7 @@ namespace BriroFen
 			UIEventListener.Get(GameUtility.FindDeepChild(Chat,"BG/close").gameObject).onClick = delegate (GameObject go){
 				HideChatPrivate();
 			};
+			Net.Instance.RegisterPush(4001, ReceiveChatPrivate);
 
 			UIEventListener.Get(GameUtility.FindDeepChild(Train, "BG/close").gameObject).onClick = delegate (GameObject go){
 				HideTrainHouse();

@@ -37,12 +37,11 @@ public class Account
 	public List<Hero> Heroes;
 	public List<Weapon> Weapons;
 	public List<string[]> Search = new List<string[]>(), Enemies = new List<string[]>(), Events = new List<string[]>();
-	public string[] Boss;
 	public HashSet<string> Rewarded = new HashSet<string>();
 	public Dictionary<string, float> Tasks = new Dictionary<string, float>();
 	public Dictionary<string, int> Bag = new Dictionary<string, int>();
 	public List<int> Invites = new List<int>(), Friends = new List<int>();
-	public List<string> Inbox = new List<string>();
+	public List<string[]> Inbox = new List<string[]>();
 }
 
 // A reply being written: ints, shorts, longs and floats little-endian, a byte, a string as int length + UTF-8, and
@@ -104,9 +103,10 @@ public static class GameServer
 		try { error = a == null && id != 1002 && id != 1004 ? "not logged in" : Answer(id, form, a, body, ctx.Response); }
 		catch (Exception e) { error = e.Message; }
 		Reply head = new Reply().I(error == null ? 0 : 1).S(error ?? "").I(id);
-		byte[] h = head.Bytes(), b = error == null ? body.Bytes() : new byte[0];
-		ctx.Response.OutputStream.Write(h, 0, h.Length);
-		ctx.Response.OutputStream.Write(b, 0, b.Length);
+		// One write with its length given: the reply goes out as one piece, not held back waiting for an acknowledgement.
+		byte[] reply = head.Bytes().Concat(error == null ? body.Bytes() : new byte[0]).ToArray();
+		ctx.Response.ContentLength64 = reply.Length;
+		ctx.Response.OutputStream.Write(reply, 0, reply.Length);
 		ctx.Response.Close();
 	}
 
@@ -148,6 +148,12 @@ public static class GameServer
 	{
 		switch (id)
 		{
+			case 0:
+				// The pushes kept for this account, each an action id and its named fields, handed over once.
+				o.I(a.Inbox.Count);
+				a.Inbox.ForEach(m => o.I(4001).I(2).S("FromUserID").S(m[0]).S("Text").S(m[1]));
+				a.Inbox.Clear();
+				return null;
 			case 1002:
 			{
 				// A guest account belongs to its device, a chat-app one to its code; either is made on first ask. A code
@@ -194,10 +200,11 @@ public static class GameServer
 			}
 			case 1011:
 			{
-				// A finished task pays its type's gold once.
+				// A finished task pays the gold of its own reward once: a main task's reward row, an event's reward text.
 				string key = q["TaskType"] + ":" + q["TaskID"];
-				string[] pay = Seed("reward").FirstOrDefault(s => s[1] == q["TaskType"]);
-				if (pay != null && a.Rewarded.Add(key)) a.Gold += N(pay[2]);
+				string[] pay = q["TaskType"] == "2" ? Seed("event").Where(s => s[1] == q["TaskID"]).Select(s => s[5]).FirstOrDefault()?.Split(',')
+					: Seed("reward").Where(s => s[1] == q["TaskType"] && s[2] == q["TaskID"]).Select(s => s[3]).ToArray();
+				if (a.Rewarded.Add(key)) a.Gold += (pay ?? new string[0]).Where(w => w.StartsWith("金币x")).Sum(w => N(w.Substring(3)));
 				o.I(N(q["TaskType"])).I(N(q["TaskID"])).I(a.Gold);
 				return null;
 			}
@@ -380,19 +387,18 @@ public static class GameServer
 				if (kind.Count == 0) kind = all;
 				a.Enemies = kind.Count == 0 ? new List<string[]>() : Enumerable.Range(0, N(q["EnemyNum"])).Select(i => kind[rnd.Next(kind.Count)]).ToList();
 				o.I(a.Enemies.Count).Rec(r => a.Enemies.ForEach(s => r.I(N(s[2])).S(s[3]).S(s[4]).I(N(s[5])).I(N(s[6])).I(N(s[7])).I(N(s[8]))));
-				o.I(N(q["MatchType"]));
+				// The search's boss event (mode 5) is the fights' type 0.
+				o.I(q["MatchType"] == "5" ? 0 : N(q["MatchType"]));
 				return null;
 			}
 			case 2002:
 			{
-				// The fight drawn by 2001 (else the boss that 3001 found) pays GoldRate times its enemies' attack, once; a won
-				// fight with a boss gives a book.
-				if (a.Enemies.Count == 0 && a.Boss != null) { a.Enemies.Add(a.Boss); a.Boss = null; }
+				// Each reported fight is the last one drawn (2001) or the boss that 3001 found, and pays GoldRate times its
+				// enemies' attack; a won fight with a boss gives a book.
 				if (a.Enemies.Count == 0) return "no fight to report";
 				int gold = N(q["GoldRate"]) * a.Enemies.Sum(s => N(s[6])), books = q["Result"] == "1" && a.Enemies.Exists(s => s[5] == "2") ? 1 : 0;
 				a.Gold += gold;
 				a.Bag["Book_D"] += books;
-				a.Enemies.Clear();
 				o.I(gold).I(books);
 				return null;
 			}
@@ -400,7 +406,7 @@ public static class GameServer
 			{
 				float la = float.Parse(q["La"], CI), lo = float.Parse(q["Lo"], CI);
 				string[] boss = Seed("boss").FirstOrDefault(s => Math.Sqrt(Math.Pow(la - float.Parse(s[2], CI), 2) + Math.Pow(lo - float.Parse(s[3], CI), 2)) <= double.Parse(s[4], CI));
-				a.Boss = boss == null ? a.Boss : Seed("enemy").First(s => s[3] == boss[1]);
+				if (boss != null) a.Enemies = new List<string[]> { Seed("enemy").First(s => s[3] == boss[1]) };
 				o.B(boss != null).S(boss == null ? "" : boss[1]).F(boss == null ? 0 : float.Parse(boss[2], CI)).F(boss == null ? 0 : float.Parse(boss[3], CI));
 				return null;
 			}
@@ -419,11 +425,12 @@ public static class GameServer
 			}
 			case 4001:
 			{
-				// A friend with a session gets the text in the inbox; otherwise it is not delivered.
+				// A friend with a session gets the text in the inbox, pushed to it at its next ask (0); otherwise it is not
+				// delivered.
 				int tid = N(q["TargetID"]);
 				Account t = accounts.Find(x => x.Id == tid);
 				string result = t == null || !a.Friends.Contains(tid) ? "fail" : t.Session == null ? "offline" : "success";
-				if (result == "success") t.Inbox.Add(a.Id + ":" + q["Text"]);
+				if (result == "success") t.Inbox.Add(new[] { a.Id.ToString(CI), q["Text"] });
 				o.S(result).S(q["Text"]);
 				return null;
 			}

@@ -16,7 +16,8 @@ public class Net
 	public static readonly Net Instance = new Net();
 	static readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
 	static readonly Queue<Action> replies = new Queue<Action>();
-	static int inFlight;
+	static readonly Dictionary<int, Action<ActionResult>> pushes = new Dictionary<int, Action<ActionResult>>();
+	static int inFlight, frames;
 
 	// True while a request is on its way or a reply waits for the next frame.
 	public static bool Pending { get { lock (replies) return inFlight > 0 || replies.Count > 0; } }
@@ -68,9 +69,40 @@ public class Net
 		});
 	}
 
+	// What the server pushes under actionId goes to callback, on the main thread; a callback whose object is destroyed is
+	// dropped.
+	public void RegisterPush(int actionId, Action<ActionResult> callback)
+	{
+		pushes[actionId] = callback;
+		EngineLoop.BeforeFrame -= Pump;
+		EngineLoop.BeforeFrame += Pump;
+	}
+
+	// Asks the server (action 0) for what it keeps to push: a count, then each an action id and its named string fields.
+	static void Poll()
+	{
+		HttpContent form = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("ActionId", "0") });
+		NetReader r;
+		try { r = new NetReader(0, http.PostAsync("http://" + NetWriter.url + "/", form).Result.Content.ReadAsByteArrayAsync().Result, null); }
+		catch (Exception) { return; }
+		for (int n = r.Success ? r.getInt() : 0; n > 0; n--)
+		{
+			int id = r.getInt();
+			ActionResult result = new ActionResult();
+			for (int f = r.getInt(); f > 0; f--) result[r.readString()] = r.readString();
+			Action<ActionResult> callback;
+			if (pushes.TryGetValue(id, out callback))
+				try { callback(result); }
+				catch (Exception e) { Debug.LogException(e); }
+		}
+	}
+
 	// A frame waits for the requests on their way, so each reply is handled at the next frame whatever the server's speed.
+	// Once a second of frames, with a push callback registered, it asks for the server's pushes.
 	static void Pump()
 	{
+		foreach (int id in pushes.Keys.Where(k => pushes[k].Target is UnityEngine.Object o && !o).ToList()) pushes.Remove(id);
+		if (pushes.Count > 0 && ++frames % 50 == 0) Poll();
 		for (int i = 0; i < 20000 && InFlight; i++) System.Threading.Thread.Sleep(1);
 		while (true)
 		{

@@ -22,6 +22,8 @@ public static class Player
 			Console.WriteLine("> " + line);
 			Console.WriteLine(Command(line));
 		}
+		// As Unity does when the application quits: OnApplicationQuit, then PlayerPrefs saved.
+		Application.Quit();
 	}
 
 	// Applies --pref Key=Value settings and builds the first scene: the UI root with the game's start components.

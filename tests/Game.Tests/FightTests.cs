@@ -144,35 +144,61 @@ public class FightTests
 	}
 
 	[Fact]
-	public void LostFightGoesBackOrContinues()
+	public void ContinueAfterAWinFightsAgainAndThatResultPaysTooThenBackGoesToTheSearch()
 	{
 		StartFight();
-		string s = KillAll("OneTeam");
-		Assert.Contains("失败", s);
-		Assert.Equal(0, PlayerPrefs.GetInt("Hero1HP"));
-		// Continue: the next fight starts with the heroes' saved HP.
-		s = Do("click UIMatchResultBox/Center/Btns/Btn_Continue");
+		int gold = Role.Instance.Gold;
+		Assert.Contains("胜利", KillAll("TwoTeam"));
+		// The next fight's enemies are made by the client; the server pays it as the fight it drew last.
+		string s = Do("click UIMatchResultBox/Center/Btns/Btn_Continue");
 		Assert.DoesNotContain("[UIMatchResultBox]", s);
 		Assert.Contains("[UIMatching]", s);
-		Fighter("OneTeam", 1).SetHeroHp(50);
 		Do("wait 3");
-		KillAll("OneTeam");
+		int won = Role.Instance.Gold;
+		s = KillAll("OneTeam");
+		Assert.Contains("失败", s);
+		Assert.DoesNotContain("服务器请求失败", s);
+		Assert.True(won > gold && Role.Instance.Gold > won);
+		Assert.Equal(0, PlayerPrefs.GetInt("Hero1HP"));
 		s = Do("click UIMatchResultBox/Center/Btns/Btn_Back");
 		Assert.Contains("[UISearch]", s);
 		Assert.DoesNotContain("[UIMatching]", s);
 	}
 
+	// The player saves the settings when it quits at the end of its input: a new start reads the HP of the fight.
 	[Fact]
-	public void BossFromTheMapIsFoughtAndBackGoesToTheHouse()
+	public void QuittingKeepsTheHpOfAFight()
 	{
-		TestGame.EnterCity();
+		StartFight();
+		Fighter("OneTeam", 1).SetHeroHp(30);
+		System.Console.SetIn(new System.IO.StringReader(""));
+		Player.Main(new string[0]);
+		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+		Assert.Equal(30, PlayerPrefs.GetInt("Hero1HP"));
+	}
+
+	// The search's boss event (mode 5), then the boss the map found: each a boss fight that pays, gives the book and
+	// goes back to the house.
+	[Fact]
+	public void BossesOfTheSearchAndTheMapAreFoughtAndBackGoesToTheHouse()
+	{
+		StartSearch();
+		string s = Press(Role.Instance.SearchInfos.FindIndex(e => e.Mode == 5)) + Do("wait 3");
+		Assert.Contains("TwoTeam/Hero1/Img_head: sprite WolfKing", s);
+		Assert.Equal("首领战", MatchInfo.Instance.MatchName);
+		BossWinPaysAndGoesHome();
 		Do("send UITrain(Clone) WorldFind 30.25,120.15");
-		string s = Do("send UITrain(Clone) Challenge 2");
+		s = Do("send UITrain(Clone) Challenge 2");
 		Assert.Contains("TwoTeam/Hero1/Img_head: sprite wolfking", s);
-		Assert.True(UIManager.GetInstance().GetGameWindowScript<UIMatching>(WindowID.WindowID_Matching).GetBoss());
 		Do("wait 3");
+		BossWinPaysAndGoesHome();
+	}
+
+	static void BossWinPaysAndGoesHome()
+	{
+		Assert.True(UIManager.GetInstance().GetGameWindowScript<UIMatching>(WindowID.WindowID_Matching).GetBoss());
 		int gold = Role.Instance.Gold;
-		s = KillAll("TwoTeam");
+		string s = KillAll("TwoTeam");
 		Assert.Contains("胜利", s);
 		Assert.Contains("D级认证", s);
 		Assert.True(Role.Instance.Gold > gold);
@@ -205,29 +231,19 @@ public class FightTests
 		Assert.Contains("战斗失败", Do("click UIMatching/BtnLose"));
 	}
 
+	// A new role's heroes get their HP back after the fight (not during it), enough to fight again.
 	[Fact]
-	public void HeroesRestAfterAFight()
+	public void ANewRolesHeroesRestAfterAFightAndCanFightAgain()
 	{
 		StartFight();
-		// Logging in again from the start window, on the same device.
-		PlayerPrefs.Save();
-		string prefs = PlayerPrefs.FilePath;
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = prefs;
-		Player.Start(new string[0]);
-		Do("click UILoginMenu/Center/Btn_Youke");
-		Assert.True(LocalAddHeroHealthy.Instance.IsLogin);
-		Do("click UIStory/Center/Sprite/Skip");
-		Do("send UITrain(Clone) ShowSearchReady 1");
-		Do("click UITrain/Center/House/SearchReady/BG/Confirm");
-		Press(Role.Instance.SearchInfos.FindIndex(e => e.btnLeft.type == 3));
-		Do("wait 3");
-		Fighter("OneTeam", 1).SetHeroHp(40);
+		Fighter("OneTeam", 1).SetHeroHp(30);
 		Do("wait 10");
-		Assert.Equal(40, PlayerPrefs.GetInt("Hero1HP"));
+		Assert.Equal(30, PlayerPrefs.GetInt("Hero1HP"));
 		KillAll("TwoTeam");
+		Do("click UIMatchResultBox/Center/Btns/Btn_Back");
 		Do("wait 10");
-		Assert.True(PlayerPrefs.GetInt("Hero1HP") > 40);
+		Assert.True(PlayerPrefs.GetInt("Hero1HP") > 30);
+		Assert.Contains("[UIMatching]", Press(Role.Instance.SearchInfos.FindIndex(e => e.btnLeft.type == 3)));
 	}
 
 	// Finish checks: both sides down is lost; a wave fight brings its second wave before the win; time runs out.

@@ -91,7 +91,7 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void AFriendsRowOpensTheChatAndSubmittedTextIsSentAndShown()
+	public void AFriendsRowOpensTheChatAndSubmittedTextIsSentAndReachesTheFriend()
 	{
 		string a, b;
 		int[] ids = MakeFriends(out a, out b);
@@ -99,6 +99,12 @@ public class FriendsTests
 		string s = Do("type " + H + "Chat/Chat Input hello there");
 		Assert.Contains("Grid/chatitem(Clone)/Self/Text: \"hello there\"", s);
 		Assert.Equal("hello there", Role.Instance.Friends[0].ChatTexts[0].Text);
+		// The friend, with no chat open, gets the text pushed: an unread count, and the line in the chat with the sender.
+		SignIn(b);
+		Assert.Contains(H + "RoomInfo/Friend/HaveSig/num: \"1\"", Do("show"));
+		s = Do("click " + Row);
+		Assert.Contains("Chat/BG/ChatList/PlayerOther/Name: \"玩家" + ids[0] + "\"", s);
+		Assert.Contains("Grid/chatitem(Clone)/Other/Text: \"hello there\"", s);
 	}
 
 	[Fact]
@@ -122,7 +128,9 @@ public class FriendsTests
 		TestGame.EnterCity();
 		Do("click " + H + "RoomInfo/village");
 		Assert.Contains("Tip: 获取事件任务！", Do("click " + H + "RoomInfo/bg_village/function/taskhouse"));
-		Role.EventData ev = Role.Instance.Events[0];
+		// Each visit gives one more of the three events.
+		while (!Role.Instance.Events.Exists(e => e.EventName == "狼群出没")) Do("click " + H + "RoomInfo/bg_village/function/taskhouse");
+		Role.EventData ev = Role.Instance.Events.Find(e => e.EventName == "狼群出没");
 		string s = Do("send UITrain ShowEvent " + ev.EventName);
 		Assert.Contains(H + "Event/BG/eventname: \"" + ev.EventName + "\"", s);
 		Assert.Contains(H + "Event/BG/event/eventtarget: \"" + ev.EventTargetName + "\"", s);
@@ -131,6 +139,7 @@ public class FriendsTests
 		Assert.Contains("Tip: 已经接受该任务", Do("send UITrain ShowEvent " + ev.EventName));
 		Assert.Contains("Tip: 完成任务：" + ev.EventName, Do("send UITrain FinishEvent " + ev.EventName));
 		Assert.DoesNotContain(TaskInfor.Instance.Tasks, t => t.TaskType == 2);
+		Assert.Equal(1080, Role.Instance.Gold);
 	}
 
 	[Fact]

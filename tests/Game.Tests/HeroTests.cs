@@ -291,8 +291,7 @@ public class HeroTests
 		string screen = Show(WindowID.WindowID_Infor);
 		Assert.Contains("Attri/Attri_hp: \"100\"", screen);
 		Assert.Contains("Infor/Infor_job: \"剑士\"", screen);
-		// The items come with the login window's 1013; the bag page's cells are the prefab's.
-		Reload(1013);
+		// The bag page's cells are the prefab's.
 		Transform page = GameUtility.FindDeepChild(UIManager.GetInstance().GetGameWindow(WindowID.WindowID_Bag).gameObject, "Center/Sprite/Bag/Items_0");
 		foreach (string cell in new[] { "item_frame_1", "item_frame_2" })
 			new GameObject(cell).transform.SetParent(page, false);

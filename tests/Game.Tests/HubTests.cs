@@ -97,7 +97,7 @@ public class HubTests
 		TaskInfor.Instance.MainTaskAccept(3);
 		screen = TestGame.Do("click " + R + "village");
 		Assert.Contains("Tip: 完成任务：森林中的邂逅3", screen);
-		Assert.Equal(1100, Role.Instance.Gold);
+		Assert.Equal(1200, Role.Instance.Gold);
 		screen = TestGame.Do("wait 2");
 		Assert.Contains("Tip: 接受任务：初次训练", screen);
 		Assert.Contains(R + "Task/Signal: \"新任务\"", screen);
@@ -121,7 +121,7 @@ public class HubTests
 		Assert.False(Train().CheckTask(0, 3));
 		TestGame.Do("wait 3");
 		Assert.Empty(TaskInfor.Instance.Tasks);
-		Assert.Equal(1100, Role.Instance.Gold);
+		Assert.Equal(1300, Role.Instance.Gold);
 		// The wood task, given by another player, pays 1000 steps when done.
 		TestGame.Do("send UITrain PlayerTask 村民");
 		TestGame.Do("send UITrain AcceptPlayerTask 村民");
