@@ -36,7 +36,6 @@ namespace BriroFen
                     if (thehero != null)
                     {
                         GameObject hero = (GameObject)GameObject.Instantiate(thehero);
-                        DontDestroyOnLoad(hero);
                         player = hero.transform;
                         hero.SetActive(true);
                         InitPlayerPosition();

@@ -4,8 +4,8 @@ using UnityEngine;
 namespace BriroFen
 {
 	/// <summary>
-	/// Account login window: register or log in against a fixed server address, then go on to
-	/// server selection.
+	/// Account login window: register or log in against the server that the ServerHost and
+	/// ServerPort settings name, then go on to server selection.
 	/// </summary>
 	public class UILoginwindow : UIBaseWindow, IWindowAnimation
 	{
@@ -76,8 +76,6 @@ namespace BriroFen
 			{
 				if (Net.TestConnection(this.targetIP, this.targetPORT, 1000))
 				{
-					// The address is set again on every click because the menu window points the
-					// request writer at a different server.
 					NetWriter.SetUrl(this.targetIP + ":" + this.targetPORT.ToString());
 					Net.Instance.Send(1004, new Action<ActionResult>(this.LoginCallback), null, true);
 				}

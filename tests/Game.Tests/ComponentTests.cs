@@ -93,7 +93,10 @@ public class BattleComponentTests
 	[InlineData("TopLeft/Btn_Rtn", "战斗失败", true)]
 	public void WinLoseAndReturnLoadTheCityAndShowTheResult(string button, string result, bool heroShown)
 	{
-		GameObject hero = ShowBattle();
+		ShowBattle();
+		// The City scene's hero (scenes are not written), there when the scene has loaded.
+		GameObject hero = new GameObject("Fencer") { tag = "Player" };
+		Object.DontDestroyOnLoad(hero);
 		string screen = TestGame.Do("click UIBattle/" + button);
 		Assert.Contains("== scene: City", screen);
 		Assert.DoesNotContain("[UIBattle]", screen);
