@@ -5,7 +5,6 @@ using UnityEngine;
 public static class Bonjour
 {
 	static bool mapShown;
-	public static bool GuideMaskShown;
 
 	public static bool GetMapState() { return mapShown; }
 
@@ -45,9 +44,9 @@ public static class Bonjour
 	// The store answers unpaid: nothing is granted.
 	public static void Buy() { Debug.Log("Bonjour: store purchase not paid"); }
 
-	public static void ShowGuideMask() { GuideMaskShown = true; Debug.Log("Bonjour: guide mask shown"); }
+	public static void ShowGuideMask() { Debug.Log("Bonjour: guide mask shown"); }
 
-	public static void HideGuideMask() { GuideMaskShown = false; Debug.Log("Bonjour: guide mask hidden"); }
+	public static void HideGuideMask() { Debug.Log("Bonjour: guide mask hidden"); }
 
 	public static void SetEvent(string name, string detail, string rewards) { Debug.Log("Bonjour: map event " + name + ": " + detail + " [" + rewards + "]"); }
 

@@ -5,13 +5,12 @@ using UnityEngine;
 public class UIProgressBar : MonoBehaviour
 {
 	public static UIProgressBar current;
-	public int numberOfSteps;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	protected float mValue = 1f;
 
 	public float value
 	{
-		get { return numberOfSteps > 1 ? Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : mValue; }
+		get { return mValue; }
 		set
 		{
 			float before = this.value;
@@ -88,21 +87,16 @@ public class UIButtonScale : MonoBehaviour { }
 
 public class UIToggle : MonoBehaviour
 {
-	public static List<UIToggle> list = new List<UIToggle>();
 	public static UIToggle current;
-	public int group;
-	public bool startsActive, optionCanBeNone;
+	public bool startsActive;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	bool mIsActive = true, mStarted;
 
 	public bool value
 	{
 		get { return mStarted ? mIsActive : startsActive; }
-		set { if (!mStarted) startsActive = value; else if (group == 0 || value || optionCanBeNone) Set(value); }
+		set { if (!mStarted) startsActive = value; else Set(value); }
 	}
-
-	void OnEnable() { list.Add(this); }
-	void OnDisable() { list.Remove(this); }
 
 	void Start()
 	{
@@ -118,8 +112,6 @@ public class UIToggle : MonoBehaviour
 	{
 		if (!mStarted) { mIsActive = startsActive = state; return; }
 		if (mIsActive == state) return;
-		if (group != 0 && state)
-			foreach (UIToggle t in list.ToArray()) if (t != this && t.group == group) t.Set(false);
 		mIsActive = state;
 		if (!notify || current != null) return;
 		current = this;
@@ -132,7 +124,6 @@ public class UIInput : MonoBehaviour
 {
 	public static UIInput current;
 	public UILabel label;
-	public int characterLimit;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>(), onChange = new List<EventDelegate>();
 	string mValue = "", mDefaultText = "";
 	bool mDoInit = true;
@@ -145,15 +136,12 @@ public class UIInput : MonoBehaviour
 		if (label != null) mDefaultText = label.text;
 	}
 
-	public string defaultText { get { Init(); return mDefaultText; } set { Init(); mDefaultText = value; UpdateLabel(); } }
-
 	public string value
 	{
 		get { Init(); return mValue; }
 		set
 		{
 			Init();
-			if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
 			if (mValue == value) return;
 			mValue = value;
 			UpdateLabel();
@@ -208,41 +196,20 @@ public class UIPopupList : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-	public enum Sorting { None, Alphabetic, Horizontal, Vertical }
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public Sorting sorting = Sorting.None;
-	public int maxPerLine;
-	public float cellWidth = 200f, cellHeight = 200f;
-	public bool hideInactive;
+	public float cellWidth = 200f;
 
 	public bool repositionNow { set { if (value) enabled = true; } }
 
 	protected virtual void Start() { Reposition(); enabled = false; }
 	protected virtual void Update() { Reposition(); enabled = false; }
 
-	public List<Transform> GetChildList()
+	// The children in a row, a cell apart.
+	public void Reposition()
 	{
-		List<Transform> list = new List<Transform>();
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform t = transform.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-		}
-		if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.Compare(a.name, b.name));
-		else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-		else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-		return list;
-	}
-
-	public void Reposition()
-	{
-		List<Transform> list = GetChildList();
-		for (int i = 0; i < list.Count; i++)
-		{
-			int x = maxPerLine > 0 ? i % maxPerLine : i, y = maxPerLine > 0 ? i / maxPerLine : 0;
-			float z = list[i].localPosition.z;
-			list[i].localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, z) : new Vector3(cellWidth * y, -cellHeight * x, z);
+			t.localPosition = new Vector3(cellWidth * i, 0f, t.localPosition.z);
 		}
 	}
 }

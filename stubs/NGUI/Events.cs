@@ -82,22 +82,9 @@ public class EventDelegate
 public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
-	public delegate void BoolDelegate(GameObject go, bool state);
-	public delegate void VectorDelegate(GameObject go, Vector2 delta);
-	public delegate void ObjectDelegate(GameObject go, GameObject obj);
-	public VoidDelegate onSubmit, onClick, onDoubleClick;
-	public BoolDelegate onHover, onPress, onSelect;
-	public VectorDelegate onDrag;
-	public ObjectDelegate onDrop;
+	public VoidDelegate onClick;
 
-	void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
 	void OnClick() { if (onClick != null) onClick(gameObject); }
-	void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
-	void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
-	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
-	void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
-	void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
-	void OnDrop(GameObject go) { if (onDrop != null) onDrop(gameObject, go); }
 
 	public static UIEventListener Get(GameObject go)
 	{

@@ -4,11 +4,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-	public enum Style { Once, Loop, PingPong }
 	public static UITweener current;
-	public Method method = Method.Linear;
-	public Style style = Style.Once;
 	public float delay, duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	bool mStarted;
@@ -25,13 +21,7 @@ public abstract class UITweener : MonoBehaviour
 		if (!mStarted) { delta = 0f; mStarted = true; mStartTime = time + delay; }
 		if (time < mStartTime) return;
 		mFactor += duration == 0f ? mDir : amountPerDelta * delta;
-		if (style == Style.Loop) { if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor); }
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f) { mFactor = 1f - (mFactor - Mathf.Floor(mFactor)); mDir = -mDir; }
-			else if (mFactor < 0f) { mFactor = -mFactor; mFactor -= Mathf.Floor(mFactor); mDir = -mDir; }
-		}
-		if (style != Style.Once || (duration != 0f && mFactor >= 0f && mFactor <= 1f)) { Sample(mFactor, false); return; }
+		if (duration != 0f && mFactor >= 0f && mFactor <= 1f) { Sample(mFactor, false); return; }
 		mFactor = Mathf.Clamp01(mFactor);
 		Sample(mFactor, true);
 		enabled = false;
@@ -48,11 +38,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public void Sample(float factor, bool isFinished)
 	{
-		float val = Mathf.Clamp01(factor);
-		if (method == Method.EaseIn) val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-		else if (method == Method.EaseOut) val = Mathf.Sin(0.5f * Mathf.PI * val);
-		else if (method == Method.EaseInOut) val -= Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
-		OnUpdate(val, isFinished);
+		OnUpdate(Mathf.Clamp01(factor), isFinished);
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
@@ -72,12 +58,6 @@ public abstract class UITweener : MonoBehaviour
 		mStarted = false;
 		mFactor = mDir < 0f ? 1f : 0f;
 		Sample(mFactor, false);
-	}
-
-	public void Toggle()
-	{
-		mDir = mFactor > 0f ? -mDir : 1f;
-		enabled = true;
 	}
 }
 

@@ -8,8 +8,6 @@ using UnityEngine;
 
 public static class Player
 {
-	public static readonly List<string> Tips = new List<string>();
-
 	public static void Main(string[] args)
 	{
 		Console.OutputEncoding = Encoding.UTF8;

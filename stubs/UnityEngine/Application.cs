@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Debug, Application, PlayerPrefs (kept in a file), Resources (shipped text or placeholders).
+// Stand-in for the Unity engine (UnityEngine): Debug, Application, PlayerPrefs (kept in a file), Resources (placeholders).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,17 +21,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
 	public static partial class Application
 	{
 		public static string loadedLevelName { get; internal set; } = "";
-		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform
-		{
-			get { return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer; }
-		}
-		public static event Action quitting;
 
 		public static void LoadLevel(string name) { EngineLoop.LoadScene(name); }
 		public static AsyncOperation LoadLevelAsync(string name)
@@ -45,7 +37,6 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in EngineLoop.behaviours.ToArray()) if (mb.awoken) EngineLoop.Message(mb, "OnApplicationQuit");
 			PlayerPrefs.Save();
-			quitting?.Invoke();
 		}
 	}
 
@@ -89,7 +80,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void Save()
@@ -122,11 +112,6 @@ namespace UnityEngine
 		static Object Make(string path, Type type)
 		{
 			string last = path.Substring(path.LastIndexOf('/') + 1);
-			foreach (string ext in new[] { ".txt", ".json" })
-			{
-				string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-				if (File.Exists(file)) return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(File.ReadAllText(file)) { name = last } : null;
-			}
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				string gkey = "GameObject:" + path;

@@ -10,7 +10,6 @@ namespace UnityEngine
 	}
 	public partial class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
 	}
 
@@ -58,7 +57,6 @@ namespace UnityEngine
 	public partial class Animator : Behaviour
 	{
 		Dictionary<string, float> floats = new Dictionary<string, float>();
-		Dictionary<string, int> ints = new Dictionary<string, int>();
 		Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		internal string state;
 		public float speed { get; set; } = 1f;
@@ -67,13 +65,10 @@ namespace UnityEngine
 		internal override Component CloneComponent()
 		{
 			Animator a = (Animator)base.CloneComponent();
-			a.floats = new Dictionary<string, float>(); a.ints = new Dictionary<string, int>(); a.bools = new Dictionary<string, bool>();
+			a.floats = new Dictionary<string, float>(); a.bools = new Dictionary<string, bool>();
 			return a;
 		}
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
-		public void SetInteger(string name, int value) { ints[name] = value; }
-		public int GetInteger(string name) { return ints.TryGetValue(name, out int v) ? v : 0; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
 		public void SetTrigger(string name) { bools[name] = true; }
@@ -89,15 +84,6 @@ namespace UnityEngine
 	{
 		public static int globalMaximumLOD { get; set; } = int.MaxValue;
 	}
-	public partial class TextAsset : Object
-	{
-		string m_Text;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Text = text; }
-		public string text { get { return m_Text; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
-	}
-
 	// ---- input, screen, settings, immediate-mode GUI
 	public static partial class Input
 	{
@@ -105,9 +91,8 @@ namespace UnityEngine
 	}
 	public static partial class Screen
 	{
-		public static int width { get; private set; } = 1280;
-		public static int height { get; private set; } = 720;
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
+		public static int width { get; } = 1280;
+		public static int height { get; } = 720;
 	}
 	public static partial class QualitySettings
 	{

@@ -154,7 +154,6 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 		public static float unscaledDeltaTime { get { return EngineLoop.FrameTime; } }
 		public static float realtimeSinceStartup { get { return (float)EngineLoop.unscaledTime; } }
-		public static int frameCount { get { return EngineLoop.frame; } }
 	}
 
 	public partial class AsyncOperation : YieldInstruction

@@ -218,9 +218,7 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { foreach (GameObject go in Active()) if (go.tag == tag) return go; return null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { var l = new List<GameObject>(); foreach (GameObject go in Active()) if (go.tag == tag) l.Add(go); return l.ToArray(); }
 
 		// ---- Instantiate: deep copy of the hierarchy, references into it remapped
 		internal GameObject CloneTree(Transform parent, bool worldSpace, Vector3? pos, Quaternion? rot, Dictionary<Object, Object> map)

@@ -95,7 +95,6 @@ namespace UnityEngine
 		{
 			EngineLoop.invokes.Add(new EngineLoop.Invocation { target = this, method = methodName, due = EngineLoop.time + time, rate = repeatRate });
 		}
-		public void CancelInvoke() { EngineLoop.invokes.RemoveAll(i => i.target == this); }
 		public void CancelInvoke(string methodName) { EngineLoop.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
 		public bool IsInvoking() { return EngineLoop.invokes.Exists(i => i.target == this); }
 		public bool IsInvoking(string methodName) { return EngineLoop.invokes.Exists(i => i.target == this && i.method == methodName); }
