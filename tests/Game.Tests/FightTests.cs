@@ -60,20 +60,18 @@ public class FightTests
 	[Fact]
 	public void SearchShowsEventsChainsTakesFindsAndEnds()
 	{
-		// Drawn with a find, and not a choice first (its right button opens its child in place, not the next event).
-		StartSearch(e => e.SearchInfoIcon == "gold" && e.Class == 4 && Role.Instance.SearchInfos[0].Class != 1);
+		// Drawn with a find and a choice, and not a choice first (its right button opens its child in place, not the next
+		// event).
+		StartSearch(e => e.SearchInfoIcon == "gold" && e.Class == 4 && Role.Instance.SearchInfos[0].Class != 1 && Role.Instance.SearchInfos.Exists(x => x.Class == 1));
 		var infos = Role.Instance.SearchInfos;
 		string s = Do("show");
 		Assert.Contains(infos[0].SearchInfoLb, s);
 		Assert.Contains(infos[1].SearchInfoLb, Press(0, Right).Replace(infos[0].SearchInfoLb, ""));
 		// A choice opens its child in place.
 		int c = infos.FindIndex(e => e.Class == 1);
-		if (c >= 0)
-		{
-			var child = Role.Instance.SearchInfos_son.Find(e => e.ID == infos[c].btnLeft.plotid);
-			Assert.Contains(child.SearchInfoLb, Press(c));
-			Assert.Same(child, infos[c]);
-		}
+		var child = Role.Instance.SearchInfos_son.Find(e => e.ID == infos[c].btnLeft.plotid);
+		Assert.Contains(child.SearchInfoLb, Press(c));
+		Assert.Same(child, infos[c]);
 		// Herbs are picked up only up to the limit.
 		MatchInfo.Instance.RecoverNum = MatchInfo.Instance.MaxRecoverNum - 1;
 		var gold = infos.Find(e => e.SearchInfoIcon == "gold" && e.Class == 4);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using BriroFen;
 using UnityEngine;
 using Xunit;
@@ -13,9 +14,7 @@ public class FriendsTests
 	// Signs in on the device whose settings are in prefs (a new one makes an account) and goes into the city.
 	static string SignIn(string prefs, string button = "Btn_Youke")
 	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = prefs;
-		Player.Start(new[] { "--pref", "ServerHost=127.0.0.1", "--pref", "ServerPort=" + TestGame.Port });
+		TestGame.Boot(-1, prefs);
 		string s = Do("click UILoginMenu/Center/" + button);
 		if (s.Contains("[UICreateRole]"))
 		{
@@ -204,10 +203,12 @@ public class FriendsTests
 	public void VipPayIsAnsweredUnpaidAndGrantsNothing()
 	{
 		TestGame.EnterCity();
-		int gold = Role.Instance.Gold, steps = PlayerPrefs.GetInt("StepNum");
+		int gold = Role.Instance.Gold, steps = PlayerPrefs.GetInt("StepNum"), items = Role.Instance.Items.Sum(i => i.Num);
 		Do("send UITrain ShowVip");
-		Assert.Contains("Bonjour: store purchase not paid", Do("click " + H + "Vip/BG/pay"));
+		Do("click " + H + "Vip/BG/pay");
+		Do("wait 5");
 		Assert.Equal(gold, Role.Instance.Gold);
 		Assert.Equal(steps, PlayerPrefs.GetInt("StepNum"));
+		Assert.Equal(items, Role.Instance.Items.Sum(i => i.Num));
 	}
 }

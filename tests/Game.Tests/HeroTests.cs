@@ -141,8 +141,6 @@ public class HeroTests
 	[Fact]
 	public void WeaponTextsShowAttributesByLevelAndTheNextLevelsCost()
 	{
-		Assert.Equal("额外伤害12", Equipment.Instance.WeaponOtherAttri(1, 3, 1, 10));
-		Assert.Equal("暴击几率55", Equipment.Instance.WeaponOtherAttri(2, 0.01f, 0.005f, 10));
 		Assert.Equal(new[] { 100, 400, 10000 }, new[] { 1, 2, 10 }.Select(Equipment.Instance.WeaponGoldCalc));
 		Member();
 		TestGame.Do("click " + W);

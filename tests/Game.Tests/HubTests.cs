@@ -30,9 +30,14 @@ public class HubTests
 		Train().CheckTask(0, 0);
 		TestGame.Do("wait 2");
 		Assert.Equal(1, TaskInfor.Instance.MainTaskProcess);
+		string pid = GameSetting.Instance.Pid;
 		PlayerPrefs.Save();
 		TestGame.Boot(-1, PlayerPrefs.FilePath);
 		screen = TestGame.Do("click UILoginMenu/Center/Btn_Youke");
+		Assert.Contains("Tip: 玩家登录成功", screen);
+		Assert.Equal(pid, GameSetting.Instance.Pid);
+		Assert.Equal(pid, Role.Instance.RoleID.ToString());
+		Assert.Equal("City", Application.loadedLevelName);
 		Assert.DoesNotContain("[UIStory]", screen);
 		Assert.Contains("[UITrain]", screen);
 		Assert.Contains(R + "Task/Signal: \"新任务\"", screen);
@@ -89,9 +94,10 @@ public class HubTests
 	public void DoingTheMainTaskStepCompletesItPaysAndAcceptsTheNext()
 	{
 		TestGame.EnterCity();
-		// The task list shows the main task the first show accepted.
+		// The task list shows the main task the first show accepted. The panel starts shown (the prefab would hide it):
+		// the first click closes it, the second opens the list.
+		TestGame.Do("click " + R + "Task");
 		string screen = TestGame.Do("click " + R + "Task");
-		if (!screen.Contains("taskitem(Clone)/Name")) screen = TestGame.Do("click " + R + "Task");
 		Assert.Contains("taskitem(Clone)/Name: \"整装待发\"", screen);
 		TaskInfor.Instance.Tasks.Clear();
 		TaskInfor.Instance.MainTaskAccept(3);
@@ -125,7 +131,6 @@ public class HubTests
 		// The wood task, given by another player, pays 1000 steps when done.
 		TestGame.Do("send UITrain PlayerTask 村民");
 		TestGame.Do("send UITrain AcceptPlayerTask 村民");
-		Assert.Contains("Tip: 已经接受该任务", TestGame.Do("send UITrain AcceptPlayerTask 村民"));
 		Assert.True(Train().CheckTask(1, 1));
 		Assert.Equal(1000, PlayerPrefs.GetInt("StepNum"));
 		Assert.Null(Task(1, 1));

@@ -34,7 +34,7 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void CreateRoleGoesThroughTheServerWindowToTheCityStory()
+	public void CreateRoleGoesThroughTheServerWindowToTheCityStoryWhosePagesShowTextAndImageAndTheLastCloses()
 	{
 		TestGame.Boot();
 		TestGame.Do("click UILoginMenu/Center/Btn_Youke");
@@ -43,15 +43,6 @@ public class LoginTests
 		Assert.Equal("City", Application.loadedLevelName);
 		Assert.Contains("[UIStory]", screen);
 		Assert.DoesNotContain("[UIServer]", screen);
-	}
-
-	[Fact]
-	public void StoryPagesShowTextAndImageAndTheLastPageCloses()
-	{
-		TestGame.Boot();
-		TestGame.Do("click UILoginMenu/Center/Btn_Youke");
-		TestGame.Do("click UICreateRole/RightAnchor/BtnLevel");
-		string screen = TestGame.Do("click UIServer/Center/Sprite/Server/ServerName");
 		Assert.Contains(Story + "Lb: \"当不列颠的统治者", screen);
 		Assert.Contains(Story + "Image: image Start0", screen);
 		screen = TestGame.Do("click " + Story + "Background");
@@ -64,26 +55,6 @@ public class LoginTests
 		Assert.DoesNotContain("[UIStory]", screen);
 		Assert.Contains("[UITopBar]", screen);
 		Assert.Equal(1, UIManager.GetInstance().Sceneid);
-	}
-
-	[Fact]
-	public void GuestLoginAgainOnTheSameDeviceLoadsTheRoleAndSkipsTheStory()
-	{
-		TestGame.EnterCity();
-		string device = PlayerPrefs.GetString("DeviceID"), pid = GameSetting.Instance.Pid;
-		// The role moves on to main task 1, as the house does when task 0 is rewarded.
-		TaskInfor.Instance.NextTaskAccept(0, 1, 0f);
-		Player.Settle();
-		TestGame.Boot();
-		PlayerPrefs.SetString("DeviceID", device);
-		string screen = TestGame.Do("click UILoginMenu/Center/Btn_Youke");
-		Assert.Contains("Tip: 玩家登录成功", screen);
-		Assert.Equal(pid, GameSetting.Instance.Pid);
-		Assert.Equal(pid, Role.Instance.RoleID.ToString());
-		Assert.Equal(1, TaskInfor.Instance.MainTaskProcess);
-		Assert.Equal("City", Application.loadedLevelName);
-		Assert.DoesNotContain("[UIStory]", screen);
-		Assert.Contains("[UITopBar]", screen);
 	}
 
 	[Fact]
@@ -154,7 +125,7 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void BackFromCreateRoleTheMenuTakesClicksAndTheRoleNowExists()
+	public void BackFromCreateRoleTheMenuTakesClicksAndTheNextLoginReadsTheRoleInOrder()
 	{
 		TestGame.Boot();
 		TestGame.Do("click UILoginMenu/Center/Btn_Youke");
@@ -167,6 +138,13 @@ public class LoginTests
 		screen = TestGame.Do("click UILoginMenu/Center/Btn_Youke");
 		Assert.Contains("Tip: 玩家登录成功", screen);
 		Assert.Contains("[UIStory]", screen);
+		Role r = Role.Instance;
+		Assert.Equal(GameSetting.Instance.Pid, r.UserID.ToString());
+		Assert.Equal(new object[] { 1000, 1, "玩家" + r.RoleID, "Fencer", "剑士", "见习", 100, 50 },
+			new object[] { r.Gold, r.LvNum, r.RoleName, r.HeadImg, r.Job, r.Rank, r.LifeMaxNum, r.EnergyMaxNum });
+		Assert.Equal(new[] { 5, 5, 5, 5, 5, 5, 0, 0 }, new[] { r.Str, r.Dex, r.Bod, r.Vit, r.Wil, r.Luc, r.XiuAddHP, r.XiuAddLuc });
+		Assert.Equal(new[] { -1, -1, -1, -1 }, new[] { r.Skill1, r.Skill2, r.Skill3, r.Skill4 });
+		Assert.Equal(0, TaskInfor.Instance.MainTaskProcess);
 	}
 
 	[Fact]
@@ -186,21 +164,5 @@ public class LoginTests
 		Assert.True(youke.GetComponent<BoxCollider>().enabled);
 		Assert.Equal("expired", GameSetting.Instance.WeixinCode);
 		Assert.Null(GameSetting.Instance.Pid);
-	}
-
-	[Fact]
-	public void RoleInfoIsReadInOrderIntoRoleAndTasks()
-	{
-		TestGame.Boot();
-		TestGame.Do("click UILoginMenu/Center/Btn_Youke");
-		TestGame.Do("click UICreateRole/TopLeft/Btn_Rtn");
-		TestGame.Do("click UILoginMenu/Center/Btn_Youke");
-		Role r = Role.Instance;
-		Assert.Equal(GameSetting.Instance.Pid, r.UserID.ToString());
-		Assert.Equal(new object[] { 1000, 1, "玩家" + r.RoleID, "Fencer", "剑士", "见习", 100, 50 },
-			new object[] { r.Gold, r.LvNum, r.RoleName, r.HeadImg, r.Job, r.Rank, r.LifeMaxNum, r.EnergyMaxNum });
-		Assert.Equal(new[] { 5, 5, 5, 5, 5, 5, 0, 0 }, new[] { r.Str, r.Dex, r.Bod, r.Vit, r.Wil, r.Luc, r.XiuAddHP, r.XiuAddLuc });
-		Assert.Equal(new[] { -1, -1, -1, -1 }, new[] { r.Skill1, r.Skill2, r.Skill3, r.Skill4 });
-		Assert.Equal(0, TaskInfor.Instance.MainTaskProcess);
 	}
 }

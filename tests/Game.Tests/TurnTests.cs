@@ -9,14 +9,13 @@ public class TurnTests
 	const string W = "UIMatching/Center/MatchArea/mapwindows/", F = W + "Fight/Content 3/", A = W + "Fight/Content 2/AutoFight/";
 	const string Enemy = W + "herowindows/TwoTeam/Hero1/", Me = W + "herowindows/OneTeam/Hero1/";
 
-	// Into the city, then the house's boss challenge opens the battle window; once the enemies have come in,
-	// the opening ends in Match.FightStart (as the editor joins it).
+	// Into the city, then the house's boss challenge opens the battle window; the fight starts once the enemies have
+	// come in.
 	static void Fight()
 	{
 		TestGame.EnterCity();
 		TestGame.Do("send UITrain Challenge 2");
 		TestGame.Do("wait 3");
-		TestGame.Do("send " + W.TrimEnd('/') + " FightStart");
 	}
 
 	static T Get<T>(string path) where T : Component { return Player.Find(path).GetComponent<T>(); }
@@ -84,7 +83,6 @@ public class TurnTests
 		TestGame.EnterCity();
 		Player.Find("UITrain").GetComponent<UITrain>().CreateEnemy(1, 1, 2);
 		TestGame.Do("wait 3");
-		TestGame.Do("send " + W.TrimEnd('/') + " FightStart");
 		string other = W + "herowindows/TwoTeam/Hero2/";
 		Assert.Equal(Player.Find(Enemy.TrimEnd('/')), Get<MatchAction>(Me + "Action").Target);
 		TestGame.Do("click " + other + "HeroMo/cha");
