@@ -202,9 +202,9 @@ public static class GameServer
 			{
 				// A finished task pays the gold of its own reward once: a main task's reward row, an event's reward text.
 				string key = q["TaskType"] + ":" + q["TaskID"];
-				string[] pay = q["TaskType"] == "2" ? Seed("event").Where(s => s[1] == q["TaskID"]).Select(s => s[5]).FirstOrDefault()?.Split(',')
-					: Seed("reward").Where(s => s[1] == q["TaskType"] && s[2] == q["TaskID"]).Select(s => s[3]).ToArray();
-				if (a.Rewarded.Add(key)) a.Gold += (pay ?? new string[0]).Where(w => w.StartsWith("金币x")).Sum(w => N(w.Substring(3)));
+				IEnumerable<string> pay = (q["TaskType"] == "2" ? Seed("event").Where(s => s[1] == q["TaskID"]).Select(s => s[5])
+					: Seed("reward").Where(s => s[1] == q["TaskType"] && s[2] == q["TaskID"]).Select(s => s[3])).SelectMany(r => r.Split(','));
+				if (a.Rewarded.Add(key)) a.Gold += pay.Where(w => w.StartsWith("金币x")).Sum(w => N(w.Substring(3)));
 				o.I(N(q["TaskType"])).I(N(q["TaskID"])).I(a.Gold);
 				return null;
 			}

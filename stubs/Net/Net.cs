@@ -79,6 +79,7 @@ public class Net
 	}
 
 	// Asks the server (action 0) for what it keeps to push: a count, then each an action id and its named string fields.
+	// Each push is queued with the replies, for the frame's pump to hand over.
 	static void Poll()
 	{
 		HttpContent form = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("ActionId", "0") });
@@ -92,8 +93,7 @@ public class Net
 			for (int f = r.getInt(); f > 0; f--) result[r.readString()] = r.readString();
 			Action<ActionResult> callback;
 			if (pushes.TryGetValue(id, out callback))
-				try { callback(result); }
-				catch (Exception e) { Debug.LogException(e); }
+				lock (replies) replies.Enqueue(() => callback(result));
 		}
 	}
 
