@@ -393,12 +393,14 @@ public static class GameServer
 			}
 			case 2002:
 			{
-				// Each reported fight is the last one drawn (2001) or the boss that 3001 found, and pays GoldRate times its
-				// enemies' attack; a won fight with a boss gives a book.
+				// A reported fight is the one drawn (2001) or the boss that 3001 found; a report without a new draw is Continue's
+				// fight, one enemy of id 1 (the client's UpdateEnemy). It pays GoldRate times its enemies' attack; a won fight
+				// with a boss gives a book.
 				if (a.Enemies.Count == 0) return "no fight to report";
 				int gold = N(q["GoldRate"]) * a.Enemies.Sum(s => N(s[6])), books = q["Result"] == "1" && a.Enemies.Exists(s => s[5] == "2") ? 1 : 0;
 				a.Gold += gold;
 				a.Bag["Book_D"] += books;
+				a.Enemies = Seed("enemy").Where(s => s[2] == "1").ToList();
 				o.I(gold).I(books);
 				return null;
 			}

@@ -147,7 +147,7 @@ public class FightTests
 		StartFight();
 		int gold = Role.Instance.Gold;
 		Assert.Contains("胜利", KillAll("TwoTeam"));
-		// The next fight's enemies are made by the client; the server pays it as the fight it drew last.
+		// The next fight's enemies are made by the client (one 灰狼); the server pays it as that.
 		string s = Do("click UIMatchResultBox/Center/Btns/Btn_Continue");
 		Assert.DoesNotContain("[UIMatchResultBox]", s);
 		Assert.Contains("[UIMatching]", s);
@@ -156,7 +156,8 @@ public class FightTests
 		s = KillAll("OneTeam");
 		Assert.Contains("失败", s);
 		Assert.DoesNotContain("服务器请求失败", s);
-		Assert.True(won > gold && Role.Instance.Gold > won);
+		Assert.True(won > gold);
+		Assert.Equal(won + 1, Role.Instance.Gold);
 		Assert.Equal(0, PlayerPrefs.GetInt("Hero1HP"));
 		s = Do("click UIMatchResultBox/Center/Btns/Btn_Back");
 		Assert.Contains("[UISearch]", s);
@@ -176,7 +177,7 @@ public class FightTests
 	}
 
 	// The search's boss event (mode 5), then the boss the map found: each a boss fight that pays, gives the book and
-	// goes back to the house.
+	// goes back to the house. Continue after a boss fights one 灰狼 and is paid as that: 5 x its attack 1, no book.
 	[Fact]
 	public void BossesOfTheSearchAndTheMapAreFoughtAndBackGoesToTheHouse()
 	{
@@ -184,15 +185,24 @@ public class FightTests
 		string s = Press(Role.Instance.SearchInfos.FindIndex(e => e.Mode == 5)) + Do("wait 3");
 		Assert.Contains("TwoTeam/Hero1/Img_head: sprite WolfKing", s);
 		Assert.Equal("首领战", MatchInfo.Instance.MatchName);
-		BossWinPaysAndGoesHome();
+		BossWinPays();
+		Do("click UIMatchResultBox/Center/Btns/Btn_Continue");
+		Do("wait 3");
+		int gold = Role.Instance.Gold;
+		s = KillAll("TwoTeam");
+		Assert.Contains("胜利", s);
+		Assert.DoesNotContain("D级认证", s);
+		Assert.Equal(gold + 5, Role.Instance.Gold);
+		GoesHome();
 		Do("send UITrain(Clone) WorldFind 30.25,120.15");
 		s = Do("send UITrain(Clone) Challenge 2");
 		Assert.Contains("TwoTeam/Hero1/Img_head: sprite wolfking", s);
 		Do("wait 3");
-		BossWinPaysAndGoesHome();
+		BossWinPays();
+		GoesHome();
 	}
 
-	static void BossWinPaysAndGoesHome()
+	static void BossWinPays()
 	{
 		Assert.True(UIManager.GetInstance().GetGameWindowScript<UIMatching>(WindowID.WindowID_Matching).GetBoss());
 		int gold = Role.Instance.Gold;
@@ -200,7 +210,11 @@ public class FightTests
 		Assert.Contains("胜利", s);
 		Assert.Contains("D级认证", s);
 		Assert.True(Role.Instance.Gold > gold);
-		s = Do("click UIMatchResultBox/Center/Btns/Btn_Back");
+	}
+
+	static void GoesHome()
+	{
+		string s = Do("click UIMatchResultBox/Center/Btns/Btn_Back");
 		Assert.Contains("[UITrain]", s);
 		Assert.DoesNotContain("[UISearch]", s);
 	}
