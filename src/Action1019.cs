@@ -18,9 +18,8 @@ public class Action1019 : BaseAction {
         heroid = Convert.ToInt32(actionParam.Get<string>("HeroID"));
         writer.writeInt32("HeroID", heroid);
         writer.writeInt32("TrainID", Convert.ToInt32(actionParam.Get<string>("TrainID")));
-        // TrainBUFF is parsed as an integer and then sent as a float, so a fractional value in the
-        // parameter makes Convert.ToInt32 throw.
-        writer.writeFloat("TrainBUFF", Convert.ToInt32(actionParam.Get<string>("TrainBUFF")));
+        // TrainBUFF is sent as a float, so a fractional value in the parameter keeps its fraction.
+        writer.writeFloat("TrainBUFF", Convert.ToSingle(actionParam.Get<string>("TrainBUFF")));
         writer.writeInt32("CostGold",Convert.ToInt32(actionParam.Get<string>("CostGold")));
     }
 

@@ -186,8 +186,9 @@ public class Action1026 : BaseAction {
     {
         List<Role.SearchInfoData> OSInfo = SInfo;
         Role.Instance.SearchInfos_son = new List<Role.SearchInfoData>();
-        // A Class 4 event after the last Class 2 event is moved to a random place in front of it.
-        // index is -1 when there is no Class 2 event.
+        // A Class 4 event after the last Class 2 event is moved to a random place in front of it;
+        // slot i then holds an event already walked past. index is -1 when there is no Class 2
+        // event.
         int index = OSInfo.FindLastIndex(t => t.Class == 2);
         for (int i = 0; i < OSInfo.Count; i++)
         {
@@ -198,15 +199,18 @@ public class Action1026 : BaseAction {
                 OSInfo.Insert(NGUITools.RandomRange(0, index), tempdata);
             }
             // The prev and next targets of a Class 1 event are moved out of the main list into
-            // SearchInfos_son, in pairs. A target that is not found adds null.
-            if (OSInfo[i].Class == 1)
+            // SearchInfos_son, in pairs. A target that is not found adds null. A target taken from
+            // in front of i moves the events after it back, so i steps back with them.
+            else if (OSInfo[i].Class == 1)
             {
                 Role.SearchInfoData tempdata = OSInfo.Find(t => t.ID == OSInfo[i].btnLeft.plotid);
                 Role.Instance.SearchInfos_son.Add(tempdata);
                 Role.SearchInfoData tempdata2 = OSInfo.Find(t => t.ID == OSInfo[i].btnRight.plotid);
                 Role.Instance.SearchInfos_son.Add(tempdata2);
+                int pre = OSInfo.IndexOf(tempdata), next = OSInfo.IndexOf(tempdata2);
                 OSInfo.Remove(tempdata);
                 OSInfo.Remove(tempdata2);
+                i -= (pre >= 0 && pre < i ? 1 : 0) + (next >= 0 && next < i && next != pre ? 1 : 0);
             }
         }
         return OSInfo;

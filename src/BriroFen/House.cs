@@ -87,7 +87,7 @@ namespace BriroFen
                 int n = a.Length;
                 for (int i = 0; i < count; i++)
                 {
-                    int pick = (int)(Random.value * n);
+                    int pick = Random.Range(0, n);
                     have[i] = a[pick];
                     // The picked slot is filled with the last unpicked value and the range
                     // shrinks, so no index is picked twice.

@@ -43,6 +43,8 @@ namespace BriroFen
 			this.btnYouke = GameUtility.FindDeepChild(base.gameObject, "Center/Btn_Youke").gameObject;
 			this.btnInfor = GameUtility.FindDeepChild(base.gameObject, "LeftBottom/Btns/Btn_Infor").gameObject;
 			this.btnWeixin = GameUtility.FindDeepChild(base.gameObject, "Center/Btn_Weixin").gameObject;
+			// The buttons' slide tweens, which ShowBtns and HideBtns play.
+			this.twPositions = base.GetComponentsInChildren<TweenPosition>(true);
 			UIManager.GetInstance().baseFont = GameUtility.FindDeepChild<UILabel>(base.gameObject, "Center/Btn_Switch/lb").trueTypeFont;
 			UIManager.GetInstance().FixBrokenWord();
 			UIEventListener.Get(this.btnInfor).onClick = delegate(GameObject a)
@@ -139,9 +141,14 @@ namespace BriroFen
 
 		private void LoginCallback(ActionResult actionResult)
 		{
-			// GuideID 1005 sends the account to character creation and stops here, leaving buttons
-			// to the one-second timer.
-			if (actionResult != null && actionResult.Get<int>("GuideID") == 1005)
+			// A failed login gives the buttons back at once. GuideID 1005 sends the account to
+			// character creation and stops here, leaving buttons to the one-second timer.
+			if (actionResult == null)
+			{
+				this.SwitchON();
+				return;
+			}
+			if (actionResult.Get<int>("GuideID") == 1005)
 			{
 				UIManager.GetInstance().ShowWindow(WindowID.WindowID_CreateRole, null);
 				return;

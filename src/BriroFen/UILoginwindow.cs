@@ -159,9 +159,13 @@ namespace BriroFen
 
 		private void LoginCallback(ActionResult actionResult)
 		{
-			// GuideID 1005 means a new account; it goes to character creation and skips server
-			// selection and the 1013 request.
-			if (actionResult != null && actionResult.Get<int>("GuideID") == 1005)
+			// A failed login stops here. GuideID 1005 means a new account; it goes to character
+			// creation and skips server selection and the 1013 request.
+			if (actionResult == null)
+			{
+				return;
+			}
+			if (actionResult.Get<int>("GuideID") == 1005)
 			{
 				Debug.Log(actionResult.Get<int>("GuideID"));
 				UIManager.GetInstance().ShowWindow(WindowID.WindowID_CreateRole, null);

@@ -33,6 +33,8 @@ namespace BriroFen
         private bool Complete = false;
 
         bool haveshowguide = false;    
+        // The event whose stat change was applied last, so showing it again does not apply it twice.
+        Role.SearchInfoData resolvedInfo;
         public override void InitWindowOnAwake()
         {
             windowID = WindowID.WindowID_Search;
@@ -311,10 +313,11 @@ namespace BriroFen
                     SearchInfo_Name.text = Role.Instance.SearchInfos[i].SearchInfoName;
                     var str = Role.Instance.SearchInfos[i].SearchInfoLb;
                     string[] testBracket = str.Split('@');              
-                    // A stat change is applied only when the text has exactly one '@'. Applying
-                    // happens each time the event is shown, so showing it again applies it again.
-                    if (testBracket.Length == 2)
+                    // A stat change is applied only when the text has exactly one '@', and once
+                    // for each event shown.
+                    if (testBracket.Length == 2 && resolvedInfo != Role.Instance.SearchInfos[i])
                     {                   
+                        resolvedInfo = Role.Instance.SearchInfos[i];
                         ResolveString(testBracket[1]);
                     }
                     // Each '@' becomes a line break, so the stat line shows as its own line.

@@ -35,7 +35,9 @@ namespace BriroFen
             UIEventListener.Get(this.gbBackground).onClick = (obj) =>
             {
                 // A tap on the background moves to the next page, and the last page closes the
-                // window. Pages past index 4 keep the previous image.
+                // window. Pages past index 4 keep the previous image. Before the slide-in ends
+                // there is no story yet, and a tap does nothing.
+                if(story == null) return;
                 if(StoryID < story.Count-1)
                 {
                     StoryID++;

@@ -135,21 +135,20 @@ namespace BriroFen
 
 
         /// <summary>
-        /// Investigation needs a current scene; with curSceneID 0 a tip is shown and nothing else
-        /// changes. A nonzero cursceneid replaces the scene only after that check, so it cannot
-        /// start a search when none was current.
+        /// Investigation needs a scene: a nonzero cursceneid becomes the current scene, and with
+        /// curSceneID still 0 a tip is shown and nothing else changes.
         /// </summary>
         public void Search(int curcarrystep = 0, int cursceneid=0)
         {
+            if (cursceneid!=0)
+            {
+                Role.Instance.curSceneID = cursceneid;
+            }
             if (Role.Instance.curSceneID==0)
             {
                 ShowTip showtip = new ShowTip();
                 showtip.showtip("没有可调查的场景");
                 return;
-            }
-            if (cursceneid!=0)
-            {
-                Role.Instance.curSceneID = cursceneid;
             }
             UIManager.GetInstance().HideWindow(WindowID.WindowID_Member);
             UIManager.GetInstance().GetGameWindowScript<UITrain>(WindowID.WindowID_Train).HideOtherWindows();

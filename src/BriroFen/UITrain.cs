@@ -259,9 +259,10 @@ namespace BriroFen
 			};
 
 			UIEventListener.Get(Lumber).onClick = delegate(GameObject go) {
-				// The lumber task is the player task whose id is held by the Lumber script. It
-				// must exist and have a target with this exact name.
+				// The lumber task is the player task whose id is held by the Lumber script; without
+				// it the click does nothing. It must have a target with this exact name.
 				TaskInfor.TaskData t = TaskInfor.Instance.Tasks.Find(a=>a.TaskType==1 && a.TaskID==GameUtility.FindDeepChild<Lumber>(Lumber,"script").taskid);
+				if(t == null) return;
 				TaskInfor.TaskTarget r= t.TaskTargets.Find(a=>a.TargetName=="木料");
 				// Progress counts only when actionresult reports success. It stops at NeedNum and
 				// marks the task complete on reaching it, so 2 of 3 becomes 3 of 3 and complete.
@@ -628,6 +629,7 @@ namespace BriroFen
 			GameUtility.FindDeepChild(village,string.Empty).gameObject.SetActive(false);
 			// Hiding the village button also moves the view back to the camp.
 			campscenein();
+			curScene = 0;
 		}
 
 
@@ -1165,8 +1167,9 @@ namespace BriroFen
 				}
 				UILabel cs = GameUtility.FindDeepChild<UILabel>(SearchReady,"BG/CarrySteps/StepNum");
 				// The carried steps are charged locally before the request is sent, and the
-				// counter is cleared so the next panel starts from zero.
-				gameObject.GetComponent<GetStepCount>().UpdateCost(CurCarryStep);
+				// counter is cleared so the next panel starts from zero. A refused charge starts
+				// no search.
+				if(!gameObject.GetComponent<GetStepCount>().UpdateCost(CurCarryStep)) return;
 				// The amount is copied before the counter is cleared, so SearchStart still gets
 				// the chosen value, for example 300.
 				int cc = CurCarryStep;
@@ -1545,7 +1548,7 @@ namespace BriroFen
 			string input = GameUtility.FindDeepChild<UIInput> (Friend, "AddFriend/IDInput").value;
 			if(input == string.Empty){
 				tip.showtip("不能什么都不输入");
-			}else if(Role.Instance.Friends.Exists(t=>t.UserID == System.Int32.Parse(input))){
+			}else if(Role.Instance.Friends.Exists(t=>t.UserID.ToString() == input)){
 				tip.showtip("已经是好友");
 			}
 			else{
@@ -1644,12 +1647,11 @@ namespace BriroFen
 						}
 						msg.ChatTexts.Add (new Role.ChatText (){ IsSelf = false, Text = actionResult .Get<string> ("Text")});
 			// The unread count grows only when the open chat is with someone else. A message from
-			// the current partner is shown without a badge.
+			// the current partner is shown without a badge, in the chat's rows.
 			if(GameUtility.FindDeepChild<MyChatInput> (Chat, "Chat Input").GetTargetID() != (System.Int32.Parse(actionResult.Get<string>("FromUserID")))){
 				msg.NewMessageNum += 1;
 			}
-						// The list shown is the sender's history, even when the chat panel belongs
-						// to another friend.
+			else
 						UpdateChat (msg.ChatTexts);
 				}
 		}

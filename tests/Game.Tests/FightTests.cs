@@ -145,6 +145,9 @@ public class FightTests
 	public void ContinueAfterAWinFightsAgainAndThatResultPaysTooThenBackGoesToTheSearch()
 	{
 		StartFight();
+		// Resting out of a fight (LocalAddHeroHealthy, which Continue's fight does not stop) would give back HP by game
+		// time, whose phase the draws above decide: it is no part of this check.
+		LocalAddHeroHealthy.Instance.IsLogin = false;
 		int gold = Role.Instance.Gold;
 		Assert.Contains("胜利", KillAll("TwoTeam"));
 		// The next fight's enemies are made by the client (one 灰狼); the server pays it as that.
@@ -222,7 +225,13 @@ public class FightTests
 	[Fact]
 	public void LeavingIsConfirmedAndLost()
 	{
-		StartFight();
+		// The fight's event ends in a stat change (+15% HP), for that fight alone.
+		StartSearch(e => e.btnLeft.type == 3 && e.Mode == 1);
+		int f = Role.Instance.SearchInfos.FindIndex(e => e.btnLeft.type == 3 && e.Mode == 1);
+		Role.Instance.SearchInfos[f].SearchInfoLb += "@休息之后全队的生命上限提高15%！！！";
+		Press(f);
+		Assert.Equal(0.15f, MatchInfo.Instance.TemporaryHP);
+		Do("wait 3");
 		string s = Do("click " + Area + "Fight/Content 3/btnBack");
 		Assert.Contains("确定离开战斗吗", s);
 		s = Do("click UIMessageBox/Center/Btns/No");
@@ -232,6 +241,9 @@ public class FightTests
 		s = Do("click UIMessageBox/Center/Btns/Yes");
 		Assert.Contains("失败", s);
 		Assert.False(Match.Fight);
+		// Back in the search the same event shows again, its change spent.
+		Assert.Contains("生命上限提高15%", Do("click UIMatchResultBox/Center/Btns/Btn_Back"));
+		Assert.Equal(0f, MatchInfo.Instance.TemporaryHP);
 	}
 
 	[Fact]
@@ -309,5 +321,18 @@ public class FightTests
 				Assert.Contains(Role.Instance.SearchInfos_son, e => e.ID == id);
 				Assert.DoesNotContain(infos, e => e.ID == id);
 			}
+		// Replies in other orders: a choice whose plot comes before it, and a find after the last stop right behind a
+		// choice. Each event is walked once.
+		var sort = typeof(Action1026).GetMethod("SortSearchInfo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		foreach (int[][] reply in new[] {
+			new[] { new[] { 5, 0 }, new[] { 1, 1, 5, 6 }, new[] { 7, 1, 8, 9 }, new[] { 6, 0 }, new[] { 2, 2 }, new[] { 8, 0 }, new[] { 9, 0 } },
+			new[] { new[] { 2, 2 }, new[] { 7, 1, 8, 9 }, new[] { 4, 4 }, new[] { 8, 0 }, new[] { 9, 0 } } })
+		{
+			var list = reply.Select(r => new Role.SearchInfoData { ID = r[0], Class = r[1],
+				btnLeft = new Role.SearchButtonFunc { plotid = r.Length > 2 ? r[2] : 0 }, btnRight = new Role.SearchButtonFunc { plotid = r.Length > 2 ? r[3] : 0 } }).ToList();
+			var sorted = (System.Collections.Generic.List<Role.SearchInfoData>)sort.Invoke(new Action1026(), new object[] { list });
+			Assert.Equal(reply.Where(r => r[1] != 0).Select(r => r[0]).OrderBy(id => id), sorted.Select(e => e.ID).OrderBy(id => id));
+			Assert.Equal(reply.Where(r => r.Length > 2).SelectMany(r => new[] { r[2], r[3] }), Role.Instance.SearchInfos_son.Select(e => e.ID));
+		}
 	}
 }

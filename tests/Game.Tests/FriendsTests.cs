@@ -106,6 +106,26 @@ public class FriendsTests
 		Assert.Contains("Grid/chatitem(Clone)/Other/Text: \"hello there\"", s);
 	}
 
+	// A text pushed from one friend while the chat with another is open waits, counted, for its own chat.
+	[Fact]
+	public void TextFromAFriendWhoseChatIsNotOpenStaysOutOfTheOpenChat()
+	{
+		string a, b, c;
+		int[] ids = MakeFriends(out a, out b);
+		NewAccount(out c);
+		Add(ids[0]);
+		SignIn(a);
+		Do("click " + H + "Friend/BG/invite");
+		Do("click " + H + "Friend/InviteFriend/Confirm");
+		UICamera.Click(Player.Find(Row).transform.parent.GetChild(1).gameObject);
+		UIManager.GetInstance().GetGameWindowScript<UITrain>(WindowID.WindowID_Train).ReceiveChatPrivate(new ActionResult { ["FromUserID"] = ids[1].ToString(), ["Text"] = "hi" });
+		string s = Do("show");
+		Assert.DoesNotContain("chatitem", s);
+		Assert.Contains(H + "RoomInfo/Friend/HaveSig/num: \"1\"", s);
+		Do("click " + H + "RoomInfo/Friend");
+		Assert.Contains("Grid/chatitem(Clone)/Other/Text: \"hi\"", Do("click " + Row));
+	}
+
 	[Fact]
 	public void TextToAFriendWhoIsNotOnlineIsNotSent()
 	{

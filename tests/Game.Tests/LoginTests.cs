@@ -125,6 +125,24 @@ public class LoginTests
 	}
 
 	[Fact]
+	public void AccountWindowWhoseServerFailsTheLoginShowsNoLogin()
+	{
+		TestGame.Boot();
+		TestGame.Do("click UILoginMenu/Center/Btn_Youke");
+		TestGame.Do("click UICreateRole/RightAnchor/BtnLevel");
+		// A server that takes each connection and drops it unanswered.
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		new System.Threading.Thread(() => { while (true) l.AcceptTcpClient().Close(); }) { IsBackground = true }.Start();
+		PlayerPrefs.SetInt("ServerPort", ((IPEndPoint)l.LocalEndpoint).Port);
+		TestGame.Do("click UIServer/TopLeft/Btn_Rtn");
+		string screen = TestGame.Do("click UILoginwindow/Center/Sprite/BtnLogin");
+		Assert.DoesNotContain("用户登录成功", screen);
+		Assert.Contains("[UILoginwindow]", screen);
+		Assert.DoesNotContain("[UIServer]", screen);
+	}
+
+	[Fact]
 	public void BackFromCreateRoleTheMenuTakesClicksAndTheNextLoginReadsTheRoleInOrder()
 	{
 		TestGame.Boot();
