@@ -50,10 +50,11 @@ public class Action1020 : BaseAction {
         }
         for (int i = 0; i < Role.Instance.Heros.Length; i++)
         {
+            Role.Instance.Heros[i].weapon = new Equipment.EquipmentData();
             for (int j = 0; j < weaponnum; j++)
             {
                 // When several weapons name the same hero, the last one in the list wins. A hero
-                // with no match keeps whatever weapon field it already had.
+                // with no match has no weapon.
                 if (Role.Instance.Weapons[j].WeaponEquipHeroID == Role.Instance.Heros[i].HeroID)
                 {
                     Role.Instance.Heros[i].weapon = Role.Instance.Weapons[j];

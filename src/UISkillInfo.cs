@@ -38,11 +38,11 @@ public class UISkillInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// Only Role.Instance.Skill1 is marked here.
+    /// Marked when the skill is one of Role.Instance.Skill1 to Skill4.
     /// </summary>
     private void InitSkillEquiped()
     {
-        if (skillid == Role.Instance.Skill1)
+        if (skillid != -1 && (skillid == Role.Instance.Skill1 || skillid == Role.Instance.Skill2 || skillid == Role.Instance.Skill3 || skillid == Role.Instance.Skill4))
         {
             transform.GetChild(0).GetChild(0).gameObject.SetActive(true);
         }

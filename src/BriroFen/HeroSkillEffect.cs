@@ -26,9 +26,8 @@ namespace BriroFen
             {
                 if (Aim.tag == "Player")
                 {
-                    // Against the player, a fresh delayed call is queued on every frame spent in
-                    // range.
-                    this.Invoke("Attack1", 0.8f);
+                    // Against the player, one delayed call is queued at a time while in range.
+                    if (!this.IsInvoking("Attack1")) this.Invoke("Attack1", 0.8f);
                 }
                 else
                 {

@@ -47,7 +47,7 @@ namespace BriroFen
 			// digits, pattn stays null and int.Parse throws.
 			foreach (var item in str) {
 				c = item;
-				if (c >= '0' && c <= ':') {
+				if (c >= '0' && c <= '9') {
 					pattn += c;
 				}
 			}

@@ -340,7 +340,7 @@ namespace BriroFen
 			this.AttriDetailChange(speed,false);
 			this.InitAllSelect();
 
-			this.DetailWindow.transform.Translate(new Vector3(0,-173f,0));
+			this.DetailWindow.transform.localPosition = new Vector3(0,-173f,0);
 
 			for(int i = 0; i < 3; i++)
 			{
@@ -452,7 +452,7 @@ namespace BriroFen
 			//进阶要求
 			UILabel lbLevelUpRequire = GameUtility.FindDeepChild<UILabel>(this.DetailWindow,"LevelUpRequire/lb");
 			// The label shows the requirement for the next level: level 0 shows Lv1 and level 4
-			// shows Lv5. Level 5 or higher leaves the label's previous text in place.
+			// shows Lv5. Level 5 or higher shows none.
 			if(AbilityLv == 0)
 			{
 				lbLevelUpRequire.text = Role.Instance.Abilitys.Find(r => r.AbilityName == abilityname).Lv1;
@@ -472,6 +472,10 @@ namespace BriroFen
 			else if(AbilityLv == 4)
 			{
 				lbLevelUpRequire.text = Role.Instance.Abilitys.Find(r => r.AbilityName == abilityname).Lv5;
+			}
+			else
+			{
+				lbLevelUpRequire.text = string.Empty;
 			}
 
 			//进阶进度

@@ -207,6 +207,7 @@ namespace BriroFen
         {
             if (addattri == 0f)
             {
+                finalattri.transform.GetChild(0).gameObject.SetActive(false);
                 finalattri.text = baseattri.ToString("0.0");
             }
             else if (addattri > 0f)
@@ -217,6 +218,7 @@ namespace BriroFen
             }
             else
             {
+                finalattri.transform.GetChild(0).gameObject.SetActive(false);
                 finalattri.text = (baseattri + addattri).ToString("0.0");
             }
         }

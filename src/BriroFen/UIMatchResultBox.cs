@@ -51,6 +51,12 @@ namespace BriroFen
             objAnimation = GameUtility.FindDeepChild(this.gameObject, "Center").gameObject;
             btnBack = GameUtility.FindDeepChild(this.gameObject, "Center/Btns/Btn_Back").gameObject;
             btnContinue = GameUtility.FindDeepChild(this.gameObject, "Center/Btns/Btn_Continue").gameObject;
+            btnCenter = GameUtility.FindDeepChild(this.gameObject, "Center/Btns/CenterBtn").gameObject;
+            btnLeft = GameUtility.FindDeepChild(this.gameObject, "Center/Btns/LeftBtn").gameObject;
+            btnRight = GameUtility.FindDeepChild(this.gameObject, "Center/Btns/RightBtn").gameObject;
+            lbCenter = GameUtility.FindDeepChild<UILabel>(this.gameObject, "Center/Btns/CenterBtn/Label");
+            lbLeft = GameUtility.FindDeepChild<UILabel>(this.gameObject, "Center/Btns/LeftBtn/Label");
+            lbRight = GameUtility.FindDeepChild<UILabel>(this.gameObject, "Center/Btns/RightBtn/Label");
             lbexp = GameUtility.FindDeepChild<UILabel>(this.gameObject, "Center/Msg/Exp/label");
             lbgold = GameUtility.FindDeepChild<UILabel>(this.gameObject, "Center/Msg/Gold/label");
 

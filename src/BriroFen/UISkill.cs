@@ -26,8 +26,8 @@ namespace BriroFen
         /// </summary>
         private int opmode;
         /// <summary>
-        /// Count of marked slots, refreshed by SelectNum after each slot click. BtnSkill refuses a
-        /// new mark while it is 4.
+        /// Count of marked slots, refreshed by SelectNum after each slot click, on each show and when
+        /// choosing starts. BtnSkill refuses a new mark while it is 4.
         /// </summary>
         private int skillNum;
 
@@ -251,8 +251,8 @@ namespace BriroFen
         #endregion
 
         /// <summary>
-        /// Restores the browse-mode buttons and clears all twelve marks. It then marks only slots
-        /// whose skill is Role.Instance.Skill1; -1 marks nothing.
+        /// Restores the browse-mode buttons and clears all twelve marks. It then marks the slots
+        /// whose skill is one of Role.Instance.Skill1 to Skill4; -1 marks nothing.
         /// </summary>
         private void InitSkillEquiped()
         {
@@ -274,12 +274,14 @@ namespace BriroFen
                 {
                     // The length check keeps the same range as UISkillInfo.Start, which reads
                     // Skills[slot + 1].
-                    if (i + 1 < Role.Instance.Skills.Length && btnSkill[i].GetComponent<UISkillInfo>().skillid == Role.Instance.Skill1)
+                    int id = btnSkill[i].GetComponent<UISkillInfo>().skillid;
+                    if (i + 1 < Role.Instance.Skills.Length && id != -1 && (id == Role.Instance.Skill1 || id == Role.Instance.Skill2 || id == Role.Instance.Skill3 || id == Role.Instance.Skill4))
                     {
                         btnSkill[i].transform.GetChild(0).GetChild(0).gameObject.SetActive(true);
                     }
                 }
             }   
+            SelectNum();
         }
         ///<summary>
         ///HideWindow
@@ -406,6 +408,8 @@ namespace BriroFen
             {
                 Hightlight.SetActive(true);
                 opmode = 1;
+                // The marks may have changed since the last count (a new show, the slots' own start).
+                SelectNum();
             }
             else if (id == 1)
             {

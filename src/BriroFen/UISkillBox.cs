@@ -170,6 +170,10 @@ namespace BriroFen
                     // never end.
                     DestroyImmediate(skillListGrid_base.transform.GetChild(0).gameObject);
                 }
+                while (skillListGrid_combo.transform.childCount > 0)
+                {
+                    DestroyImmediate(skillListGrid_combo.transform.GetChild(0).gameObject);
+                }
 
                 // An unknown heroid falls back to index 0, so the first hero's skills are shown.
                 int idnum = FindIndexOfHeroByID(heroid);
@@ -722,6 +726,8 @@ namespace BriroFen
                                             GameUtility.FindDeepChild<GetRoleResource>(UnLockSkill, "gold/gold_num").GetGold();
                                             nowskillid = combo2skill.GetComponent<SkillCombo>().GetSkillID();
                                             nowsk = combo2skill;
+                                            // No second combo has an unlock hint.
+                                            GameUtility.FindDeepChild<UILabel>(UnLockSkill, "lbUnLock").text = string.Empty;
                                         };
                                     }
                                 }

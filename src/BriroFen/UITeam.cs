@@ -76,7 +76,8 @@ namespace BriroFen
         /// </summary>
         public void UpdateTeamHero()
         {
-            // A MatchHero value of -1 marks an empty slot, and its icon, job and name are cleared.
+            // A MatchHero value of -1 marks an empty slot, and its icon, job, name and skill icons are
+            // cleared.
             // Any other value is used directly as an index into Role.Instance.Heros.
             if (Role.Instance.MatchHero1 != -1)
             {
@@ -91,6 +92,7 @@ namespace BriroFen
                 GameUtility.FindDeepChild<UISprite>(Hero1, "Hero_Icon").spriteName = string.Empty;
                 GameUtility.FindDeepChild<UILabel>(Hero1, "Hero_Job").text = string.Empty;
                 GameUtility.FindDeepChild<UILabel>(Hero1, "Hero_Name").text = string.Empty;
+                foreach (GameObject s in Skill1) s.transform.Find("Icon").GetComponent<UISprite>().spriteName = string.Empty;
             }
 
             if (Role.Instance.MatchHero2 != -1)
@@ -105,6 +107,7 @@ namespace BriroFen
                 GameUtility.FindDeepChild<UISprite>(Hero2, "Hero_Icon").spriteName = string.Empty;
                 GameUtility.FindDeepChild<UILabel>(Hero2, "Hero_Job").text = string.Empty;
                 GameUtility.FindDeepChild<UILabel>(Hero2, "Hero_Name").text = string.Empty;
+                foreach (GameObject s in Skill2) s.transform.Find("Icon").GetComponent<UISprite>().spriteName = string.Empty;
             }
         }
 

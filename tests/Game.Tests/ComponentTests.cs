@@ -143,8 +143,13 @@ public class BattleComponentTests
 		Animator anim = wolf.GetComponent<Animator>();
 		EngineLoop.Run(0.5f);
 		Assert.False(anim.GetBool("Attack1"));
+		// Gone out of range before the attack: that one attack comes, and no other.
+		wolf.transform.position = hero.transform.position + new Vector3(10f, 0f, 0f);
 		EngineLoop.Run(0.5f);
 		Assert.True(anim.GetBool("Attack1"));
+		anim.SetBool("Attack1", false);
+		EngineLoop.Run(1f);
+		Assert.False(anim.GetBool("Attack1"));
 	}
 
 	[Fact]

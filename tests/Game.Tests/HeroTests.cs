@@ -178,6 +178,9 @@ public class HeroTests
 		TestGame.Do("click " + Combo + "Combo1/Skill/choose");
 		Assert.True(Player.Find(Combo + "Combo1/Skill/choose/c").activeSelf);
 		TestGame.Do("click UISkillBox/Center/Btns/Close");
+		TestGame.Do("click UISkillBox/Center/Btns/Close");
+		TestGame.Do("click " + Info + "Hero_Detail_bg/Skill");
+		Assert.Equal(6, GameUtility.FindDeepChild(UIManager.GetInstance().GetGameWindow(WindowID.WindowID_SkillBox).gameObject, "Center/skillList_combo/Left Scroll View/Grid").childCount);
 		Role.Instance.ComboSkill1 = 0;
 		Reload(1016);
 		Assert.Equal(4, Role.Instance.ComboSkill1);
@@ -217,6 +220,11 @@ public class HeroTests
 		Assert.Contains("DetailWindow/AbilityDetail: \"每回合恢复1%的生命\"", screen);
 		Assert.Contains("DetailWindow/LevelUpRequire/lb: \"回复2%\"", screen);
 		Assert.Equal(0.5f, Player.Find("UIGrowBox/Center/DetailWindow/LevelUpRequire/Progress").GetComponent<UISlider>().value);
+		// Opened again, the detail stays in its place.
+		TestGame.Do("click UIGrowBox/Btns/Close");
+		TestGame.Do("click UIGrowBox/Btns/Close");
+		TestGame.Do("click " + Info + "Hero_Detail_bg/Grow");
+		Assert.Equal(new Vector3(0, -173, 0), GameUtility.FindDeepChild(UIManager.GetInstance().GetGameWindow(WindowID.WindowID_GrowBox).gameObject, "Center/DetailWindow").localPosition);
 	}
 
 	[Fact]
@@ -243,6 +251,7 @@ public class HeroTests
 		string screen = ClickItem("UIHeroBox/Center/HeroList/Left Scroll View/Grid", 0);
 		Assert.Contains("Hero2/HeroChoose/Hero_Name: \"亚瑟\"", screen);
 		Assert.DoesNotContain("Hero1/HeroChoose/Hero_Name", screen);
+		Assert.DoesNotContain("Hero1/Skill_Equiped_bg/Hero_skill/1/Icon: sprite", screen);
 		Reload(1016);
 		Assert.Equal(new[] { -1, 0 }, new[] { Role.Instance.MatchHero1, Role.Instance.MatchHero2 });
 	}
@@ -258,6 +267,12 @@ public class HeroTests
 			TestGame.Do("click " + Slots + s);
 		screen = TestGame.Do("click " + Slots + "SelectSkillFni");
 		Assert.Contains("Tip: 装备技能成功", screen);
+		// Shown again, every saved skill is marked, and finishing unchanged keeps them.
+		UIManager.GetInstance().HideWindow(WindowID.WindowID_Skill);
+		TestGame.Do("wait 1");
+		Show(WindowID.WindowID_Skill);
+		TestGame.Do("click " + Slots + "SelectSkill");
+		TestGame.Do("click " + Slots + "SelectSkillFni");
 		Role.Instance.Skill1 = -1;
 		Reload(1008);
 		Assert.Equal(new[] { 1, 6, 11, -1 }, new[] { Role.Instance.Skill1, Role.Instance.Skill2, Role.Instance.Skill3, Role.Instance.Skill4 });
@@ -279,6 +294,14 @@ public class HeroTests
 		Assert.False(Marked(Slots + "RightFrame/Skill_2"));
 		// A marked slot clicked again is unmarked.
 		Assert.Contains("SelectedNum: \"[4EEE94]3[-]/4\"", TestGame.Do("click " + Slots + "LeftFrame/Skill_1"));
+		// Four marks left unsaved: shown again, the window counts none and takes a first mark.
+		TestGame.Do("click " + Slots + "LeftFrame/Skill_1");
+		UIManager.GetInstance().HideWindow(WindowID.WindowID_Skill);
+		TestGame.Do("wait 1");
+		Show(WindowID.WindowID_Skill);
+		TestGame.Do("click " + Slots + "SelectSkill");
+		TestGame.Do("click " + Slots + "LeftFrame/Skill_1");
+		Assert.True(Marked(Slots + "LeftFrame/Skill_1"));
 	}
 
 	[Fact]
