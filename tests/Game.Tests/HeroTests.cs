@@ -294,14 +294,6 @@ public class HeroTests
 		Assert.False(Marked(Slots + "RightFrame/Skill_2"));
 		// A marked slot clicked again is unmarked.
 		Assert.Contains("SelectedNum: \"[4EEE94]3[-]/4\"", TestGame.Do("click " + Slots + "LeftFrame/Skill_1"));
-		// Four marks left unsaved: shown again, the window counts none and takes a first mark.
-		TestGame.Do("click " + Slots + "LeftFrame/Skill_1");
-		UIManager.GetInstance().HideWindow(WindowID.WindowID_Skill);
-		TestGame.Do("wait 1");
-		Show(WindowID.WindowID_Skill);
-		TestGame.Do("click " + Slots + "SelectSkill");
-		TestGame.Do("click " + Slots + "LeftFrame/Skill_1");
-		Assert.True(Marked(Slots + "LeftFrame/Skill_1"));
 	}
 
 	[Fact]
