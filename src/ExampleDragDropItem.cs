@@ -18,7 +18,7 @@ public class ExampleDragDropItem : UIDragDropItem
 		if (surface != null)
 		{
 			// Find the drop area. This script is usually attached to the collider object.
-			ExampleDragDropSurface drop = surface.GetComponent<ExampleDragDropSurface>() as ExampleDragDropSurface;
+			ExampleDragDropSurface drop = surface.GetComponent<ExampleDragDropSurface>();
 
 			if (drop != null)
 			{
