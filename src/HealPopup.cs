@@ -20,8 +20,7 @@ public class HealPopup : MonoBehaviour
 				// it drops 0.6 before the default destroy.
 				transform.Translate (Vector3.up * (1 + -i*i) * 0.3f * Time.deltaTime);
 				i += Time.deltaTime;
-				UILabel la=transform.GetChild(0).GetComponent<UILabel>();
-				la.alpha-=Time.deltaTime;
+				transform.GetChild(0).GetComponent<UILabel>().alpha-=Time.deltaTime;
 		}
 		
 		IEnumerator Free ()

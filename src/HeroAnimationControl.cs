@@ -198,8 +198,7 @@ public class HeroAnimationControl : MonoBehaviour {
 		// is set back to true afterwards.
 		if(transform.parent.parent.parent.name == "TwoTeam")
 		{
-			GameObject teamo = transform.parent.parent.gameObject;
-			GameUtility.FindDeepChild<MatchHeroInfo>(teamo, string.Empty).IsAttackOver = false;
+			GameUtility.FindDeepChild<MatchHeroInfo>(transform.parent.parent.gameObject, string.Empty).IsAttackOver = false;
 		}
 		
 		// The aim point is read once at launch, so a target that moves afterwards is not followed.
@@ -293,8 +292,7 @@ public class HeroAnimationControl : MonoBehaviour {
 		// null for a single missile), and then the missiles are destroyed.
 		if(transform.parent.parent.parent.name == "TwoTeam")
 		{
-			GameObject teamo = transform.parent.parent.gameObject;
-			GameUtility.FindDeepChild<MatchHeroInfo>(teamo, string.Empty).IsAttackOver = true;
+			GameUtility.FindDeepChild<MatchHeroInfo>(transform.parent.parent.gameObject, string.Empty).IsAttackOver = true;
 		}
 		// 设置它的目标造成伤害
 		GetComponent<MatchSkillAnimation>().DoDamage();
