@@ -52,10 +52,10 @@ public class Action1026 : BaseAction {
         // Execute and Scene.
         if (execute == 0)
         {
-            int infor = reader.getInt();
-            ActionResult[] SearchPlotList = new ActionResult[infor];
+            int plotnum = reader.getInt();
+            ActionResult[] SearchPlotList = new ActionResult[plotnum];
             reader.recordBegin();
-            for (int i = 0; i < infor; i++)
+            for (int i = 0; i < plotnum; i++)
             {
                 ActionResult us = new ActionResult();
 
@@ -81,7 +81,7 @@ public class Action1026 : BaseAction {
             actionResult["SearchPlotList"] = SearchPlotList;
             actionResult["CarrySteps"] = carrysteps;
             Role.Instance.SearchInfos = new List<Role.SearchInfoData>();
-            for (int i = 0; i < infor; i++)
+            for (int i = 0; i < plotnum; i++)
             {
                 Role.SearchInfoData data;
                 data = new Role.SearchInfoData();

@@ -25,21 +25,21 @@ public class Action1027 : BaseAction {
 
         actionResult = new ActionResult();
 
-        int infor1;
+        int invitenum;
         // Each list count comes as a string. A count that cannot be parsed, or one of zero or
         // less, means no records are read for that list.
-        if(!int.TryParse(reader.readString(),out infor1))
+        if(!int.TryParse(reader.readString(),out invitenum))
         {
-            infor1 = 0;
+            invitenum = 0;
         }
         // Both friend lists are replaced on every reply, so an empty section clears what was there
         // before.
         Role.Instance.InviteFriends = new List<Role.FriendData>();
-        if (infor1 > 0)
+        if (invitenum > 0)
         {
-            ActionResult[] InviteFriends = new ActionResult[infor1];
+            ActionResult[] InviteFriends = new ActionResult[invitenum];
             reader.recordBegin();
-            for (int i = 0; i < infor1; i++)
+            for (int i = 0; i < invitenum; i++)
             {
                 ActionResult us = new ActionResult();
 
@@ -52,7 +52,7 @@ public class Action1027 : BaseAction {
             }
             reader.recordEnd();
             actionResult["InviteFriends"] = InviteFriends;
-            for (int i = 0; i < infor1; i++)
+            for (int i = 0; i < invitenum; i++)
             {
                 Role.FriendData data = new Role.FriendData
                 {
@@ -63,17 +63,17 @@ public class Action1027 : BaseAction {
                 Role.Instance.InviteFriends.Add(data);
             }
         }
-        int infor2;
-        if (!int.TryParse(reader.readString(), out infor2))
+        int friendnum;
+        if (!int.TryParse(reader.readString(), out friendnum))
         {
-            infor2 = 0;
+            friendnum = 0;
         }
         Role.Instance.Friends = new List<Role.FriendData>();
-        if (infor2 > 0)
+        if (friendnum > 0)
         {
-            ActionResult[] Friends = new ActionResult[infor2];
+            ActionResult[] Friends = new ActionResult[friendnum];
             reader.recordBegin();
-            for (int i = 0; i < infor2; i++)
+            for (int i = 0; i < friendnum; i++)
             {
                 ActionResult us = new ActionResult();
 
@@ -85,7 +85,7 @@ public class Action1027 : BaseAction {
             reader.recordEnd();
             actionResult["Friends"] = Friends;
 
-            for (int i = 0; i < infor2; i++)
+            for (int i = 0; i < friendnum; i++)
             {
                 Role.FriendData data = new Role.FriendData
                 {
