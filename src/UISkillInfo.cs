@@ -24,7 +24,7 @@ public class UISkillInfo : MonoBehaviour
             {
                 skillid = Role.Instance.Skills[i+1].SkillID;
                 skillname = Role.Instance.Skills[i+1].SkillName;
-                skillicon = "Skill_ID_" + Role.Instance.Skills[i+1].SkillIcon + "";
+                skillicon = "Skill_ID_" + Role.Instance.Skills[i+1].SkillIcon;
                 
                 InitSkillEquiped();
                 ChangeSkillInfo();
