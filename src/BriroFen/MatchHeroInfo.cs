@@ -523,7 +523,7 @@ namespace BriroFen
             // Uses the animator cached by an earlier state call; calling this first on a fresh
             // object throws when setting a trigger.
             GameObject target = transform.Find("Action").GetComponent<MatchAction>().Target;
-            Transform targetHoiTrans = GameUtility.FindDeepChild(target, "BeAttackPosition");
+            Transform targetHitTrans = GameUtility.FindDeepChild(target, "BeAttackPosition");
             Transform myselfTran = GameUtility.FindDeepChild(gameObject, "cha");
 
 
