@@ -35,7 +35,7 @@ namespace BriroFen
                     // A missing prefab does nothing, and the hero stays unset.
                     if (thehero != null)
                     {
-                        GameObject hero = (GameObject)GameObject.Instantiate(thehero);
+                        GameObject hero = GameObject.Instantiate(thehero);
                         player = hero.transform;
                         hero.SetActive(true);
                         InitPlayerPosition();

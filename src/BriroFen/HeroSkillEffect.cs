@@ -12,7 +12,7 @@ namespace BriroFen
         void Start()
         {
             // Needs an Animator on this object; Attack1 and Attack2 depend on it.
-            anim = this.transform.GetComponent<Animator>() as Animator;
+            anim = this.transform.GetComponent<Animator>();
         }
 
         // Update is called once per frame

@@ -104,8 +104,8 @@ namespace BriroFen
                     ActionParam param = new ActionParam();
                     // HeroID and SkillID go as strings here, while the save request on close sends
                     // HeroID as an int.
-                    param["HeroID"] = (object)heroid.ToString();
-                    param["SkillID"] = (object)nowskillid.ToString();
+                    param["HeroID"] = heroid.ToString();
+                    param["SkillID"] = nowskillid.ToString();
                     // nowskillid was set by the lock click that opened this dialog.
                     Net.Instance.Send(1018, UnLockSkillCallback, param);
                 }
@@ -131,10 +131,10 @@ namespace BriroFen
                     if (ModifySig)
                     {
                         ActionParam param = new ActionParam();
-                        param["HeroID"] = (object)heroid;
-                        param["ComboSkill1"] = (object)Role.Instance.ComboSkill1;
-                        param["ComboSkill2"] = (object)Role.Instance.ComboSkill2;
-                        param["ComboSkill3"] = (object)Role.Instance.ComboSkill3;
+                        param["HeroID"] = heroid;
+                        param["ComboSkill1"] = Role.Instance.ComboSkill1;
+                        param["ComboSkill2"] = Role.Instance.ComboSkill2;
+                        param["ComboSkill3"] = Role.Instance.ComboSkill3;
                         Net.Instance.Send(1015, null, param);
                         // Cleared right after sending, whatever the server answers, since no
                         // callback is passed.
