@@ -230,7 +230,7 @@ namespace BriroFen
 			// is dead it swaps to the other sibling, which assumes a two-hero team.
 			int num = UnityEngine.Random.Range(0, 2);
 			if(CheckTeam() == 1){
-				if(Target.GetComponent<MatchHeroInfo>().nowState == 0){
+				if(Target.GetComponent<MatchHeroInfo>().nowState == MatchHeroInfo.State.Alive){
 					// nothing to do, target is the same with last attack
 				}
 				else if(Target.GetComponent<MatchHeroInfo>().nowState == MatchHeroInfo.State.Death){
@@ -241,7 +241,7 @@ namespace BriroFen
 			}
 			else if(CheckTeam() == 2){
 				Target = OneTeam.transform.GetChild(num).gameObject;
-				if(Target.GetComponent<MatchHeroInfo>().nowState == 0){
+				if(Target.GetComponent<MatchHeroInfo>().nowState == MatchHeroInfo.State.Alive){
 					// nothing to do, target is the same with last attack
 				}
 				else if(Target.GetComponent<MatchHeroInfo>().nowState == MatchHeroInfo.State.Death){
