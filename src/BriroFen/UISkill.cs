@@ -389,10 +389,10 @@ namespace BriroFen
 
                 string skillName = skillType;//技能名
 
-                string skillSFrame = "frame-" + skillType;//技能框
-                string skillFrame = "Fencer_ID_" + i;
+                string skillFrame = "frame-" + skillType;//技能框
+                string skillIcon = "Fencer_ID_" + i;
 
-                itemScript.InitItem(skillName , skillSFrame , skillFrame);
+                itemScript.InitItem(skillName , skillFrame , skillIcon);
                 
             }
 
