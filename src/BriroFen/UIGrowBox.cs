@@ -135,31 +135,31 @@ namespace BriroFen
 		/// 评级
 		/// </summary>
 		/// <param name="Obj">Object.</param>
-		/// <param name="obj">Object.</param>
-		private void Rank(GameObject Obj,int obj)
+		/// <param name="level">Object.</param>
+		private void Rank(GameObject Obj,int level)
 		{
 
 			// The label is tinted by band: up to 2, 3–4, 5–6, 7–8, 9–10. Values above 10 keep
 			// whatever color the label already had.
-			GameUtility.FindDeepChild<UILabel>(Obj,"rank").text = "Lv" + obj ;
+			GameUtility.FindDeepChild<UILabel>(Obj,"rank").text = "Lv" + level ;
 
-			if(obj <= 2)
+			if(level <= 2)
 			{
 				GameUtility.FindDeepChild<UILabel>(Obj,"rank").color = new Color(1,215/255f,128/255f);
 			}
-			else if(obj > 2 && obj <= 4)
+			else if(level > 2 && level <= 4)
 			{
 				GameUtility.FindDeepChild<UILabel>(Obj,"rank").color = new Color(132/255f,1,128/255f);
 			}
-			else if(obj > 4 && obj <= 6)
+			else if(level > 4 && level <= 6)
 			{
 				GameUtility.FindDeepChild<UILabel>(Obj,"rank").color = new Color(137/255f,191/255f,1);
 			}
-			else if(obj > 6 && obj <= 8)
+			else if(level > 6 && level <= 8)
 			{
 				GameUtility.FindDeepChild<UILabel>(Obj,"rank").color = new Color(1,128/255f,241/255f);
 			}
-			else if(obj > 8 && obj <= 10)
+			else if(level > 8 && level <= 10)
 			{
 				GameUtility.FindDeepChild<UILabel>(Obj,"rank").color = new Color(1,128/255f,128/255f);
 			}

@@ -528,26 +528,26 @@ namespace BriroFen
         /// Writes the value as "Lv" plus the number and colours it by band: up to 2, 3–4, 5–6, 7–8
         /// and 9–10. A value above 10 keeps the colour the label already had.
         /// </summary>
-        private void Rank(GameObject Obj, int obj)
+        private void Rank(GameObject Obj, int level)
         {
-            GameUtility.FindDeepChild<UILabel>(Obj, "rank").text = "Lv" + obj;
-            if (obj <= 2)
+            GameUtility.FindDeepChild<UILabel>(Obj, "rank").text = "Lv" + level;
+            if (level <= 2)
             {
                 GameUtility.FindDeepChild<UILabel>(Obj, "rank").color = new Color(255 / 255f, 215 / 255f, 128 / 255f);
             }
-            else if (obj > 2 && obj <= 4)
+            else if (level > 2 && level <= 4)
             {
                 GameUtility.FindDeepChild<UILabel>(Obj, "rank").color = new Color(132 / 255f, 255 / 255f, 128 / 255f);
             }
-            else if (obj > 4 && obj <= 6)
+            else if (level > 4 && level <= 6)
             {
                 GameUtility.FindDeepChild<UILabel>(Obj, "rank").color = new Color(137 / 255f, 191 / 255f, 255 / 255f);
             }
-            else if (obj > 6 && obj <= 8)
+            else if (level > 6 && level <= 8)
             {
                 GameUtility.FindDeepChild<UILabel>(Obj, "rank").color = new Color(255 / 255f, 128 / 255f, 241 / 255f);
             }
-            else if (obj > 8 && obj <= 10)
+            else if (level > 8 && level <= 10)
             {
                 GameUtility.FindDeepChild<UILabel>(Obj, "rank").color = new Color(255 / 255f, 128 / 255f, 128 / 255f);
             }
