@@ -26,7 +26,7 @@ namespace BriroFen{
         private int pointnum;
         private UILabel Point;
         private GameObject nowskill;
-        private GameObject thsMatchInfo;
+        private GameObject matchInfoPanel;
         private GameObject ComboSkill;
 
         private GameObject AutoFight;
@@ -93,7 +93,7 @@ namespace BriroFen{
 
             EnBUFF = GameUtility.FindDeepChild(gameObject, "Center/MatchArea/mapwindows/herowindows/Environment_BUFF").gameObject;
 
-            thsMatchInfo = GameUtility.FindDeepChild(gameObject, "Center/MatchArea/mapwindows/Fight/Content 1/SearchInfo").gameObject;
+            matchInfoPanel = GameUtility.FindDeepChild(gameObject, "Center/MatchArea/mapwindows/Fight/Content 1/SearchInfo").gameObject;
 
             Heal = GameUtility.FindDeepChild(gameObject, "Center/MatchArea/mapwindows/Fight/Content 3/HeroSkill/btnHeal").gameObject;
             HealIcon = GameUtility.FindDeepChild<UISprite>(Heal, "icon");
@@ -1313,8 +1313,8 @@ namespace BriroFen{
 
         public void GetMatchInfo()
         {
-            GameUtility.FindDeepChild<UILabel>(thsMatchInfo, "lbenemy").text = MatchInfo.Instance.MatchEnemyInfo;
-            GameUtility.FindDeepChild<UILabel>(thsMatchInfo, "lbfinish").text = MatchInfo.Instance.Finishs[0].FinishDetail;
+            GameUtility.FindDeepChild<UILabel>(matchInfoPanel, "lbenemy").text = MatchInfo.Instance.MatchEnemyInfo;
+            GameUtility.FindDeepChild<UILabel>(matchInfoPanel, "lbfinish").text = MatchInfo.Instance.Finishs[0].FinishDetail;
         }
 
         public void SetBoss(bool isboss)
