@@ -313,8 +313,7 @@ namespace BriroFen
 					dr = 0;
 				}
 				if(IsChangeDamage && transform.parent.parent.name == "OneTeam"){
-					float temp = damage * percentDamage;
-					damage += (int)temp;
+					damage += (int)(damage * percentDamage);
 				}
 
 				if(isSign){

@@ -374,9 +374,7 @@ namespace BriroFen
             {
                 ani.SetBool("Death", false);
             }
-            GameObject tmp = GameUtility.FindDeepChild<Transform>(gameObject, "HeroMo/cha").gameObject;
-            UISprite tmp2 = tmp.GetComponent<UISprite>();
-            tmp2.enabled = true;
+            GameUtility.FindDeepChild<Transform>(gameObject, "HeroMo/cha").gameObject.GetComponent<UISprite>().enabled = true;
             // Assumes the animator exists; the null check above does not protect this line.
             ani.speed = this.AnimationSpeed;
         }
@@ -396,10 +394,8 @@ namespace BriroFen
             {
                 ani.SetBool("Death", true);
             }
-            GameObject tmp = GameUtility.FindDeepChild<Transform>(gameObject, "HeroMo/cha").gameObject;
-            UISprite tmp2 = tmp.GetComponent<UISprite>();
             // The character sprite is hidden when dead, and State_Alive shows it again.
-            tmp2.enabled = false;
+            GameUtility.FindDeepChild<Transform>(gameObject, "HeroMo/cha").gameObject.GetComponent<UISprite>().enabled = false;
         }
         /// <summary>
         /// 进入蓄力动画

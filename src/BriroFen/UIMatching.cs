@@ -133,8 +133,7 @@ namespace BriroFen{
                 GameMonoHelper.GetInstance().LoadGameScene("City", () =>
                 {
                     UIManager.GetInstance().ShowWindow(WindowID.WindowID_MatchResult);
-                    UIBaseWindow tbw = UIManager.GetInstance().GetGameWindow(WindowID.WindowID_MatchResult);
-                    ((UIMatchResult)tbw).SetMatchResult(true, targetBackWindowId);
+                    ((UIMatchResult)UIManager.GetInstance().GetGameWindow(WindowID.WindowID_MatchResult)).SetMatchResult(true, targetBackWindowId);
                 });
             };
             UIEventListener.Get(btnLose).onClick = a =>
@@ -142,8 +141,7 @@ namespace BriroFen{
                 GameMonoHelper.GetInstance().LoadGameScene("City", () =>
                 {
                     UIManager.GetInstance().ShowWindow(WindowID.WindowID_MatchResult);
-                    UIBaseWindow tbw = UIManager.GetInstance().GetGameWindow(WindowID.WindowID_MatchResult);
-                    ((UIMatchResult)tbw).SetMatchResult(false, targetBackWindowId);
+                    ((UIMatchResult)UIManager.GetInstance().GetGameWindow(WindowID.WindowID_MatchResult)).SetMatchResult(false, targetBackWindowId);
                 });
             };
             UIEventListener.Get(Heal).onClick = a =>

@@ -249,8 +249,7 @@ namespace BriroFen
             // Takes everything after the first four characters of the attribute text as an
             // integer. If the text is shorter than four characters or the rest is not a plain
             // integer, Substring or Convert.ToInt32 throws.
-            string s = WeaponAttri1.text.Substring(4);
-            e.WeaponOtherAttack = Convert.ToInt32(s);
+            e.WeaponOtherAttack = Convert.ToInt32(WeaponAttri1.text.Substring(4));
             // Stores the modified copy back so the list entry carries the parsed
             // WeaponOtherAttack.
             Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid] = e;
@@ -435,8 +434,7 @@ namespace BriroFen
                                                                                         Role.Instance.Heros[i].weapon.WeaponLevel);
                         // Same four-character prefix rule as in SelectWeapon: the remainder must
                         // parse as an integer.
-                        string s = WeaponAttri1.text.Substring(4);
-                        tmpWeapons.WeaponOtherAttack = Convert.ToInt32(s);
+                        tmpWeapons.WeaponOtherAttack = Convert.ToInt32(WeaponAttri1.text.Substring(4));
                         Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid] = tmpWeapons;
                         if (Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid].WeaponLevel >= 3)
                         {
@@ -490,8 +488,7 @@ namespace BriroFen
                                                                              Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid].Attri1ValueS,
                                                                              Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid].Attri1ValueG,
                                                                              Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid].WeaponLevel);
-            string s = WeaponAttri1.text.Substring(4);
-            tmpWeapons.WeaponOtherAttack = Convert.ToInt32(s);
+            tmpWeapons.WeaponOtherAttack = Convert.ToInt32(WeaponAttri1.text.Substring(4));
             Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid] = tmpWeapons;
             if (Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid].WeaponLevel >= 3)
             {
