@@ -249,8 +249,7 @@ namespace BriroFen
             // Takes everything after the first four characters of the attribute text as an
             // integer. If the text is shorter than four characters or the rest is not a plain
             // integer, Substring or Convert.ToInt32 throws.
-            string s = WeaponAttri1.text.Substring(4);
-            e.WeaponOtherAttack = Convert.ToInt32(s);
+            e.WeaponOtherAttack = Convert.ToInt32(WeaponAttri1.text.Substring(4));
             // Stores the modified copy back so the list entry carries the parsed
             // WeaponOtherAttack.
             Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid] = e;
@@ -435,8 +434,7 @@ namespace BriroFen
                                                                                         Role.Instance.Heros[i].weapon.WeaponLevel);
                         // Same four-character prefix rule as in SelectWeapon: the remainder must
                         // parse as an integer.
-                        string s = WeaponAttri1.text.Substring(4);
-                        tmpWeapons.WeaponOtherAttack = Convert.ToInt32(s);
+                        tmpWeapons.WeaponOtherAttack = Convert.ToInt32(WeaponAttri1.text.Substring(4));
                         Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid] = tmpWeapons;
                         if (Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid].WeaponLevel >= 3)
                         {
@@ -490,8 +488,7 @@ namespace BriroFen
                                                                              Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid].Attri1ValueS,
                                                                              Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid].Attri1ValueG,
                                                                              Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid].WeaponLevel);
-            string s = WeaponAttri1.text.Substring(4);
-            tmpWeapons.WeaponOtherAttack = Convert.ToInt32(s);
+            tmpWeapons.WeaponOtherAttack = Convert.ToInt32(WeaponAttri1.text.Substring(4));
             Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid] = tmpWeapons;
             if (Role.Instance.Weapons[Weapon.GetComponent<WeaponItem>().listid].WeaponLevel >= 3)
             {
@@ -528,26 +525,26 @@ namespace BriroFen
         /// Writes the value as "Lv" plus the number and colours it by band: up to 2, 3–4, 5–6, 7–8
         /// and 9–10. A value above 10 keeps the colour the label already had.
         /// </summary>
-        private void Rank(GameObject Obj, int obj)
+        private void Rank(GameObject Obj, int level)
         {
-            GameUtility.FindDeepChild<UILabel>(Obj, "rank").text = "Lv" + obj;
-            if (obj <= 2)
+            GameUtility.FindDeepChild<UILabel>(Obj, "rank").text = "Lv" + level;
+            if (level <= 2)
             {
                 GameUtility.FindDeepChild<UILabel>(Obj, "rank").color = new Color(255 / 255f, 215 / 255f, 128 / 255f);
             }
-            else if (obj > 2 && obj <= 4)
+            else if (level > 2 && level <= 4)
             {
                 GameUtility.FindDeepChild<UILabel>(Obj, "rank").color = new Color(132 / 255f, 255 / 255f, 128 / 255f);
             }
-            else if (obj > 4 && obj <= 6)
+            else if (level > 4 && level <= 6)
             {
                 GameUtility.FindDeepChild<UILabel>(Obj, "rank").color = new Color(137 / 255f, 191 / 255f, 255 / 255f);
             }
-            else if (obj > 6 && obj <= 8)
+            else if (level > 6 && level <= 8)
             {
                 GameUtility.FindDeepChild<UILabel>(Obj, "rank").color = new Color(255 / 255f, 128 / 255f, 241 / 255f);
             }
-            else if (obj > 8 && obj <= 10)
+            else if (level > 8 && level <= 10)
             {
                 GameUtility.FindDeepChild<UILabel>(Obj, "rank").color = new Color(255 / 255f, 128 / 255f, 128 / 255f);
             }
