@@ -1903,8 +1903,8 @@ namespace BriroFen
 			if (TaskInfor.Instance.Tasks.Find (t => t.TaskType == 2 && t.TaskName == pn) == null) {
 				HideOtherWindows ();
 				GameUtility.FindDeepChild (this.gameObject, "Center/House/RoomInfo/bg_village/function").gameObject.SetActive (false);
-				// Picks a direction from 1 to 8, the range FX names; anything else would read as
-				// unknown.
+				// Picks a direction from 1 to 8, the range DirectionName names; anything else would
+				// read as unknown.
 				int r = NGUITools.RandomRange (1, 8);
 				SetEvent (pn, r);
 				Event.SetActive (true);
@@ -1945,7 +1945,7 @@ namespace BriroFen
 		/// <param name="r">Direction.</param>
 		public void SetEvent(string ename,int r){
 			GameUtility.FindDeepChild<UILabel>(Event,"BG/eventname").text = ename;
-			GameUtility.FindDeepChild<UILabel> (Event, "BG/event/eventdetail").text = "你需要往[00FF16]"+FX(r)+"[-]去寻找";
+			GameUtility.FindDeepChild<UILabel> (Event, "BG/event/eventdetail").text = "你需要往[00FF16]"+DirectionName(r)+"[-]去寻找";
 			GameUtility.FindDeepChild<UILabel> (Event, "BG/event/eventtarget").text = Role.Instance.Events.Find(k=>k.EventName==ename).EventTargetName;
 			TaskInfor.TaskData t = new TaskInfor.TaskData ();
 			// Adds a type 2 task built from the event's id each time the panel is shown.
@@ -2124,30 +2124,30 @@ namespace BriroFen
 		/// <summary>
 		/// 方向名称
 		/// </summary>
-		public string FX(int r){
+		public string DirectionName(int r){
 			// Numbers 1 to 8 name the compass points clockwise from north; any other number gives
 			// the unknown word.
-			string fx = string.Empty;
+			string direction = string.Empty;
 			if(r == 1){
-				fx = "北方";
+				direction = "北方";
 			}else if(r == 2){
-				fx = "东北方";
+				direction = "东北方";
 			}else if(r == 3){
-				fx = "东方";
+				direction = "东方";
 			}else if(r == 4){
-				fx = "东南方";
+				direction = "东南方";
 			}else if(r == 5){
-				fx = "南方";
+				direction = "南方";
 			}else if(r == 6){
-				fx = "西南方";
+				direction = "西南方";
 			}else if(r == 7){
-				fx = "西方";
+				direction = "西方";
 			}else if(r == 8){
-				fx = "西北方";
+				direction = "西北方";
 			}else{
-				fx = "未知";
+				direction = "未知";
 			}
-			return fx;
+			return direction;
 		}
 
 		/// <summary>
