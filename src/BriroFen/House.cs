@@ -165,8 +165,7 @@ namespace BriroFen
             }
             else
             {
-                ShowTip tip=new ShowTip();
-                tip.showtip("网络异常");
+                new ShowTip().showtip("网络异常");
             }
         }
     }

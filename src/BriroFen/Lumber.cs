@@ -12,14 +12,12 @@ namespace BriroFen
 		// Succeeds on rolls 0 to 30; the tip tells the player the outcome.
 		if(NGUITools.RandomRange(0,100)<=30)
 		{
-			ShowTip taks=new ShowTip();
-			taks.showtip("得到木料");
+			new ShowTip().showtip("得到木料");
 			return true;
 		}
 		else
 		{
-			ShowTip taks = new ShowTip();
-			taks.showtip("没有砍下树");
+			new ShowTip().showtip("没有砍下树");
 			return false;
 		}
 

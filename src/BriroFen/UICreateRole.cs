@@ -51,9 +51,8 @@ namespace BriroFen
         {
             NGUITools.SetActive(gameObject, true);
             IsLock = true;
-            ShowTip showTip = new ShowTip();
             // A new prompt is raised on every show, before the slide-in starts.
-            showTip.showtip("需要创建角色");
+            new ShowTip().showtip("需要创建角色");
             EnterAnimation(
                  callBack: new EventDelegate.Callback(() =>
                  {

@@ -68,8 +68,7 @@ namespace BriroFen
 				}
 				else
 				{
-					ShowTip showTip = new ShowTip();
-					showTip.showtip("无法连接服务器");
+					new ShowTip().showtip("无法连接服务器");
 				}
 			};
 			UIEventListener.Get(this.btnLogin).onClick = delegate(GameObject a)
@@ -81,8 +80,7 @@ namespace BriroFen
 				}
 				else
 				{
-					ShowTip showTip = new ShowTip();
-					showTip.showtip("无法连接服务器");
+					new ShowTip().showtip("无法连接服务器");
 				}
 			};
 		}
@@ -171,8 +169,7 @@ namespace BriroFen
 				UIManager.GetInstance().ShowWindow(WindowID.WindowID_CreateRole, null);
 				return;
 			}
-			ShowTip showTip = new ShowTip();
-			showTip.showtip("用户登录成功");
+			new ShowTip().showtip("用户登录成功");
 			// The server window opens before the 1013 reply comes back, so selection does not wait
 			// for it.
 			UIManager.GetInstance().ShowWindow(WindowID.WindowID_Server, null);

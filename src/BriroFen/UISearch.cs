@@ -418,8 +418,7 @@ namespace BriroFen
                             float hppercent = HeroNowHP / (HeroMaxHP * 1.0f);
                             if (hppercent <= 0.3f)
                             {
-                                ShowTip mes = new ShowTip();
-                                mes.showtip("状态不好，不能战斗");
+                                new ShowTip().showtip("状态不好，不能战斗");
                                 curSearchInfoID += 1;
                                 ShowSearchInfo(curSearchInfoID);
                             }
@@ -472,8 +471,7 @@ namespace BriroFen
                             float hppercent = HeroNowHP / (HeroMaxHP * 1.0f);
                             if (hppercent <= 0.3f)
                             {
-                                ShowTip mes = new ShowTip();
-                                mes.showtip("状态不好，不能战斗");
+                                new ShowTip().showtip("状态不好，不能战斗");
                                 curSearchInfoID += 1;
                                 ShowSearchInfo(curSearchInfoID);
                             }

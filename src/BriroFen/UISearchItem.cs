@@ -37,14 +37,12 @@ namespace BriroFen{
 					} 
 
 					else {
-						ShowTip show = new ShowTip();
-						show.showtip("请通过上一关");}
+						new ShowTip().showtip("请通过上一关");}
 
 				}
 				
 				else{
-					ShowTip show = new ShowTip();
-					show.showtip("未解锁上一关");}
+					new ShowTip().showtip("未解锁上一关");}
 			}
 
 		}

@@ -146,8 +146,7 @@ namespace BriroFen
             }
             if (Role.Instance.curSceneID==0)
             {
-                ShowTip showtip = new ShowTip();
-                showtip.showtip("没有可调查的场景");
+                new ShowTip().showtip("没有可调查的场景");
                 return;
             }
             UIManager.GetInstance().HideWindow(WindowID.WindowID_Member);

@@ -297,8 +297,7 @@ namespace BriroFen
 					listbuff.transform.GetComponent<UIGrid>().repositionNow = true;
 				}
 				}else{
-					ShowTip tip = new ShowTip();
-					tip.showtip("达到战斗增益上限");
+					new ShowTip().showtip("达到战斗增益上限");
 				}
 			};
 
@@ -313,8 +312,7 @@ namespace BriroFen
 					listbuff.transform.GetComponent<UIGrid>().repositionNow = true;
 				}
 				}else{
-					ShowTip tip = new ShowTip();
-					tip.showtip("达到战斗增益上限");
+					new ShowTip().showtip("达到战斗增益上限");
 				}
 			};
 
@@ -1076,13 +1074,11 @@ namespace BriroFen
 			if (TaskInfor.Instance.PlayerTasks.Find (r => r.PlayerName == playername).TaskID != 0) {
 				if (TaskInfor.Instance.Tasks.Find(t=>t.TaskType==1 && t.TaskID == TaskInfor.Instance.PlayerTasks.Find (r=>r.PlayerName == playername).TaskID)==null){
 					TaskInfor.Instance.Tasks.Add (TaskInfor.Instance.SetTask (1, TaskInfor.Instance.PlayerTasks.Find (r => r.PlayerName == playername).TaskID));
-					ShowTip tip = new ShowTip ();
-					tip.showtiptask (TaskInfor.Instance.Tasks.Find(k=>k.TaskType==1 && k.TaskID == TaskInfor.Instance.PlayerTasks.Find (r=>r.PlayerName == playername).TaskID).TaskName, false, 0);
+					new ShowTip().showtiptask(TaskInfor.Instance.Tasks.Find(k=>k.TaskType==1 && k.TaskID == TaskInfor.Instance.PlayerTasks.Find (r=>r.PlayerName == playername).TaskID).TaskName, false, 0);
 					ShowNewTaskSignal();
 					UpdateTask();
 				}else{
-					ShowTip tip = new ShowTip ();
-					tip.showtip ("已经接受该任务");
+					new ShowTip().showtip("已经接受该任务");
 				}
 			}
 		}
@@ -1909,8 +1905,7 @@ namespace BriroFen
 				SetEvent (pn, r);
 				Event.SetActive (true);
 			} else {
-				ShowTip t = new ShowTip ();
-				t.showtip ("已经接受该任务");
+				new ShowTip().showtip("已经接受该任务");
 			}
 		}
 		
@@ -2161,8 +2156,7 @@ namespace BriroFen
 			// the same type and id returns false and shows no tip. Returns true only when this
 			// call marked the task complete.
 			if(TaskInfor.Instance.Tasks.Find(r=>r.TaskType==tasktype && r.TaskID==taskid)!=null && TaskInfor.Instance.Tasks.Find(r=>r.TaskType==tasktype && r.TaskID==taskid).TaskComplete != true){
-				ShowTip tip = new ShowTip ();
-				tip.showtiptask(TaskInfor.Instance.Tasks.Find(r=>r.TaskType==tasktype && r.TaskID==taskid).TaskName,true,0);
+				new ShowTip().showtiptask(TaskInfor.Instance.Tasks.Find(r=>r.TaskType==tasktype && r.TaskID==taskid).TaskName,true,0);
 				TaskInfor.Instance.Tasks.Find(r=>r.TaskType==tasktype && r.TaskID==taskid).TaskComplete = true;
 				HideTask();
 				UpdateTask ();
