@@ -122,8 +122,7 @@ namespace BriroFen
 					// Rebuilds the grid from the friend's whole history, one chatitem per message,
 					// in order.
 					for (int i = 0; i < curfrined.ChatTexts.Count; i++) {
-						GameObject mitem = NGUITools.AddChild (cGrid.gameObject, this.chatitem);
-						mitem.GetComponent<chatitem> ().SetText (curfrined.ChatTexts [i].IsSelf, curfrined.ChatTexts [i].Text);
+						NGUITools.AddChild (cGrid.gameObject, this.chatitem).GetComponent<chatitem> ().SetText (curfrined.ChatTexts [i].IsSelf, curfrined.ChatTexts [i].Text);
 					}
 
 				UIManager.GetInstance ().GetGameWindowScript<UITrain> (WindowID.WindowID_Train).UpdateChat (curfrined.ChatTexts);

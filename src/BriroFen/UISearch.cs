@@ -311,8 +311,7 @@ namespace BriroFen
                     SearchInfo_Icon.atlas = Role.Instance.SearchInfos[i].SearchInfoIconAtlas;
                     SearchInfo_Icon.spriteName = Role.Instance.SearchInfos[i].SearchInfoIcon;
                     SearchInfo_Name.text = Role.Instance.SearchInfos[i].SearchInfoName;
-                    var str = Role.Instance.SearchInfos[i].SearchInfoLb;
-                    string[] testBracket = str.Split('@');              
+                    string[] testBracket = Role.Instance.SearchInfos[i].SearchInfoLb.Split('@');              
                     // A stat change is applied only when the text has exactly one '@', and once
                     // for each event shown.
                     if (testBracket.Length == 2 && resolvedInfo != Role.Instance.SearchInfos[i])

@@ -332,8 +332,7 @@ namespace BriroFen
 		{
 			// Runs every physics step: the clock, role data, friend list and one broadcast are
 			// refreshed at that rate.
-			DateTime dt =  DateTime.Now;
-			GameUtility.FindDeepChild<UILabel>(this.gameObject,"Center/House/Clock").text = dt.ToString("hh:mm:ss tt");
+			GameUtility.FindDeepChild<UILabel>(this.gameObject,"Center/House/Clock").text = DateTime.Now.ToString("hh:mm:ss tt");
 
 			// Re-finds the three role labels each step before writing them, so the labels always
 			// come from the current hierarchy.
@@ -1202,7 +1201,6 @@ namespace BriroFen
 				GameUtility.FindDeepChild<UISprite>(SearchReady,"SearchItem/Item"+(i+1)).spriteName = Role.Instance.SearchItem(itemname+(i+1)).ItemImg;
 				string name = Role.Instance.SearchItem(itemname+(i+1)).ItemName;
 				int cost = Role.Instance.SearchItem(itemname+(i+1)).ItemPrice;
-				GameObject itemb = GameUtility.FindDeepChild(SearchReady,"SearchItem/Item"+(i+1)).gameObject;
 				GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/cost").text = cost.ToString();
 				GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/name").text = name;
 				UILabel nameLb = GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/name"), costLb = GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/cost");
@@ -1456,9 +1454,7 @@ namespace BriroFen
 			// complete, so it reflects only the current list.
 			HideTaskSignal ();
 			for (int r=0; r<TaskInfor.Instance.Tasks.Count; r++) {
-				GameObject newtaskitem = NGUITools.AddChild (taskitemg, taskitem);
-				GameObject curtaskreward = GameUtility.FindDeepChild(Task,"BG/taskdetail").gameObject;
-				newtaskitem.GetComponent<taskitem>().SetTask(curtaskreward,TaskInfor.Instance.Tasks[r]);
+				NGUITools.AddChild (taskitemg, taskitem).GetComponent<taskitem>().SetTask(GameUtility.FindDeepChild(Task,"BG/taskdetail").gameObject,TaskInfor.Instance.Tasks[r]);
 				if(TaskInfor.Instance.Tasks[r].TaskComplete == true){
 					ShowCompleteTaskSignal();
 				}
@@ -1483,8 +1479,7 @@ namespace BriroFen
 				// With zero friends, the rows are cleared but the count label is not rewritten.
 				if(Role.Instance.Friends.Count>0){
 					for(int i=0;i<Role.Instance.Friends.Count;i++){
-						GameObject  newNameItem = NGUITools.AddChild(frienbase, frienditem);
-						newNameItem.GetComponent<frienditem>().SetFriendInfo(Role.Instance.Friends[i].UserID,Role.Instance.Friends[i].RoleName,Role.Instance.Friends[i].RoleIcon);
+						NGUITools.AddChild(frienbase, frienditem).GetComponent<frienditem>().SetFriendInfo(Role.Instance.Friends[i].UserID,Role.Instance.Friends[i].RoleName,Role.Instance.Friends[i].RoleIcon);
 					}
 					frienbase.GetComponent<UIGrid>().repositionNow = true;
 					GameUtility.FindDeepChild<UILabel>(Friend,"FriendList/Bar/1/lb").text = "我的好友("+Role.Instance.Friends.Count+"/20)";
@@ -1666,8 +1661,7 @@ namespace BriroFen
 			if(theF.ChatTexts != null && theF.ChatTexts.Count >0)
 			{
 				for(int i=0;i<theF.ChatTexts.Count;i++){
-					GameObject  newNameItem = NGUITools.AddChild(chatbase, chatitem);
-					newNameItem.GetComponent<chatitem>().SetText(theF.ChatTexts[i].IsSelf,theF.ChatTexts[i].Text);
+					NGUITools.AddChild(chatbase, chatitem).GetComponent<chatitem>().SetText(theF.ChatTexts[i].IsSelf,theF.ChatTexts[i].Text);
 				}
 			}
 			// A scroll bar value of 1 moves the view to the end of the list, so the newest message
@@ -1683,8 +1677,7 @@ namespace BriroFen
 			// the first part of the list in order.
 			if(theChats != null && chatbase.transform.childCount<theChats.Count){
 				for(int i=chatbase.transform.childCount;i<theChats.Count;i++){
-					GameObject  newNameItem = NGUITools.AddChild(chatbase, chatitem);
-					newNameItem.GetComponent<chatitem>().SetText(theChats[i].IsSelf,theChats[i].Text);
+					NGUITools.AddChild(chatbase, chatitem).GetComponent<chatitem>().SetText(theChats[i].IsSelf,theChats[i].Text);
 				}
 				// At most five rows are kept. When a sixth row appears, the oldest row and the
 				// oldest stored message are removed together, so the history and the rows stay the
@@ -1901,8 +1894,7 @@ namespace BriroFen
 				GameUtility.FindDeepChild (this.gameObject, "Center/House/RoomInfo/bg_village/function").gameObject.SetActive (false);
 				// Picks a direction from 1 to 8, the range DirectionName names; anything else would
 				// read as unknown.
-				int r = NGUITools.RandomRange (1, 8);
-				SetEvent (pn, r);
+				SetEvent (pn, NGUITools.RandomRange (1, 8));
 				Event.SetActive (true);
 			} else {
 				new ShowTip().showtip("已经接受该任务");
@@ -1942,10 +1934,8 @@ namespace BriroFen
 			GameUtility.FindDeepChild<UILabel>(Event,"BG/eventname").text = ename;
 			GameUtility.FindDeepChild<UILabel> (Event, "BG/event/eventdetail").text = "你需要往[00FF16]"+DirectionName(r)+"[-]去寻找";
 			GameUtility.FindDeepChild<UILabel> (Event, "BG/event/eventtarget").text = Role.Instance.Events.Find(k=>k.EventName==ename).EventTargetName;
-			TaskInfor.TaskData t = new TaskInfor.TaskData ();
 			// Adds a type 2 task built from the event's id each time the panel is shown.
-			t = TaskInfor.Instance.SetTask(2,Role.Instance.Events.Find(k=>k.EventName==ename).EventID);
-			TaskInfor.Instance.Tasks.Add (t);
+			TaskInfor.Instance.Tasks.Add (TaskInfor.Instance.SetTask(2,Role.Instance.Events.Find(k=>k.EventName==ename).EventID));
 			Bonjour.EventTarget (ename, r);
 		}
 
