@@ -40,7 +40,7 @@ namespace BriroFen
 				Debug.LogWarning("No window for " + id);
 				return null;
 			}
-			GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>(path));
+			GameObject go = Instantiate(Resources.Load<GameObject>(path));
 			go.transform.SetParent(transform, false);
 			w = go.GetComponent<UIBaseWindow>();
 			allWindows[id] = w;

@@ -286,7 +286,7 @@ namespace BriroFen
 				if(listbuff.transform.childCount<3){
 				// The buff is added only if GetStepCount accepts the cost. A refused cost shows no
 				// tip.
-				if(gameObject.GetComponent<GetStepCount>().UpdateCost(Convert.ToDouble(buff1.Cost))){
+				if(gameObject.GetComponent<GetStepCount>().UpdateCost(buff1.Cost)){
 					GameObject newbuff =GameObject.Instantiate(buffitem,listbuff.transform.position,Quaternion.identity) as GameObject;
 					newbuff.GetComponent<BUFFItem>().SetBUFF(buff1);
 					newbuff.transform.parent=listbuff.transform;
@@ -303,7 +303,7 @@ namespace BriroFen
 
 			UIEventListener.Get(GameUtility.FindDeepChild(BUFF,"BUFF_2").gameObject).onClick = delegate(GameObject go) {
 				if(listbuff.transform.childCount<3){
-				if(gameObject.GetComponent<GetStepCount>().UpdateCost(Convert.ToDouble(buff2.Cost))){
+				if(gameObject.GetComponent<GetStepCount>().UpdateCost(buff2.Cost)){
 					GameObject newbuff =GameObject.Instantiate(buffitem,listbuff.transform.position,Quaternion.identity) as GameObject;
 					newbuff.GetComponent<BUFFItem>().SetBUFF(buff2);
 					newbuff.transform.parent=listbuff.transform;
@@ -1956,8 +1956,8 @@ namespace BriroFen
 			string lo = point.Substring (cutsp + 1, point.Length - la.Length - 1);
 
 			ActionParam param = new ActionParam ();
-			param ["La"] = la.ToString ();
-			param ["Lo"] = lo.ToString ();
+			param ["La"] = la;
+			param ["Lo"] = lo;
 			
 			Net.Instance.Send (3001, WorldFindCallback, param, true);
 		}
