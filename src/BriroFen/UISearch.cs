@@ -48,7 +48,7 @@ namespace BriroFen
             InitSearchInfo();
             twPosition = gbAnimation.GetComponent<TweenPosition>();
 
-            UIEventListener.Get(btnGuide).onClick = (GameObject) =>
+            UIEventListener.Get(btnGuide).onClick = (go) =>
             {
                 UIManager.GetInstance().ShowGuideBox("2");
             };           
@@ -125,9 +125,9 @@ namespace BriroFen
 		}
 		#endregion
 
-        void SetMatchInfo(int mode, int enenum, bool complete)
+        void SetMatchInfo(int mode, int enemyNum, bool complete)
         {
-            MatchInfo.Instance.MatchID = mode + "m" + enenum;
+            MatchInfo.Instance.MatchID = mode + "m" + enemyNum;
             MatchInfo.Instance.MatchComplete = complete;
             if (mode == 1)
             {
@@ -152,8 +152,8 @@ namespace BriroFen
             MatchInfo.Instance.Infos[2] = MatchInfo.Instance.SetInfoDetail(NGUITools.RandomRange(7, 9));
             if (mode == 1)
             {
-                MatchInfo.Instance.Enemy = new MatchInfo.EnemyData[enenum];
-                for (int e = 0; e < enenum; e++)
+                MatchInfo.Instance.Enemy = new MatchInfo.EnemyData[enemyNum];
+                for (int e = 0; e < enemyNum; e++)
                 {
                     MatchInfo.Instance.Enemy[e].EnemyID = 1;
                     MatchInfo.Instance.Enemy[e].EnemyName = "灰狼";
@@ -170,7 +170,7 @@ namespace BriroFen
                 MatchInfo.Instance.Enemy[0].EnemyIcon = "wolfking";
             }
             SetLevelInfo(MatchInfo.Instance.MatchLevelInfo, MatchInfo.Instance.MatchType);
-            // Enemy[0] is set only for mode 1 with enenum ≥ 1, or for mode 9. Any other mode reads
+            // Enemy[0] is set only for mode 1 with enemyNum ≥ 1, or for mode 9. Any other mode reads
             // whatever Enemy already held.
             SetEnemy(MatchInfo.Instance.Enemy[0].EnemyIcon, MatchInfo.Instance.Enemy[0].EnemyName);
             MatchInfo.Instance.Finishs = new MatchInfo.FinishData[1];
@@ -382,7 +382,7 @@ namespace BriroFen
                     // The handler captures i, not curSearchInfoID, so it acts on the event that
                     // was showing when it was bound. Each ShowSearchInfo call rebinds both
                     // buttons.
-                    UIEventListener.Get(btnLeft).onClick = (GameObject) =>
+                    UIEventListener.Get(btnLeft).onClick = (go) =>
                     {
 
                         //选择 a，触发下一步剧情
@@ -445,7 +445,7 @@ namespace BriroFen
                         }
                     };
 
-                    UIEventListener.Get(btnRight).onClick = (GameObject) =>
+                    UIEventListener.Get(btnRight).onClick = (go) =>
                     {
                         //触发下一步剧情
                         if (Role.Instance.SearchInfos[i].btnRight.type == 2)
@@ -547,7 +547,7 @@ namespace BriroFen
             GameUtility.FindDeepChild(btnLeft, "cost").gameObject.SetActive(false);
             // This replaces the left button's event handler, so the button stops acting as a
             // choice until ShowSearchInfo binds it again.
-            UIEventListener.Get(btnLeft).onClick = (GameObject) =>
+            UIEventListener.Get(btnLeft).onClick = (go) =>
             {
                 // Reset so the next exploration starts from the first event.
                 curSearchInfoID = 0;
