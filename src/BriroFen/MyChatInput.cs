@@ -74,7 +74,7 @@ namespace BriroFen
 		private void ChatPrivateSendCallback (ActionResult actionResult)
 		{
 				if (actionResult != null) {
-						ShowTip taks = new ShowTip (); 
+						ShowTip tip = new ShowTip (); 
 						// Only "success" and "offline" clear the box; any other result keeps the
 						// typed text.
 						if (actionResult.Get<string> ("Result") == "success") {
@@ -99,7 +99,7 @@ namespace BriroFen
 								mInput.value = string.Empty;              //清空聊天框
 								InputText = string.Empty;
 								mInput.isSelected = false;
-								taks.showtip ("暂不支持离线发送功能");	
+								tip.showtip ("暂不支持离线发送功能");	
 						}
 				}
 		}
@@ -111,7 +111,7 @@ namespace BriroFen
 		public void ChatPrivateReceive (string fromuid)
 		{
 				//更新私聊界面
-				Role.FriendData curfrined = Role.Instance.Friends.Find (t => t.UserID == System.Int32.Parse (fromuid));
+				Role.FriendData curfriend = Role.Instance.Friends.Find (t => t.UserID == System.Int32.Parse (fromuid));
 			
 					// DestroyImmediate lowers childCount on each pass. Destroy is deferred to the
 					// end of the frame, so this loop would never end.
@@ -121,11 +121,11 @@ namespace BriroFen
 
 					// Rebuilds the grid from the friend's whole history, one chatitem per message,
 					// in order.
-					for (int i = 0; i < curfrined.ChatTexts.Count; i++) {
-						NGUITools.AddChild (cGrid.gameObject, this.chatitem).GetComponent<chatitem> ().SetText (curfrined.ChatTexts [i].IsSelf, curfrined.ChatTexts [i].Text);
+					for (int i = 0; i < curfriend.ChatTexts.Count; i++) {
+						NGUITools.AddChild (cGrid.gameObject, this.chatitem).GetComponent<chatitem> ().SetText (curfriend.ChatTexts [i].IsSelf, curfriend.ChatTexts [i].Text);
 					}
 
-				UIManager.GetInstance ().GetGameWindowScript<UITrain> (WindowID.WindowID_Train).UpdateChat (curfrined.ChatTexts);
+				UIManager.GetInstance ().GetGameWindowScript<UITrain> (WindowID.WindowID_Train).UpdateChat (curfriend.ChatTexts);
 	
 				InputText = string.Empty;
 		}

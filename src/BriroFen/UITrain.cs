@@ -1467,21 +1467,21 @@ namespace BriroFen
 		/// </summary>
 		public void UpdateFriend(){
 
-			GameObject frienbase = GameUtility.FindDeepChild (Friend, "BG/FriendList/FriendList_base/Left Scroll View/Grid").gameObject;
+			GameObject friendbase = GameUtility.FindDeepChild (Friend, "BG/FriendList/FriendList_base/Left Scroll View/Grid").gameObject;
 
 
 			// The friend list is rebuilt only when the count differs from the number of rows. A
 			// list that changes content but keeps the same count keeps its old rows.
-			if(Role.Instance.Friends != null && Role.Instance.Friends.Count != frienbase.transform.childCount){
-				while(frienbase.transform.childCount>0){
-					GameObject.DestroyImmediate(frienbase.transform.GetChild(frienbase.transform.childCount-1).gameObject);
+			if(Role.Instance.Friends != null && Role.Instance.Friends.Count != friendbase.transform.childCount){
+				while(friendbase.transform.childCount>0){
+					GameObject.DestroyImmediate(friendbase.transform.GetChild(friendbase.transform.childCount-1).gameObject);
 				}
 				// With zero friends, the rows are cleared but the count label is not rewritten.
 				if(Role.Instance.Friends.Count>0){
 					for(int i=0;i<Role.Instance.Friends.Count;i++){
-						NGUITools.AddChild(frienbase, frienditem).GetComponent<frienditem>().SetFriendInfo(Role.Instance.Friends[i].UserID,Role.Instance.Friends[i].RoleName,Role.Instance.Friends[i].RoleIcon);
+						NGUITools.AddChild(friendbase, frienditem).GetComponent<frienditem>().SetFriendInfo(Role.Instance.Friends[i].UserID,Role.Instance.Friends[i].RoleName,Role.Instance.Friends[i].RoleIcon);
 					}
-					frienbase.GetComponent<UIGrid>().repositionNow = true;
+					friendbase.GetComponent<UIGrid>().repositionNow = true;
 					GameUtility.FindDeepChild<UILabel>(Friend,"FriendList/Bar/1/lb").text = "我的好友("+Role.Instance.Friends.Count+"/20)";
 				}
 			}
@@ -1489,17 +1489,17 @@ namespace BriroFen
 			int haveSignal = 0;
 			// Each row's unread count is looked up by UserID, so every row needs a matching friend
 			// entry in Role.Instance.Friends.
-			for(int i=0;i<frienbase.transform.childCount;i++){
-				int uid = frienbase.transform.GetChild(i).GetComponent<frienditem>().UserID;
+			for(int i=0;i<friendbase.transform.childCount;i++){
+				int uid = friendbase.transform.GetChild(i).GetComponent<frienditem>().UserID;
 				if(Role.Instance.Friends.Find(t=>t.UserID==uid).NewMessageNum>0){
-					GameUtility.FindDeepChild(frienbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig").gameObject.SetActive(true);
+					GameUtility.FindDeepChild(friendbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig").gameObject.SetActive(true);
 					// The button badge shows the sum of unread messages across all friends, for
 					// example 2 plus 3 gives 5.
 					haveSignal += Role.Instance.Friends.Find(t=>t.UserID==uid).NewMessageNum;
 				}else{
-					GameUtility.FindDeepChild(frienbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig").gameObject.SetActive(false);
+					GameUtility.FindDeepChild(friendbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig").gameObject.SetActive(false);
 				}
-				GameUtility.FindDeepChild<UILabel>(frienbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig/num").text = Role.Instance.Friends.Find(t=>t.UserID==uid).NewMessageNum+string.Empty;
+				GameUtility.FindDeepChild<UILabel>(friendbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig/num").text = Role.Instance.Friends.Find(t=>t.UserID==uid).NewMessageNum+string.Empty;
 			}
 
 			if(haveSignal>0){
@@ -1632,18 +1632,18 @@ namespace BriroFen
 			if (actionResult != null) {
 			// The sender must already be in Friends. The id arrives as a string and is parsed to
 			// an int for the lookup.
-			Role.FriendData msg = Role.Instance.Friends.Find(t=>t.UserID == System.Int32.Parse(actionResult.Get<string>("FromUserID")));
-						if (msg.ChatTexts == null) {
-								msg.ChatTexts = new List<Role.ChatText> ();
+			Role.FriendData sender = Role.Instance.Friends.Find(t=>t.UserID == System.Int32.Parse(actionResult.Get<string>("FromUserID")));
+						if (sender.ChatTexts == null) {
+								sender.ChatTexts = new List<Role.ChatText> ();
 						}
-						msg.ChatTexts.Add (new Role.ChatText (){ IsSelf = false, Text = actionResult .Get<string> ("Text")});
+						sender.ChatTexts.Add (new Role.ChatText (){ IsSelf = false, Text = actionResult .Get<string> ("Text")});
 			// The unread count grows only when the open chat is with someone else. A message from
 			// the current partner is shown without a badge, in the chat's rows.
 			if(GameUtility.FindDeepChild<MyChatInput> (Chat, "Chat Input").GetTargetID() != (System.Int32.Parse(actionResult.Get<string>("FromUserID")))){
-				msg.NewMessageNum += 1;
+				sender.NewMessageNum += 1;
 			}
 			else
-						UpdateChat (msg.ChatTexts);
+						UpdateChat (sender.ChatTexts);
 				}
 		}
 		
