@@ -908,7 +908,7 @@ namespace BriroFen
 
 		public void ShowBUFF()
 		{
-			BUFF.gameObject.SetActive(true);
+			BUFF.SetActive(true);
 
 			// Buff buttons are made clickable only after the entry slide ends.
 			EnterBUFFAnimation (delegate {
@@ -925,7 +925,7 @@ namespace BriroFen
 			GameUtility.FindDeepChild<BoxCollider>(BUFF,"BUFF_1").enabled = false;
 			GameUtility.FindDeepChild<BoxCollider>(BUFF,"BUFF_2").enabled = false;
 			QuitBUFFAnimation (delegate {
-				BUFF.gameObject.SetActive(false);
+				BUFF.SetActive(false);
 			});
 		}
 		public void EnterBUFFAnimation(EventDelegate.Callback callBack)
