@@ -286,7 +286,7 @@ namespace BriroFen
 				if(listbuff.transform.childCount<3){
 				// The buff is added only if GetStepCount accepts the cost. A refused cost shows no
 				// tip.
-				if(gameObject.GetComponent<GetStepCount>().UpdateCost(Convert.ToDouble(buff1.Cost))){
+				if(gameObject.GetComponent<GetStepCount>().UpdateCost(buff1.Cost)){
 					GameObject newbuff =GameObject.Instantiate(buffitem,listbuff.transform.position,Quaternion.identity) as GameObject;
 					newbuff.GetComponent<BUFFItem>().SetBUFF(buff1);
 					newbuff.transform.parent=listbuff.transform;
@@ -297,14 +297,13 @@ namespace BriroFen
 					listbuff.transform.GetComponent<UIGrid>().repositionNow = true;
 				}
 				}else{
-					ShowTip tip = new ShowTip();
-					tip.showtip("达到战斗增益上限");
+					new ShowTip().showtip("达到战斗增益上限");
 				}
 			};
 
 			UIEventListener.Get(GameUtility.FindDeepChild(BUFF,"BUFF_2").gameObject).onClick = delegate(GameObject go) {
 				if(listbuff.transform.childCount<3){
-				if(gameObject.GetComponent<GetStepCount>().UpdateCost(Convert.ToDouble(buff2.Cost))){
+				if(gameObject.GetComponent<GetStepCount>().UpdateCost(buff2.Cost)){
 					GameObject newbuff =GameObject.Instantiate(buffitem,listbuff.transform.position,Quaternion.identity) as GameObject;
 					newbuff.GetComponent<BUFFItem>().SetBUFF(buff2);
 					newbuff.transform.parent=listbuff.transform;
@@ -313,8 +312,7 @@ namespace BriroFen
 					listbuff.transform.GetComponent<UIGrid>().repositionNow = true;
 				}
 				}else{
-					ShowTip tip = new ShowTip();
-					tip.showtip("达到战斗增益上限");
+					new ShowTip().showtip("达到战斗增益上限");
 				}
 			};
 
@@ -334,8 +332,7 @@ namespace BriroFen
 		{
 			// Runs every physics step: the clock, role data, friend list and one broadcast are
 			// refreshed at that rate.
-			DateTime dt =  DateTime.Now;
-			GameUtility.FindDeepChild<UILabel>(this.gameObject,"Center/House/Clock").text = dt.ToString("hh:mm:ss tt");
+			GameUtility.FindDeepChild<UILabel>(this.gameObject,"Center/House/Clock").text = DateTime.Now.ToString("hh:mm:ss tt");
 
 			// Re-finds the three role labels each step before writing them, so the labels always
 			// come from the current hierarchy.
@@ -911,7 +908,7 @@ namespace BriroFen
 
 		public void ShowBUFF()
 		{
-			BUFF.gameObject.SetActive(true);
+			BUFF.SetActive(true);
 
 			// Buff buttons are made clickable only after the entry slide ends.
 			EnterBUFFAnimation (delegate {
@@ -928,7 +925,7 @@ namespace BriroFen
 			GameUtility.FindDeepChild<BoxCollider>(BUFF,"BUFF_1").enabled = false;
 			GameUtility.FindDeepChild<BoxCollider>(BUFF,"BUFF_2").enabled = false;
 			QuitBUFFAnimation (delegate {
-				BUFF.gameObject.SetActive(false);
+				BUFF.SetActive(false);
 			});
 		}
 		public void EnterBUFFAnimation(EventDelegate.Callback callBack)
@@ -1076,13 +1073,11 @@ namespace BriroFen
 			if (TaskInfor.Instance.PlayerTasks.Find (r => r.PlayerName == playername).TaskID != 0) {
 				if (TaskInfor.Instance.Tasks.Find(t=>t.TaskType==1 && t.TaskID == TaskInfor.Instance.PlayerTasks.Find (r=>r.PlayerName == playername).TaskID)==null){
 					TaskInfor.Instance.Tasks.Add (TaskInfor.Instance.SetTask (1, TaskInfor.Instance.PlayerTasks.Find (r => r.PlayerName == playername).TaskID));
-					ShowTip tip = new ShowTip ();
-					tip.showtiptask (TaskInfor.Instance.Tasks.Find(k=>k.TaskType==1 && k.TaskID == TaskInfor.Instance.PlayerTasks.Find (r=>r.PlayerName == playername).TaskID).TaskName, false, 0);
+					new ShowTip().showtiptask(TaskInfor.Instance.Tasks.Find(k=>k.TaskType==1 && k.TaskID == TaskInfor.Instance.PlayerTasks.Find (r=>r.PlayerName == playername).TaskID).TaskName, false, 0);
 					ShowNewTaskSignal();
 					UpdateTask();
 				}else{
-					ShowTip tip = new ShowTip ();
-					tip.showtip ("已经接受该任务");
+					new ShowTip().showtip("已经接受该任务");
 				}
 			}
 		}
@@ -1206,7 +1201,6 @@ namespace BriroFen
 				GameUtility.FindDeepChild<UISprite>(SearchReady,"SearchItem/Item"+(i+1)).spriteName = Role.Instance.SearchItem(itemname+(i+1)).ItemImg;
 				string name = Role.Instance.SearchItem(itemname+(i+1)).ItemName;
 				int cost = Role.Instance.SearchItem(itemname+(i+1)).ItemPrice;
-				GameObject itemb = GameUtility.FindDeepChild(SearchReady,"SearchItem/Item"+(i+1)).gameObject;
 				GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/cost").text = cost.ToString();
 				GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/name").text = name;
 				UILabel nameLb = GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/name"), costLb = GameUtility.FindDeepChild<UILabel>(SearchReady,"SearchItem/Item"+(i+1)+"/cost");
@@ -1460,9 +1454,7 @@ namespace BriroFen
 			// complete, so it reflects only the current list.
 			HideTaskSignal ();
 			for (int r=0; r<TaskInfor.Instance.Tasks.Count; r++) {
-				GameObject newtaskitem = NGUITools.AddChild (taskitemg, taskitem);
-				GameObject curtaskreward = GameUtility.FindDeepChild(Task,"BG/taskdetail").gameObject;
-				newtaskitem.GetComponent<taskitem>().SetTask(curtaskreward,TaskInfor.Instance.Tasks[r]);
+				NGUITools.AddChild (taskitemg, taskitem).GetComponent<taskitem>().SetTask(GameUtility.FindDeepChild(Task,"BG/taskdetail").gameObject,TaskInfor.Instance.Tasks[r]);
 				if(TaskInfor.Instance.Tasks[r].TaskComplete == true){
 					ShowCompleteTaskSignal();
 				}
@@ -1475,22 +1467,21 @@ namespace BriroFen
 		/// </summary>
 		public void UpdateFriend(){
 
-			GameObject frienbase = GameUtility.FindDeepChild (Friend, "BG/FriendList/FriendList_base/Left Scroll View/Grid").gameObject;
+			GameObject friendbase = GameUtility.FindDeepChild (Friend, "BG/FriendList/FriendList_base/Left Scroll View/Grid").gameObject;
 
 
 			// The friend list is rebuilt only when the count differs from the number of rows. A
 			// list that changes content but keeps the same count keeps its old rows.
-			if(Role.Instance.Friends != null && Role.Instance.Friends.Count != frienbase.transform.childCount){
-				while(frienbase.transform.childCount>0){
-					GameObject.DestroyImmediate(frienbase.transform.GetChild(frienbase.transform.childCount-1).gameObject);
+			if(Role.Instance.Friends != null && Role.Instance.Friends.Count != friendbase.transform.childCount){
+				while(friendbase.transform.childCount>0){
+					GameObject.DestroyImmediate(friendbase.transform.GetChild(friendbase.transform.childCount-1).gameObject);
 				}
 				// With zero friends, the rows are cleared but the count label is not rewritten.
 				if(Role.Instance.Friends.Count>0){
 					for(int i=0;i<Role.Instance.Friends.Count;i++){
-						GameObject  newNameItem = NGUITools.AddChild(frienbase, frienditem);
-						newNameItem.GetComponent<frienditem>().SetFriendInfo(Role.Instance.Friends[i].UserID,Role.Instance.Friends[i].RoleName,Role.Instance.Friends[i].RoleIcon);
+						NGUITools.AddChild(friendbase, frienditem).GetComponent<frienditem>().SetFriendInfo(Role.Instance.Friends[i].UserID,Role.Instance.Friends[i].RoleName,Role.Instance.Friends[i].RoleIcon);
 					}
-					frienbase.GetComponent<UIGrid>().repositionNow = true;
+					friendbase.GetComponent<UIGrid>().repositionNow = true;
 					GameUtility.FindDeepChild<UILabel>(Friend,"FriendList/Bar/1/lb").text = "我的好友("+Role.Instance.Friends.Count+"/20)";
 				}
 			}
@@ -1498,17 +1489,17 @@ namespace BriroFen
 			int haveSignal = 0;
 			// Each row's unread count is looked up by UserID, so every row needs a matching friend
 			// entry in Role.Instance.Friends.
-			for(int i=0;i<frienbase.transform.childCount;i++){
-				int uid = frienbase.transform.GetChild(i).GetComponent<frienditem>().UserID;
+			for(int i=0;i<friendbase.transform.childCount;i++){
+				int uid = friendbase.transform.GetChild(i).GetComponent<frienditem>().UserID;
 				if(Role.Instance.Friends.Find(t=>t.UserID==uid).NewMessageNum>0){
-					GameUtility.FindDeepChild(frienbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig").gameObject.SetActive(true);
+					GameUtility.FindDeepChild(friendbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig").gameObject.SetActive(true);
 					// The button badge shows the sum of unread messages across all friends, for
 					// example 2 plus 3 gives 5.
 					haveSignal += Role.Instance.Friends.Find(t=>t.UserID==uid).NewMessageNum;
 				}else{
-					GameUtility.FindDeepChild(frienbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig").gameObject.SetActive(false);
+					GameUtility.FindDeepChild(friendbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig").gameObject.SetActive(false);
 				}
-				GameUtility.FindDeepChild<UILabel>(frienbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig/num").text = Role.Instance.Friends.Find(t=>t.UserID==uid).NewMessageNum+string.Empty;
+				GameUtility.FindDeepChild<UILabel>(friendbase.transform.GetChild(i).gameObject,"FriendOperate/1/HaveSig/num").text = Role.Instance.Friends.Find(t=>t.UserID==uid).NewMessageNum+string.Empty;
 			}
 
 			if(haveSignal>0){
@@ -1641,18 +1632,18 @@ namespace BriroFen
 			if (actionResult != null) {
 			// The sender must already be in Friends. The id arrives as a string and is parsed to
 			// an int for the lookup.
-			Role.FriendData msg = Role.Instance.Friends.Find(t=>t.UserID == System.Int32.Parse(actionResult.Get<string>("FromUserID")));
-						if (msg.ChatTexts == null) {
-								msg.ChatTexts = new List<Role.ChatText> ();
+			Role.FriendData sender = Role.Instance.Friends.Find(t=>t.UserID == System.Int32.Parse(actionResult.Get<string>("FromUserID")));
+						if (sender.ChatTexts == null) {
+								sender.ChatTexts = new List<Role.ChatText> ();
 						}
-						msg.ChatTexts.Add (new Role.ChatText (){ IsSelf = false, Text = actionResult .Get<string> ("Text")});
+						sender.ChatTexts.Add (new Role.ChatText (){ IsSelf = false, Text = actionResult .Get<string> ("Text")});
 			// The unread count grows only when the open chat is with someone else. A message from
 			// the current partner is shown without a badge, in the chat's rows.
 			if(GameUtility.FindDeepChild<MyChatInput> (Chat, "Chat Input").GetTargetID() != (System.Int32.Parse(actionResult.Get<string>("FromUserID")))){
-				msg.NewMessageNum += 1;
+				sender.NewMessageNum += 1;
 			}
 			else
-						UpdateChat (msg.ChatTexts);
+						UpdateChat (sender.ChatTexts);
 				}
 		}
 		
@@ -1670,8 +1661,7 @@ namespace BriroFen
 			if(theF.ChatTexts != null && theF.ChatTexts.Count >0)
 			{
 				for(int i=0;i<theF.ChatTexts.Count;i++){
-					GameObject  newNameItem = NGUITools.AddChild(chatbase, chatitem);
-					newNameItem.GetComponent<chatitem>().SetText(theF.ChatTexts[i].IsSelf,theF.ChatTexts[i].Text);
+					NGUITools.AddChild(chatbase, chatitem).GetComponent<chatitem>().SetText(theF.ChatTexts[i].IsSelf,theF.ChatTexts[i].Text);
 				}
 			}
 			// A scroll bar value of 1 moves the view to the end of the list, so the newest message
@@ -1687,8 +1677,7 @@ namespace BriroFen
 			// the first part of the list in order.
 			if(theChats != null && chatbase.transform.childCount<theChats.Count){
 				for(int i=chatbase.transform.childCount;i<theChats.Count;i++){
-					GameObject  newNameItem = NGUITools.AddChild(chatbase, chatitem);
-					newNameItem.GetComponent<chatitem>().SetText(theChats[i].IsSelf,theChats[i].Text);
+					NGUITools.AddChild(chatbase, chatitem).GetComponent<chatitem>().SetText(theChats[i].IsSelf,theChats[i].Text);
 				}
 				// At most five rows are kept. When a sixth row appears, the oldest row and the
 				// oldest stored message are removed together, so the history and the rows stay the
@@ -1903,14 +1892,12 @@ namespace BriroFen
 			if (TaskInfor.Instance.Tasks.Find (t => t.TaskType == 2 && t.TaskName == pn) == null) {
 				HideOtherWindows ();
 				GameUtility.FindDeepChild (this.gameObject, "Center/House/RoomInfo/bg_village/function").gameObject.SetActive (false);
-				// Picks a direction from 1 to 8, the range FX names; anything else would read as
-				// unknown.
-				int r = NGUITools.RandomRange (1, 8);
-				SetEvent (pn, r);
+				// Picks a direction from 1 to 8, the range DirectionName names; anything else would
+				// read as unknown.
+				SetEvent (pn, NGUITools.RandomRange (1, 8));
 				Event.SetActive (true);
 			} else {
-				ShowTip t = new ShowTip ();
-				t.showtip ("已经接受该任务");
+				new ShowTip().showtip("已经接受该任务");
 			}
 		}
 		
@@ -1945,12 +1932,10 @@ namespace BriroFen
 		/// <param name="r">Direction.</param>
 		public void SetEvent(string ename,int r){
 			GameUtility.FindDeepChild<UILabel>(Event,"BG/eventname").text = ename;
-			GameUtility.FindDeepChild<UILabel> (Event, "BG/event/eventdetail").text = "你需要往[00FF16]"+FX(r)+"[-]去寻找";
+			GameUtility.FindDeepChild<UILabel> (Event, "BG/event/eventdetail").text = "你需要往[00FF16]"+DirectionName(r)+"[-]去寻找";
 			GameUtility.FindDeepChild<UILabel> (Event, "BG/event/eventtarget").text = Role.Instance.Events.Find(k=>k.EventName==ename).EventTargetName;
-			TaskInfor.TaskData t = new TaskInfor.TaskData ();
 			// Adds a type 2 task built from the event's id each time the panel is shown.
-			t = TaskInfor.Instance.SetTask(2,Role.Instance.Events.Find(k=>k.EventName==ename).EventID);
-			TaskInfor.Instance.Tasks.Add (t);
+			TaskInfor.Instance.Tasks.Add (TaskInfor.Instance.SetTask(2,Role.Instance.Events.Find(k=>k.EventName==ename).EventID));
 			Bonjour.EventTarget (ename, r);
 		}
 
@@ -1971,8 +1956,8 @@ namespace BriroFen
 			string lo = point.Substring (cutsp + 1, point.Length - la.Length - 1);
 
 			ActionParam param = new ActionParam ();
-			param ["La"] = la.ToString ();
-			param ["Lo"] = lo.ToString ();
+			param ["La"] = la;
+			param ["Lo"] = lo;
 			
 			Net.Instance.Send (3001, WorldFindCallback, param, true);
 		}
@@ -2124,30 +2109,30 @@ namespace BriroFen
 		/// <summary>
 		/// 方向名称
 		/// </summary>
-		public string FX(int r){
+		public string DirectionName(int r){
 			// Numbers 1 to 8 name the compass points clockwise from north; any other number gives
 			// the unknown word.
-			string fx = string.Empty;
+			string direction = string.Empty;
 			if(r == 1){
-				fx = "北方";
+				direction = "北方";
 			}else if(r == 2){
-				fx = "东北方";
+				direction = "东北方";
 			}else if(r == 3){
-				fx = "东方";
+				direction = "东方";
 			}else if(r == 4){
-				fx = "东南方";
+				direction = "东南方";
 			}else if(r == 5){
-				fx = "南方";
+				direction = "南方";
 			}else if(r == 6){
-				fx = "西南方";
+				direction = "西南方";
 			}else if(r == 7){
-				fx = "西方";
+				direction = "西方";
 			}else if(r == 8){
-				fx = "西北方";
+				direction = "西北方";
 			}else{
-				fx = "未知";
+				direction = "未知";
 			}
-			return fx;
+			return direction;
 		}
 
 		/// <summary>
@@ -2161,8 +2146,7 @@ namespace BriroFen
 			// the same type and id returns false and shows no tip. Returns true only when this
 			// call marked the task complete.
 			if(TaskInfor.Instance.Tasks.Find(r=>r.TaskType==tasktype && r.TaskID==taskid)!=null && TaskInfor.Instance.Tasks.Find(r=>r.TaskType==tasktype && r.TaskID==taskid).TaskComplete != true){
-				ShowTip tip = new ShowTip ();
-				tip.showtiptask(TaskInfor.Instance.Tasks.Find(r=>r.TaskType==tasktype && r.TaskID==taskid).TaskName,true,0);
+				new ShowTip().showtiptask(TaskInfor.Instance.Tasks.Find(r=>r.TaskType==tasktype && r.TaskID==taskid).TaskName,true,0);
 				TaskInfor.Instance.Tasks.Find(r=>r.TaskType==tasktype && r.TaskID==taskid).TaskComplete = true;
 				HideTask();
 				UpdateTask ();
