@@ -263,8 +263,7 @@ namespace BriroFen
 				
 				// check if backhit
 				if(Target.transform.Find("Action").GetComponent<MatchAction>().backhit && UnityEngine.Random.Range(0, 100) <= 20){
-					ShowTip st = new ShowTip();
-					st.showtip("招架反击");
+					new ShowTip().showtip("招架反击");
 					HitSelf(10);
 				}
 				
@@ -462,8 +461,7 @@ namespace BriroFen
 				ActionAttack();
 				if(combo == 4){
 					if(UnityEngine.Random.Range(0, 100) <= 20){
-						ShowTip st = new ShowTip();
-						st.showtip("顺势斩");
+						new ShowTip().showtip("顺势斩");
 						damage = (int)(tempdamage*0.8f);
 						if(damage <= 0){
 							damage = 1;
@@ -486,8 +484,7 @@ namespace BriroFen
 				}
 				else if(combo == 6){
 					if(UnityEngine.Random.Range(0, 100) <= 20){
-						ShowTip st = new ShowTip();
-						st.showtip("强效蓄力");
+						new ShowTip().showtip("强效蓄力");
 						SaveDamage(GameUtility.FloatToInt(Role.Instance.Heros[Role.Instance.MatchHero1].weapon.Attack*0.3f), 1f);
 					}
 					else{
@@ -496,8 +493,7 @@ namespace BriroFen
 				}
 				else if(combo == 7){
 					if(UnityEngine.Random.Range(0, 100) <= 20){
-						ShowTip st = new ShowTip();
-						st.showtip("持续蓄力");
+						new ShowTip().showtip("持续蓄力");
 						SaveDamage(GameUtility.FloatToInt(Role.Instance.Heros[Role.Instance.MatchHero1].weapon.Attack*0.2f), 1.5f);
 					}
 					else{

@@ -284,13 +284,11 @@ namespace BriroFen
 				//更新武将信息
 				UIManager.GetInstance().GetGameWindowScript<UIMember>(WindowID.WindowID_Member).UpdateHeroAbility();
 
-				ShowTip tip = new ShowTip();
-				tip.showtip ("进阶成功");
+				new ShowTip().showtip("进阶成功");
 			}
 			else
 			{
-				ShowTip tip = new ShowTip();
-				tip.showtip ("进阶未成功");
+				new ShowTip().showtip("进阶未成功");
 			}
 		}
 

@@ -256,13 +256,11 @@ namespace BriroFen
 				// origin must carry a UITeam component, set through SetOrigin before a match pick.
 				this.origin.GetComponent<UITeam>().UpdateTeamHero();
 				Debug.Log(this.origin.name);
-				ShowTip tip = new ShowTip();
-				tip.showtip ("替换队员成功");
+				new ShowTip().showtip("替换队员成功");
 			}
 			else
 			{
-				ShowTip tip = new ShowTip();
-				tip.showtip ("替换队员失败");
+				new ShowTip().showtip("替换队员失败");
 			}
 		}
 
@@ -271,13 +269,11 @@ namespace BriroFen
 			if (actionResult != null)
 			{
 				this.origin.GetComponent<UITrain>().UpdateRoleData();
-				ShowTip tip = new ShowTip();
-				tip.showtip ("开始训练");
+				new ShowTip().showtip("开始训练");
 			}
 			else
 			{
-				ShowTip tip = new ShowTip();
-				tip.showtip ("替换队员失败");
+				new ShowTip().showtip("替换队员失败");
 			}
 		}
 		

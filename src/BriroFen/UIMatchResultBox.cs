@@ -332,8 +332,7 @@ namespace BriroFen
             }
             else
             {
-                ShowTip showtip = new ShowTip();
-                showtip.showtip("服务器请求失败");
+                new ShowTip().showtip("服务器请求失败");
             }
 
         }

@@ -157,8 +157,7 @@ namespace BriroFen{
                     UpdateRecoverNum();
                 }
                 else {
-                    ShowTip st = new ShowTip();
-                    st.showtip("体力回复次数不足");
+                    new ShowTip().showtip("体力回复次数不足");
                 }
             };
 
@@ -244,8 +243,7 @@ namespace BriroFen{
                     DisableChoose();
                 }
                 else{
-                    ShowTip st = new ShowTip();
-                    st.showtip("请选择技能");
+                    new ShowTip().showtip("请选择技能");
                 }
             };
 
@@ -774,8 +772,7 @@ namespace BriroFen{
                     && GameUtility.FindDeepChild<MatchAutoFight>(AutoFight, string.Empty).GetSkillList()[1] == 0
                     && GameUtility.FindDeepChild<MatchAutoFight>(AutoFight, string.Empty).GetSkillList()[2] == 0)
                 {
-                    ShowTip st = new ShowTip();
-                    st.showtip("请选择技能");
+                    new ShowTip().showtip("请选择技能");
                 }
                 else
                 {
@@ -835,8 +832,7 @@ namespace BriroFen{
 
         public override void ShowWindow()
         {
-            ShowTip st = new ShowTip();
-            st.showtip("战斗开始");
+            new ShowTip().showtip("战斗开始");
 
             // Hero info must come first: the enemy HP and BuffSpeedCalc read Hero1's MatchHeroInfo
             // and weapon data.
@@ -937,8 +933,7 @@ namespace BriroFen{
             // scheduled per wave.
             if(!NextWaveSig)
             {
-                ShowTip st = new ShowTip();
-                st.showtip("下一波来袭！！！");
+                new ShowTip().showtip("下一波来袭！！！");
                 NextWaveSig = true;
                 Invoke("NextWave", 1.5f);
             }
@@ -1212,8 +1207,7 @@ namespace BriroFen{
                 return true;
             }
 
-            ShowTip st = new ShowTip();
-            st.showtip("行动力耗尽");
+            new ShowTip().showtip("行动力耗尽");
 
             return false;
         }

@@ -712,15 +712,13 @@ namespace BriroFen
                             break;
                         }
                     }
-                     ShowTip sw = new ShowTip();
-                    sw.showtip("装备失败");
+                    new ShowTip().showtip("装备失败");
                 }
 
             }
             else
             {
-                ShowTip sw = new ShowTip();
-                sw.showtip("网络异常");
+                new ShowTip().showtip("网络异常");
             }
         }
 

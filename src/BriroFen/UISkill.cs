@@ -468,8 +468,7 @@ namespace BriroFen
             }
             else
             {
-                ShowTip tip = new ShowTip();
-                tip.showtip("同系技能只能选择2个");
+                new ShowTip().showtip("同系技能只能选择2个");
                 return false;
             }
         }
@@ -523,14 +522,12 @@ namespace BriroFen
             // A null result is treated as failure.
             if (actionResult != null)///<发送成功
             {
-                ShowTip showtip = new ShowTip();
-                showtip.showtip("装备技能成功");
+                new ShowTip().showtip("装备技能成功");
 
             }
             else
             {
-                ShowTip showtip = new ShowTip();
-                showtip.showtip("装备技能失败");
+                new ShowTip().showtip("装备技能失败");
             }
         }
 

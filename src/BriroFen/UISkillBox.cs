@@ -112,8 +112,7 @@ namespace BriroFen
                 else
                 {
 
-                    ShowTip show = new ShowTip();
-                    show.showtip("金币不足");
+                    new ShowTip().showtip("金币不足");
                 }
                 // The dialog closes whether or not a request was sent; the answer arrives later in
                 // UnLockSkillCallback.
@@ -450,13 +449,11 @@ namespace BriroFen
                 // answer arrives.
                 origin.GetComponent<UITeam>().UpdateTeamHero();
                 Debug.Log(origin.name);
-                ShowTip Stip = new ShowTip();
-                Stip.showtip("替换队员成功");
+                new ShowTip().showtip("替换队员成功");
             }
             else
             {
-                ShowTip Stip = new ShowTip();
-                Stip.showtip("替换队员失败");
+                new ShowTip().showtip("替换队员失败");
             }
 
         }
@@ -473,13 +470,11 @@ namespace BriroFen
                     FindDeepChild(nowsk, "Skill_Lock").gameObject.SetActive(false);
                     FindDeepChild<UISprite>(nowsk, "choose").spriteName = "frame_skillc_normal";
                 }
-                ShowTip show = new ShowTip();
-                show.showtip("解锁技能");
+                new ShowTip().showtip("解锁技能");
             }
             else
             {
-                ShowTip show = new ShowTip();
-                show.showtip("失败");
+                new ShowTip().showtip("失败");
             }
         }
 
