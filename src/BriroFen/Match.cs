@@ -68,7 +68,7 @@ namespace BriroFen
 
        
 
-        private bool isFiratEnemy;
+        private bool isFirstEnemy;
 
 
 
@@ -93,7 +93,7 @@ namespace BriroFen
         private void OnEnable()
         {
             isFirstChoose = true;
-            isFiratEnemy = false;
+            isFirstEnemy = false;
             isTimeBarOver = true;
         }
 
@@ -180,13 +180,13 @@ namespace BriroFen
                         // Time set 0
                         time = 0;
 
-                        // This must be set before ChackRoundTimeOver, which does nothing while it
+                        // This must be set before CheckRoundTimeOver, which does nothing while it
                         // is false.
                         isTimeBarOver = true;
 
                        // Retargeting runs first so the sign markers shown next reflect the state
                        // after the round.
-                       ChackRoundTimeOver();
+                       CheckRoundTimeOver();
                        //show sign
                        ShowSign();
                     }
@@ -232,7 +232,7 @@ namespace BriroFen
         /// <summary>
         /// Chack Round Time Over
         /// </summary>
-        public void ChackRoundTimeOver()
+        public void CheckRoundTimeOver()
         {
 
             //The current target is death and finished the attack, reselection target.
@@ -484,7 +484,7 @@ namespace BriroFen
             // is shown before they are cleared.
             MatchInfo.Instance.TemporaryAtDamage = 0.0f;
             MatchInfo.Instance.TemporaryHP = 0.0f;
-            MatchInfo.Instance.TemporaryPointnnum = 0;
+            MatchInfo.Instance.TemporaryPointnum = 0;
 
             LocalAddHeroHealthy.Instance.IsMatching = false;
         }
@@ -503,7 +503,7 @@ namespace BriroFen
 
             MatchInfo.Instance.TemporaryAtDamage = 0.0f;
             MatchInfo.Instance.TemporaryHP = 0.0f;
-            MatchInfo.Instance.TemporaryPointnnum = 0;
+            MatchInfo.Instance.TemporaryPointnum = 0;
 
             LocalAddHeroHealthy.Instance.IsMatching = false;
 
@@ -615,7 +615,7 @@ namespace BriroFen
                         TwoTeam.gameObject, "Hero1").gameObject;
                     // This remembers which enemy was picked last so the next automatic reselection
                     // prefers the same one.
-                    isFiratEnemy = true;
+                    isFirstEnemy = true;
                 }
             };
 
@@ -633,7 +633,7 @@ namespace BriroFen
                         TwoTeam.gameObject, "Hero2").gameObject;
                     GameUtility.FindDeepChild<MatchAction>(OneTeam.gameObject, "Hero2/Action").Target = GameUtility.FindDeepChild(
                         TwoTeam.gameObject, "Hero2").gameObject;
-                    isFiratEnemy = false;
+                    isFirstEnemy = false;
                 }
             };
         }
@@ -662,7 +662,7 @@ namespace BriroFen
                     }
                     act1.Target = hero1;
                     act2.Target = hero1;
-                    isFiratEnemy = true;
+                    isFirstEnemy = true;
                 }
                 else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").CheckDeath())
                 {
@@ -673,11 +673,11 @@ namespace BriroFen
                     }
                     act1.Target = hero2;
                     act2.Target = hero2;
-                    isFiratEnemy = false;
+                    isFirstEnemy = false;
                 }
             }
                 //Who selected the target of last round , Setting Target
-            else if (isFiratEnemy)
+            else if (isFirstEnemy)
             {
                 // The branches differ only in which enemy is tried first: Hero1 when it was the
                 // last pick, Hero2 otherwise.
@@ -690,7 +690,7 @@ namespace BriroFen
                     }
                     act1.Target = hero1;
                     act2.Target = hero1;
-                    isFiratEnemy = true;
+                    isFirstEnemy = true;
                 }
                 else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").CheckDeath())
                 {
@@ -701,7 +701,7 @@ namespace BriroFen
                     }
                     act1.Target = hero2;
                     act2.Target = hero2;
-                    isFiratEnemy = false;
+                    isFirstEnemy = false;
                 }
             }
             else
@@ -715,7 +715,7 @@ namespace BriroFen
                     }
                     act1.Target = hero2;
                     act2.Target = hero2;
-                    isFiratEnemy = false;
+                    isFirstEnemy = false;
                 }
                 else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").CheckDeath())
                 {
@@ -726,7 +726,7 @@ namespace BriroFen
                     }
                     act1.Target = hero1;
                     act2.Target = hero1;
-                    isFiratEnemy = true;
+                    isFirstEnemy = true;
                 }
             }
         }

@@ -138,7 +138,7 @@ namespace BriroFen
 							float length = sl[i].cost;
 							// Skill 3 with combo 9 stretches the progress bar by 5 without moving
 							// the window, so it never reaches 1 here and that skill never fires
-							// through SkillAciton.
+							// through SkillAction.
 							if(sl[i].skillid == 3 && sl[i].combo == 9){
 								length += 5f;
 							}
@@ -174,7 +174,7 @@ namespace BriroFen
 									// so EnemySignPoint reflects the moment of the hit.
 									enemySignPoint = timeBarNow.transform.position;
 								}
-								SkillAciton(sl[i].skillid, sl[i].combo);
+								SkillAction(sl[i].skillid, sl[i].combo);
 								CloseSkillName();
 								use = true;
 							}
@@ -408,7 +408,7 @@ namespace BriroFen
 			}
 		}
 
-		void SkillAciton(int sid, int combo){
+		void SkillAction(int sid, int combo){
 			heroname = transform.parent.GetComponent<MatchHeroInfo>().GetHeroName();
 			cri = false;
 
@@ -523,7 +523,7 @@ namespace BriroFen
 			
 			cripercent = 30;
 			// Attack buffs apply only to team one's "Hero1"; others keep their damage and
-			// cripercent stays 30, though cri may remain set from SkillAciton.
+			// cripercent stays 30, though cri may remain set from SkillAction.
 			if(transform.parent.parent == OneTeam.transform && transform.parent.name == "Hero1"){	// calculate BUFFs
 				if(MatchInfo.Instance.BUFFs.Count > 0){
 					// Each active buff with ID 1 adds a flat 3 damage before the percentage
@@ -606,36 +606,36 @@ namespace BriroFen
 				// match wins.
 				if(heroname == MatchInfo.Instance.Enemy[i].EnemyName){
 					damage = 10 + savedamage;
-					float NuberLv = Role.Instance.Heros[Role.Instance.MatchHero1].weapon.WeaponLevel;
-					float NuberAtt = Role.Instance.Heros[Role.Instance.MatchHero1].weapon.Attack;
+					float weaponLevel = Role.Instance.Heros[Role.Instance.MatchHero1].weapon.WeaponLevel;
+					float weaponAttack = Role.Instance.Heros[Role.Instance.MatchHero1].weapon.Attack;
 					
 					if(MatchInfo.Instance.Enemy[i].EnemyType == 2){	// BOSS
 						int NumberDe = MatchInfo.Instance.Enemy[i].EnemyDefence;
 						// Enemy defence scales with the player's weapon: attack 80 at level 4
 						// gives a boss flat 23 and 0.26 fractional reduction.
-						damagereducenum = (int)(15 + NuberAtt*0.1f);
-						damagereduce = 0.2f + NuberLv*0.015f;
+						damagereducenum = (int)(15 + weaponAttack*0.1f);
+						damagereduce = 0.2f + weaponLevel*0.015f;
 						damage += NGUITools.RandomRange(10, 15);
 					}
 					else{	// normal monster
 						int NumberDe = MatchInfo.Instance.Enemy[i].EnemyDefence;
 						if(NumberDe == 1){
-							damagereducenum = NGUITools.RandomRange(3, 5) + (int)(NuberAtt*0.1f);
-							damagereduce = 0.1f + NuberLv*0.01f;
+							damagereducenum = NGUITools.RandomRange(3, 5) + (int)(weaponAttack*0.1f);
+							damagereduce = 0.1f + weaponLevel*0.01f;
 						}
 						else if(NumberDe == 2){
-							damagereducenum = NGUITools.RandomRange(5,7) + (int)(NuberAtt*0.1f);
-							damagereduce = 0.15f + NuberLv*0.01f;
+							damagereducenum = NGUITools.RandomRange(5,7) + (int)(weaponAttack*0.1f);
+							damagereduce = 0.15f + weaponLevel*0.01f;
 						}
 
-						int NuberA = MatchInfo.Instance.Enemy[i].EnemyAttack;
-						if(NuberA == 1){
+						int enemyAttack = MatchInfo.Instance.Enemy[i].EnemyAttack;
+						if(enemyAttack == 1){
 							damage += NGUITools.RandomRange(5, 8);
 						}
-						else if(NuberA == 2){
+						else if(enemyAttack == 2){
 							damage += NGUITools.RandomRange(8, 15);
 						}
-						else if(NuberA == 3){
+						else if(enemyAttack == 3){
 							damage += NGUITools.RandomRange(15, 21);
 						}
 					}

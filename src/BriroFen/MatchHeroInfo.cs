@@ -652,7 +652,7 @@ namespace BriroFen
                 if (transform.parent.name.Equals("TwoTeam"))
                 {
                     isAttackOver = true;
-                    transform.parent.parent.parent.GetComponent<Match>().ChackRoundTimeOver();
+                    transform.parent.parent.parent.GetComponent<Match>().CheckRoundTimeOver();
                 }
                 ani.speed =AnimationSpeed;
 

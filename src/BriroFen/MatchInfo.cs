@@ -50,7 +50,7 @@ namespace BriroFen
         public int RecoverLevel, RecoverNum, MaxRecoverNum = 3;
         // One-fight effects of search events, reset after each fight.
         public float TemporaryHP, TemporaryAtDamage;
-        public int TemporaryPointnnum;
+        public int TemporaryPointnum;
         // 1: +10% damage and damage reduction in fights (set from the map side).
         public int MatchEnvironmentBUFF;
         public float EnvironmentDamage, EnvironmentDefence;

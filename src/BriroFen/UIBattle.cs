@@ -201,10 +201,10 @@ namespace BriroFen
             gameObject.SetActive(true);
         }
 
-        public void SetMatchingData(WindowID backIWindowId)
+        public void SetMatchingData(WindowID backWindowId)
         {
             // This target is passed to the result window on a win, a loss or a retreat.
-            this.targetBackWindowId = backIWindowId;
+            this.targetBackWindowId = backWindowId;
 
             // Each new match resets health and cooldowns.
             UpdateRoleData();

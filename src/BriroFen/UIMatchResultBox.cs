@@ -147,7 +147,7 @@ namespace BriroFen
 
                 MatchInfo.Instance.TemporaryAtDamage = 0f;
                 MatchInfo.Instance.TemporaryHP = 0f;
-                MatchInfo.Instance.TemporaryPointnnum = 0;
+                MatchInfo.Instance.TemporaryPointnum = 0;
             };
             
 

@@ -922,9 +922,9 @@ namespace BriroFen{
         }
         #endregion
 
-        public void SetMatchingData(WindowID backIWindowId)
+        public void SetMatchingData(WindowID backWindowId)
         {
-            targetBackWindowId = backIWindowId;
+            targetBackWindowId = backWindowId;
         }
 
         public void NextWaveReady()
@@ -1038,13 +1038,13 @@ namespace BriroFen{
                 SetEBUFFShow("Attack", true, MatchInfo.Instance.TemporaryAtDamage);
             }
 
-            if (MatchInfo.Instance.TemporaryPointnnum != 0)
+            if (MatchInfo.Instance.TemporaryPointnum != 0)
             {
                 // IsChangePoint must be set before UpdatePointnum so BuffSpeedCalc adds the
                 // offset.
                 IsChangePoint = true;
-                UpdatePointnum(MatchInfo.Instance.TemporaryPointnnum);
-                SetEBUFFShow("Speed", true, MatchInfo.Instance.TemporaryPointnnum);
+                UpdatePointnum(MatchInfo.Instance.TemporaryPointnum);
+                SetEBUFFShow("Speed", true, MatchInfo.Instance.TemporaryPointnum);
             }
 
             MatchMap mmap = GameUtility.FindDeepChild<MatchMap>(gameObject, "BGSprite");
@@ -1119,7 +1119,7 @@ namespace BriroFen{
             }
         }
 
-        private void UpdateEnvironmentBUff(float dis)
+        private void UpdateEnvironmentBUFF(float dis)
         {
             // Distances up to 100 set 10% environment damage and defence; larger distances change
             // nothing.

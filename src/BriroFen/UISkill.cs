@@ -52,7 +52,7 @@ namespace BriroFen
 
         private TweenPosition twPosition;
 
-        private GameObject Hightlight;///<技能栏
+        private GameObject Highlight;///<技能栏
 
         /// <summary>
         /// Skill IDs in slot order, with -1 for an unused entry.
@@ -83,7 +83,7 @@ namespace BriroFen
             btnSelectSkill = GameUtility.FindDeepChild(gameObject, "Center/Sprite/SelectSkill").gameObject;
             btnSelectSkillFni = GameUtility.FindDeepChild(gameObject, "Center/Sprite/SelectSkillFni").gameObject;
 
-            Hightlight = GameUtility.FindDeepChild(gameObject, "Center/Sprite/Highlight").gameObject;
+            Highlight = GameUtility.FindDeepChild(gameObject, "Center/Sprite/Highlight").gameObject;
 
             lbSelectedNum = GameUtility.FindDeepChild<UILabel>(gameObject, "Center/Sprite/SelectedNum");
 
@@ -256,7 +256,7 @@ namespace BriroFen
         /// </summary>
         private void InitSkillEquiped()
         {
-            Hightlight.SetActive(false);
+            Highlight.SetActive(false);
             btnSelectSkill.transform.GetChild(0).GetComponent<UILabel>().color = new Color(255 / 255.0f, 227 / 255.0f, 0);
             btnSelectSkill.GetComponent<BoxCollider>().enabled = true;
             btnSelectSkillFni.SetActive(false);
@@ -304,7 +304,7 @@ namespace BriroFen
             });
 
             opmode = 0;
-            Hightlight.SetActive(false);
+            Highlight.SetActive(false);
         }
 
         /// <summary>
@@ -357,13 +357,13 @@ namespace BriroFen
         /// </summary>
         private void FillSkillItem()
         {
-            StartCoroutine(_FileSkillItem());
+            StartCoroutine(_FillSkillItem());
         }
 
         /// <summary>
         /// 协程填充技能列表
         /// </summary>
-        private IEnumerator _FileSkillItem()
+        private IEnumerator _FillSkillItem()
         {
             // Destroy is deferred, so childCount stays fixed during this loop. Waiting to end of
             // frame lets the objects go before Reposition.
@@ -406,14 +406,14 @@ namespace BriroFen
         {
             if (id == 0)
             {
-                Hightlight.SetActive(true);
+                Highlight.SetActive(true);
                 opmode = 1;
                 // The marks may have changed since the last count (a new show, the slots' own start).
                 SelectNum();
             }
             else if (id == 1)
             {
-                Hightlight.SetActive(false);
+                Highlight.SetActive(false);
                 opmode = 0;
             }
         }

@@ -596,7 +596,7 @@ namespace BriroFen
 		}
 
 		public void TemporaryPointnum(int num = 0){
-			MatchInfo.Instance.TemporaryPointnnum = num;
+			MatchInfo.Instance.TemporaryPointnum = num;
 		}
 
 		/// <summary>
