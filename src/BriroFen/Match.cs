@@ -240,22 +240,22 @@ namespace BriroFen
             //isTimeBarOver is judge this round is over ---------------if not ,we can have a click
             if (isTimeBarOver)
             {
-                // Both enemies returning true from CheckDeath require both to have finished
-                // attacking before a new target is picked. Otherwise only the one that returned
-                // true is checked, and Hero2 is tested before Hero1.
-                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").CheckDeath() && GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").CheckDeath())
+                // With both enemies alive, both must have finished attacking before a new target
+                // is picked. Otherwise only the living one is checked, and Hero2 is tested before
+                // Hero1.
+                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").IsAlive() && GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").IsAlive())
                 {
                     if (GameUtility.FindDeepChild<MatchHeroInfo>(TwoTeam.gameObject, "Hero1").IsAttackOver && GameUtility.FindDeepChild<MatchHeroInfo>(TwoTeam.gameObject, "Hero2").IsAttackOver)
                         ResetTargetChoose();
                 }
-                else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").CheckDeath())
+                else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").IsAlive())
                 {
                     if (GameUtility.FindDeepChild<MatchHeroInfo>(TwoTeam.gameObject, "Hero2").IsAttackOver)
                     {
                         ResetTargetChoose();
                     }
                 }
-                else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").CheckDeath())
+                else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").IsAlive())
                 {
                     if (GameUtility.FindDeepChild<MatchHeroInfo>(TwoTeam.gameObject, "Hero1").IsAttackOver)
                         ResetTargetChoose();
@@ -278,15 +278,15 @@ namespace BriroFen
            var issign1 = leftAction.IsSign;
            var issign2 = rightAction.IsSign;
 
-           // Each marker is only updated when CheckDeath returns true for its enemy; otherwise the
+           // Each marker is only updated while its enemy is alive; otherwise the
            // marker keeps its previous state and position.
-           if (leftAction.CheckDeath())
+           if (leftAction.IsAlive())
            {
                signPoint1.SetActive(issign1);
               signPoint1.transform.position= leftAction.EnemySignPoint;
            }
 
-           if (rightAction.CheckDeath())
+           if (rightAction.IsAlive())
            {
                signPoint2.SetActive(issign2);
                signPoint2.transform.position = rightAction.EnemySignPoint;
@@ -593,11 +593,11 @@ namespace BriroFen
 
         public void TargetChoose()
         {
-            // Clicking an enemy only retargets when CheckDeath returns true for it, the round
+            // Clicking an enemy only retargets when it is alive, the round
             // clock is idle and that enemy has finished attacking.
             UIEventListener.Get(GameUtility.FindDeepChild(TwoTeam.gameObject, "Hero1/HeroMo/cha").gameObject).onClick = delegate(GameObject go)
             {
-                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").CheckDeath() && isTimeBarOver && GameUtility.FindDeepChild<MatchHeroInfo>(TwoTeam.gameObject, "Hero1").IsAttackOver)
+                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").IsAlive() && isTimeBarOver && GameUtility.FindDeepChild<MatchHeroInfo>(TwoTeam.gameObject, "Hero1").IsAttackOver)
                 {
                     // In auto fight the target is still changed, but the selection marker is left
                     // unchanged.
@@ -621,7 +621,7 @@ namespace BriroFen
 
             UIEventListener.Get(GameUtility.FindDeepChild(TwoTeam.gameObject, "Hero2/HeroMo/cha").gameObject).onClick = delegate(GameObject go)
             {
-                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").CheckDeath() && isTimeBarOver && GameUtility.FindDeepChild<MatchHeroInfo>(TwoTeam.gameObject, "Hero2").IsAttackOver)
+                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").IsAlive() && isTimeBarOver && GameUtility.FindDeepChild<MatchHeroInfo>(TwoTeam.gameObject, "Hero2").IsAttackOver)
                 {
                     if (!AutoFight)
                     {
@@ -653,7 +653,7 @@ namespace BriroFen
             {
                 // This is cleared even when neither enemy qualifies; OnEnable sets it again.
                 isFirstChoose = false;
-                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").CheckDeath())
+                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").IsAlive())
                 {
                     if (!AutoFight) 
                     {
@@ -664,7 +664,7 @@ namespace BriroFen
                     act2.Target = hero1;
                     isFirstEnemy = true;
                 }
-                else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").CheckDeath())
+                else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").IsAlive())
                 {
                     if (!AutoFight) 
                     {
@@ -681,7 +681,7 @@ namespace BriroFen
             {
                 // The branches differ only in which enemy is tried first: Hero1 when it was the
                 // last pick, Hero2 otherwise.
-                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").CheckDeath())
+                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").IsAlive())
                 {
                     if (!AutoFight) 
                     {
@@ -692,7 +692,7 @@ namespace BriroFen
                     act2.Target = hero1;
                     isFirstEnemy = true;
                 }
-                else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").CheckDeath())
+                else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").IsAlive())
                 {
                     if (!AutoFight) 
                     {
@@ -706,7 +706,7 @@ namespace BriroFen
             }
             else
             {
-                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").CheckDeath())
+                if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero2/Action").IsAlive())
                 {
                     if (!AutoFight) 
                     {
@@ -717,7 +717,7 @@ namespace BriroFen
                     act2.Target = hero2;
                     isFirstEnemy = false;
                 }
-                else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").CheckDeath())
+                else if (GameUtility.FindDeepChild<MatchAction>(TwoTeam.gameObject, "Hero1/Action").IsAlive())
                 {
                     if (!AutoFight)
                     {

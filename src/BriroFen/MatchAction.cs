@@ -94,7 +94,7 @@ namespace BriroFen
 		{		
 			// When the fight is not running or this fighter is dead, the skill label and stored
 			// charge are cleared every frame.
-			if(!MatchDetail.Fight || !CheckDeath()){
+			if(!MatchDetail.Fight || !IsAlive()){
 				CloseSkillName();
 				SaveDamage(0);
 			}
@@ -113,7 +113,7 @@ namespace BriroFen
 
 		public void RoundStart(int nowtime)
 		{
-			if(CheckDeath()){
+			if(IsAlive()){
 				int i = 0;
 				extradamagereduce = 0;
 				BuffDefenceCalc();
@@ -192,9 +192,9 @@ namespace BriroFen
 		}
 		
 		/// <summary>
-		/// Returns true while the fighter is alive; the name reads the other way round.
+		/// Returns true while the fighter is alive.
 		/// </summary>
-		public bool CheckDeath(){
+		public bool IsAlive(){
 			if(transform.parent.GetComponent<MatchHeroInfo>().nowState == MatchHeroInfo.State.Death){
 				return false;
 			}
@@ -701,7 +701,7 @@ namespace BriroFen
 					if(Role.Instance.Skills[i].SkillID == skillid){
 						transform.parent.GetComponent<MatchHeroInfo>().MA.transform.Find("SkillUsing").GetComponent<UILabel>().text = Role.Instance.Skills[i].SkillName;
 						// A pending sign relabels a plain attack while this fighter is alive.
-						if(isSign && skillid == 0 && CheckDeath()){
+						if(isSign && skillid == 0 && IsAlive()){
 							transform.parent.GetComponent<MatchHeroInfo>().MA.transform.Find("SkillUsing").GetComponent<UILabel>().text = "狂暴攻击";
 						}
 						NGUITools.SetActive(SkillUsing, true);
