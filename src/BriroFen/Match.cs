@@ -264,7 +264,7 @@ namespace BriroFen
         }
 
         /// <summary>
-        /// shou sign
+        /// show sign
         /// </summary>
         public void ShowSign()
         {

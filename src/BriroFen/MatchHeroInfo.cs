@@ -26,7 +26,7 @@ namespace BriroFen
 		public string heroname="未知";
         private float herospeed = 1f;
 
-        private string name = string.Empty;   //英雄拼音
+        private string pinyinName = string.Empty;   //英雄拼音
         private int atlasid = 1;              //英雄图集算法ID
 
         private bool isAttackOver = true;
@@ -161,12 +161,12 @@ namespace BriroFen
 			// not listed keep the previous set, so set the name before any animation call.
 			if(heroname == "杰弗里")
             { 
-                name = "jeffrey";
+                pinyinName = "jeffrey";
                 atlasid = 1;
             }
 			else if(heroname == "灰狼")
 			{ 
-				name = "wolf"; 
+				pinyinName = "wolf"; 
 				atlasid = 2;
 				// Monsters here get attack type 0, except the bat which gets type 1; the hero
 				// keeps the value set on its prefab.
@@ -174,7 +174,7 @@ namespace BriroFen
             }
 			else if(heroname =="灰狼王")
 			{ 
-				name = "wolfking";
+				pinyinName = "wolfking";
 				atlasid = 2;
 				GameUtility.FindDeepChild<HeroAnimationControl>(gameObject, "HeroMo/cha").AttackType=0;
 
@@ -182,7 +182,7 @@ namespace BriroFen
 			}
 			else if(heroname =="野猪")
 			{ 
-				name = "pig";
+				pinyinName = "pig";
 				atlasid = 2;
 				GameUtility.FindDeepChild<HeroAnimationControl>(gameObject, "HeroMo/cha").AttackType=0;
 
@@ -190,13 +190,13 @@ namespace BriroFen
 			}
 			else if(heroname == "蜘蛛")
 			{ 
-				name = "spider"; 
+				pinyinName = "spider"; 
 				atlasid = 2;
 				GameUtility.FindDeepChild<HeroAnimationControl>(gameObject, "HeroMo/cha").AttackType=0;
             }
 			else if(heroname == "蝙蝠")
 			{ 
-				name = "bat"; 
+				pinyinName = "bat"; 
 				atlasid = 2; 
 				GameUtility.FindDeepChild<HeroAnimationControl>(gameObject, "HeroMo/cha").AttackType=1;
 
@@ -729,27 +729,27 @@ namespace BriroFen
         /// SetHeroName.
         /// </summary>
         private void AniControllerLoad(){
-            if (name == "jeffrey")
+            if (pinyinName == "jeffrey")
             {
                ani.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animation/Hero_Jeffrey/Hero_Jeffrey");
             }
-            else if (name == "wolf")
+            else if (pinyinName == "wolf")
             {
                ani.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animation/Wolf/Wolf");
             }
-            else if (name == "wolfking")
+            else if (pinyinName == "wolfking")
             {
                ani.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animation/WolfKing/WolfKing");
             }
-            else if (name == "pig")
+            else if (pinyinName == "pig")
             {
                ani.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animation/Pig/Pig");
             }
-            else if (name == "spider")
+            else if (pinyinName == "spider")
             {
                ani.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animation/Spider/Spider");
             }
-            else if (name == "bat") {
+            else if (pinyinName == "bat") {
                ani.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animation/Bat/Bat");
             }
         }
