@@ -591,8 +591,8 @@ namespace BriroFen
 			MatchInfo.Instance.TemporaryHP = hp;
 		}
 
-		public void TemporaryAtDamage(float atDamge = 0f){
-			MatchInfo.Instance.TemporaryAtDamage = atDamge;
+		public void TemporaryAtDamage(float atDamage = 0f){
+			MatchInfo.Instance.TemporaryAtDamage = atDamage;
 		}
 
 		public void TemporaryPointnum(int num = 0){
