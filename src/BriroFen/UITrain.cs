@@ -1454,7 +1454,9 @@ namespace BriroFen
 			// complete, so it reflects only the current list.
 			HideTaskSignal ();
 			for (int r=0; r<TaskInfor.Instance.Tasks.Count; r++) {
-				NGUITools.AddChild (taskitemg, taskitem).GetComponent<taskitem>().SetTask(GameUtility.FindDeepChild(Task,"BG/taskdetail").gameObject,TaskInfor.Instance.Tasks[r]);
+				GameObject newtaskitem = NGUITools.AddChild (taskitemg, taskitem);
+				GameObject curtaskreward = GameUtility.FindDeepChild(Task,"BG/taskdetail").gameObject;
+				newtaskitem.GetComponent<taskitem>().SetTask(curtaskreward,TaskInfor.Instance.Tasks[r]);
 				if(TaskInfor.Instance.Tasks[r].TaskComplete == true){
 					ShowCompleteTaskSignal();
 				}
